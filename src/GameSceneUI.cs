@@ -1,0 +1,13 @@
+using FrameWork;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Has no members; attaching it adds no behaviour.
+/// </summary>
+public class GameSceneUI : MonoBehaviour
+{
+
+
+
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+
+public class MyRote : MonoBehaviour
+{
+    public bool angleInit;
+
+    public float turnSpeed = 100f;
+
+    public int rotateDir = 2;
+
+    private Vector3 vector3;
+
+
+    private void OnEnable()
+    {
+        if (!angleInit)
+        {
+            transform.localRotation = new Quaternion(0, 0, 0, 0);
+        }
+        vector3 = new Vector3(transform.localRotation.x, transform.localRotation.y, transform.localRotation.z);
+    }
+
+    private void Update()
+    {
+        if(rotateDir == 2)
+        {
+            // Spins at 100 degrees per second around Z when rotateDir is 2, around Y when 1; any
+            // other value leaves it still.
+            transform.Rotate(new Vector3(0, 0, -Time.deltaTime * 100));
+        }else if(rotateDir == 1)
+        {
+            transform.Rotate(new Vector3(0, -Time.deltaTime * 100, 0));
+        }
+    }
+
+
+
+    private void OnDisable()
+    {
+        
+    }
+}

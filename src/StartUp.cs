@@ -1,0 +1,10 @@
+using UnityEngine;
+
+using FrameWork;
+public class StartUp : MonoBehaviour
+{
+
+    void Awake()
+    {
+    }
+}
