@@ -6,5 +6,11 @@ public class StartUp : MonoBehaviour
 
     void Awake()
     {
+        DontDestroyOnLoad(gameObject);
+    }
+
+    void Update()
+    {
+        SceneMgr.Instance.Update();
     }
 }

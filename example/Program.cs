@@ -1,0 +1,87 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using UnityStandIn;
+
+/// <summary>
+/// The start: loads the first scene and reads typed commands, one a line, doing Unity's part only.
+/// </summary>
+public static class Program
+{
+    const string Help = "commands: frames N | seconds S | click PATH | key K | show [PATH] | quit";
+
+    public static void Main()
+    {
+        Registry.Install();
+        Engine.Start(Registry.FirstScene, typeof(StartUp).Assembly);
+        Console.WriteLine("started; " + Help);
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) continue;
+            string arg = words.Length > 1 ? words[1].Trim() : "";
+            if (words[0] == "quit") break;
+            Console.WriteLine("> " + line.Trim());
+            Run(words[0], arg);
+        }
+    }
+
+    static void Run(string command, string arg)
+    {
+        switch (command)
+        {
+            case "frames":
+                Engine.RunFrames(int.Parse(arg, CultureInfo.InvariantCulture));
+                break;
+            case "seconds":
+                Engine.RunSeconds(float.Parse(arg, CultureInfo.InvariantCulture));
+                break;
+            case "click":
+                WithObject(arg, Engine.Click);
+                Engine.RunFrames(1);
+                break;
+            case "key":
+                if (Enum.TryParse(arg, true, out KeyCode key))
+                {
+                    Engine.PressKey(key);
+                    Engine.RunFrames(1);
+                }
+                else
+                {
+                    Console.WriteLine("no key " + arg);
+                }
+                break;
+            case "show":
+                Show(arg);
+                break;
+            default:
+                Console.WriteLine(Help);
+                break;
+        }
+    }
+
+    static void WithObject(string path, Action<GameObject> action)
+    {
+        GameObject go = Engine.FindPath(path);
+        if (go == null) Console.WriteLine("no object " + path);
+        else action(go);
+    }
+
+    /// <summary>Prints the loaded scene, then the active objects under the path with their components.</summary>
+    static void Show(string path)
+    {
+        Console.WriteLine("scene " + Engine.ActiveScene);
+        if (path.Length > 0) WithObject(path, go => Print(go, 0));
+        else foreach (GameObject root in Engine.Roots.ToArray()) Print(root, 0);
+    }
+
+    static void Print(GameObject go, int depth)
+    {
+        if (!go.activeSelf) return;
+        string components = string.Join(", ", go.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name));
+        Console.WriteLine(new string(' ', depth * 2) + go.name + (components.Length > 0 ? " [" + components + "]" : ""));
+        foreach (Transform child in go.transform) Print(child.gameObject, depth + 1);
+    }
+}

@@ -1,0 +1,23 @@
+namespace FrameWork
+{
+    /// <summary>
+    /// Plain singleton: the first use of Instance makes the one T.
+    /// </summary>
+    public class Singleton<T> where T : class, new()
+    {
+        private static T instance;
+
+        public static T Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    instance = new T();
+                }
+
+                return instance;
+            }
+        }
+    }
+}
