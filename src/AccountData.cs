@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using static CommonTools;
 using static GameData;
 using Random = UnityEngine.Random;
 
@@ -13,12 +12,21 @@ public enum AdType
 {
     ChestKey = 0,
     Refit,
+    Reward,
+    FullScreen,
 }
 
 public enum PanelType
 {
     Reward = 0,
     Refit,
+    StrongPanel,
+}
+
+public enum BoxCurrentState
+{
+    None = 0,
+    NotCanGetBox,
 }
 
 public class AccountData
@@ -201,7 +209,7 @@ public class AccountData
 
 
 
-        GameData.Instance.GetFreeAwardNum = PlayerPrefs.GetInt("GetFreeAwardNum", GameData.Instance.GetFreeAwardNum);
+        GameData.Instance.b = PlayerPrefs.GetInt("GetFreeAwardNum", GameData.Instance.b);
         diamondNum = PlayerPrefs.GetInt("diamondNum", 0);
 
         for (int i = 0; i < Table_achievement.data.Count; i++)

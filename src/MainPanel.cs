@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using FrameWork;
-using FrameWork.Net;
-using FrameWork.UI;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -7,4 +7,11 @@ namespace FrameWork
         public const int Exception = 102;                                   // 异常掉线
         public const int Disconnect = 103;                                  // 正常断线
     }
+
+    // 断线类型
+    public enum DisType
+    {
+        Exception,
+        Disconnect,
+    }
 }

@@ -651,6 +651,13 @@ namespace UnityStandIn
         static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map, List<(Component, Component)> pairs)
         {
             var go = new GameObject(source.name) { placeholder = source.placeholder, active = source.active, tag = source.tag, layer = source.layer };
+            if (source.transform is RectTransform from)
+            {
+                RectTransform to = go.UseRectTransform();
+                to.sizeDelta = from.sizeDelta;
+                to.anchorMin = from.anchorMin;
+                to.anchorMax = from.anchorMax;
+            }
             map[source] = go;
             map[source.transform] = go.transform;
             go.transform.localPosition = source.transform.localPosition;

@@ -29,6 +29,12 @@ namespace UnityEngine.EventSystems
         public Vector2 pressPosition { get; set; }
         public GameObject pointerPress { get; set; }
         public GameObject pointerEnter { get; set; }
+        public RaycastResult pointerCurrentRaycast { get; set; }
+    }
+
+    public struct RaycastResult
+    {
+        public GameObject gameObject { get; set; }
     }
 
     /// <summary>Receives every pointer and selection event of its object; subclasses override what they need.</summary>
@@ -87,7 +93,8 @@ namespace UnityStandIn
         }
 
         static PointerEventData Data(GameObject target) =>
-            new PointerEventData { position = pointer, pressPosition = Vector2.zero, pointerPress = target, pointerEnter = target, selectedObject = target };
+            new PointerEventData { position = pointer, pressPosition = Vector2.zero, pointerPress = target, pointerEnter = target, selectedObject = target,
+                pointerCurrentRaycast = new RaycastResult { gameObject = target } };
 
         static void Send<T>(GameObject target, Action<T> call) where T : class, IEventSystemHandler
         {

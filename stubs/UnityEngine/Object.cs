@@ -16,6 +16,7 @@ namespace UnityEngine
         internal bool destroyed;
 
         public virtual string name { get => objectName; set => objectName = value; }
+        public HideFlags hideFlags { get; set; }
 
         public int GetInstanceID() => id;
 
@@ -64,6 +65,9 @@ namespace UnityEngine
         }
     }
 
+    [Flags]
+    public enum HideFlags { None = 0, DontSave = 52 }
+
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
@@ -82,7 +86,7 @@ namespace UnityEngine
             this.name = name;
             isAsset = Engine.BuildingAsset;
             placeholder = Engine.BuildingPlaceholder;
-            var t = new Transform();
+            var t = placeholder ? new RectTransform() : new Transform();
             t.Attach(this);
             this.components.Add(t);
             if (!isAsset) Engine.AddRoot(this);
@@ -110,11 +114,31 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
+            if (type == typeof(RectTransform)) return UseRectTransform();
             var c = (Component)Activator.CreateInstance(type, true);
             c.Attach(this);
             components.Add(c);
             Engine.ComponentAdded(c);
             return c;
+        }
+
+        /// <summary>As in Unity, a RectTransform takes the place of the plain Transform.</summary>
+        internal RectTransform UseRectTransform()
+        {
+            if (transform is RectTransform rt) return rt;
+            Transform old = transform;
+            rt = new RectTransform { localPosition = old.localPosition, localRotation = old.localRotation, localScale = old.localScale };
+            rt.Attach(this);
+            rt.parentT = old.parentT;
+            if (old.parentT != null) old.parentT.children[old.parentT.children.IndexOf(old)] = rt;
+            foreach (Transform child in old.children)
+            {
+                child.parentT = rt;
+                rt.children.Add(child);
+            }
+            components[0] = rt;
+            old.destroyed = true;
+            return rt;
         }
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));

@@ -39,6 +39,10 @@ namespace UnityEngine
         public static string streamingAssetsPath =>
             Setting("UNITY_STREAMING_ASSETS_PATH", "StreamingAssets");
 
+        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        public static string productName => "CarBattle";
+        public static string version => "1.0";
+
         static string Setting(string name, string folder)
         {
             string path = Environment.GetEnvironmentVariable(name);
@@ -174,6 +178,8 @@ namespace UnityEngine
     {
         internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
+        /// <summary>No keyboard or joystick axis is moved here.</summary>
+        public static float GetAxis(string axisName) => 0f;
     }
 }
 

@@ -1,0 +1,12 @@
+namespace FrameWork
+{
+    /// <summary>
+    /// Runs a match once a map scene has loaded.
+    /// </summary>
+    public class GameMgr : Singleton<GameMgr>
+    {
+        public void StartGame()
+        {
+        }
+    }
+}
