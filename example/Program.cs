@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using UnityStandIn;
 
 /// <summary>
@@ -80,7 +81,8 @@ public static class Program
     static void Print(GameObject go, int depth)
     {
         if (!go.activeSelf) return;
-        string components = string.Join(", ", go.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name));
+        string components = string.Join(", ", go.GetComponents<Component>().Where(c => !(c is Transform))
+            .Select(c => c is Text t ? "Text \"" + t.text + "\"" : c.GetType().Name));
         Console.WriteLine(new string(' ', depth * 2) + go.name + (components.Length > 0 ? " [" + components + "]" : ""));
         foreach (Transform child in go.transform) Print(child.gameObject, depth + 1);
     }

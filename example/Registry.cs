@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityStandIn;
 
 /// <summary>
@@ -12,6 +13,63 @@ public static class Registry
     public static void Install()
     {
         Engine.Scenes[FirstScene] = () => Engine.Build("StartUp", typeof(StartUp), typeof(Login));
-        Engine.Scenes["GameMain"] = () => { };
+        Engine.Scenes["GameMain"] = Lobby;
+
+        // Objects the code walks up from, and objects that stand outside their panel.
+        Engine.Links["MainPanel.segmentImg"] = "Canvas/MainPanel/DwBtn/segmentImg";
+        Engine.Links["MainPanel.yinDao_startGameBtn"] = "Canvas/MainPanel/YinDaoStartGame/yinDao_startGameBtn";
+        Engine.Links["MainPanel.yinDao_taskBtn"] = "Canvas/MainPanel/YinDaoTask/yinDao_taskBtn";
+        Engine.Links["MainPanel.yinDao_upLevelBtn"] = "Canvas/MainPanel/YinDaoUpLevel/yinDao_upLevelBtn";
+        Engine.Links["MainPanel.skinBg"] = "SkinBG";
+        Engine.Names["MainPanel.bgAnim"] = Numbered("bgAnim_", 4);
+        // Five skins for each of the ten cars.
+        Engine.Names["GaragePanel.carBtns"] = Numbered("Car_", 10);
+        Engine.Names["GaragePanel.allCars"] = Numbered("Car_", 10);
+        Engine.Names["MapPanel.grids"] = Numbered("grids_", 4);
+        Engine.Names["UnLockDwPanel.allDwItems"] = Numbered("allDwItems_", Table_level.data.Count);
+        Engine.Names["MainPanel.allCarMaterials"] = Enumerable.Range(0, 50).Select(i => "Car_" + i / 5 + "_Skin_" + i % 5).ToArray();
+
+        Prefab("Prefabs/Dialog/SettingPanel", typeof(SetUpPanel));
+        Prefab("Prefabs/Dialog/RemodelPanel", typeof(RemodelPanel));
+        Prefab("Prefabs/Dialog/GaragePanel", typeof(GaragePanel));
+        Prefab("Prefabs/Dialog/SkinPanel", typeof(SkinPanel));
+        Prefab("Prefabs/Dialog/TaskPanel", typeof(TaskPanel));
+        Prefab("Prefabs/Dialog/AchievementPanel", typeof(AchievementPanel));
+        Prefab("Prefabs/Dialog/MapPanel", typeof(MapPanel));
+        Prefab("Prefabs/Dialog/UnLockDwPanel", typeof(UnLockDwPanel));
+        Prefab("Prefabs/Dialog/RankPanel", typeof(RankPanel));
+        Prefab("Prefabs/Dialog/BoxChouJiang", typeof(BoxChouJiangPanel));
+        Prefab("Prefabs/Dialog/RewardPanelNew", typeof(RewardPanelNew), typeof(FlyCoinAni));
+        Prefab("Prefabs/Dialog/StrongerPanel", typeof(StrongerPanel));
+        Prefab("Prefabs/Dialog/MatchPanel", typeof(MatchPanel));
+        Prefab("Prefabs/Dialog/BattlePanel", typeof(BattlePanel));
+        Prefab("Prefabs/UIPrefabs/Tips", typeof(Tips));
+        Prefab("Prefabs/UIPrefabs/TaskPrefab", typeof(TaskPrefab), typeof(FlyCoinAni));
+        Prefab("Prefabs/UIPrefabs/AchievementPrefab", typeof(AchievePrefab), typeof(FlyCoinAni));
+        Prefab("Prefabs/Effect/SoundPrefab", typeof(SoundPlay));
     }
+
+    /// <summary>The lobby: the roots the code finds in GameMain, each kept across scenes.</summary>
+    static void Lobby()
+    {
+        Engine.Build("NotDestoryGameObject/DicIcon");
+        Engine.Build("NotDestoryGameObject", typeof(NotDestoryGameObject), typeof(DontDestroyOnLoad));
+        Engine.Build("UIRoot/UICamera", typeof(UnityEngine.Camera));
+        Engine.Build("UIRoot/DialogRoot/NormalUI");
+        Engine.Build("UIRoot/DialogRoot/LoadPanelAnim", typeof(LoadPanelAnim)).SetActive(false);
+        Engine.Build("UIRoot/DialogRoot/EndGetBoxAnim", typeof(EndGetBoxAnim)).SetActive(false);
+        Engine.Build("UIRoot", typeof(DontDestroyOnLoad));
+        Engine.Build("ModelGroup/HallCar_0", typeof(SkinModeRote));
+        Engine.Build("ModelGroup/dizuoHall");
+        Engine.Build("ModelGroup/HallModelCamera", typeof(UnityEngine.Camera));
+        Engine.Build("ModelGroup", typeof(DontDestroyOnLoad));
+        Engine.Build("SkinBG", typeof(DontDestroyOnLoad)).SetActive(false);
+        Engine.Build("Canvas/MainPanel", typeof(MainPanel));
+        Engine.Build("Canvas", typeof(DontDestroyOnLoad));
+    }
+
+    static void Prefab(string path, params Type[] components) =>
+        Engine.Prefabs[path] = root => Engine.Build(root, "", components);
+
+    static string[] Numbered(string prefix, int count) => Enumerable.Range(0, count).Select(i => prefix + i).ToArray();
 }

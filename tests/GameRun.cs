@@ -10,11 +10,24 @@ using Xunit;
 /// <summary>Runs the game as the start does, each test from a fresh engine, save folder and singletons.</summary>
 public static class GameRun
 {
-    public static void Start()
+    /// <summary>Starts the game as the start does; seed runs first, on the fresh save folder.</summary>
+    public static void Start(Action seed = null)
     {
         Fresh();
+        seed?.Invoke();
         Engine.Start(Registry.FirstScene, typeof(StartUp).Assembly);
     }
+
+    /// <summary>Starts the game and runs frames until the lobby has loaded and started.</summary>
+    public static void Lobby(Action seed = null)
+    {
+        Start(seed);
+        Engine.RunFrames(5);
+    }
+
+    public static T Find<T>(string path) => Engine.FindPath(path).GetComponent<T>();
+
+    public static string Text(string path) => Find<UnityEngine.UI.Text>(path).text;
 
     public static void Fresh()
     {

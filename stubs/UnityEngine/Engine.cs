@@ -20,6 +20,8 @@ namespace UnityStandIn
         public static readonly Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>();
         /// <summary>The registry: "Type.field" of an array or list to the names of its placeholder elements.</summary>
         public static readonly Dictionary<string, string[]> Names = new Dictionary<string, string[]>();
+        /// <summary>The registry: "Type.field" to the path (from a root) of the object the field refers to, where that is not a child named after the field.</summary>
+        public static readonly Dictionary<string, string> Links = new Dictionary<string, string>();
         /// <summary>Every exception thrown by the game's code inside a frame, as Unity logs them.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
 
@@ -558,7 +560,7 @@ namespace UnityStandIn
                     }
                     else if (Placeable(ft) && (value == null || (value is Object o && o == null)))
                     {
-                        f.SetValue(c, Placeholder(c, ft, f.Name, depth));
+                        f.SetValue(c, Links.TryGetValue(key, out string path) ? Linked(c, ft, path, depth) : Placeholder(c, ft, f.Name, depth));
                     }
                 }
             }
@@ -568,6 +570,20 @@ namespace UnityStandIn
             Names.TryGetValue(key, out string[] names) ? names : Enumerable.Range(0, DefaultArrayLength).Select(i => field + "_" + i).ToArray();
 
         static bool Placeable(Type t) => typeof(Object).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Object);
+
+        /// <summary>A path starting with "~/" is below the owner's root (a prefab's own tree); others start at a scene root.</summary>
+        static Object Linked(Component owner, Type type, string path, int depth)
+        {
+            GameObject target = path.StartsWith("~/")
+                ? owner.transform.root.Find(path.Substring(2)).gameObject
+                : FindPath(path) ?? Build(path);
+            if (type == typeof(GameObject)) return target;
+            Component existing = target.components.FirstOrDefault(type.IsInstanceOfType);
+            if (existing != null) return existing;
+            Component added = target.AddComponent(type);
+            Fill(added, depth + 1);
+            return added;
+        }
 
         static Object Placeholder(Component owner, Type type, string name, int depth)
         {
