@@ -21,6 +21,8 @@ public static class Registry
         Engine.Links["MainPanel.yinDao_taskBtn"] = "Canvas/MainPanel/YinDaoTask/yinDao_taskBtn";
         Engine.Links["MainPanel.yinDao_upLevelBtn"] = "Canvas/MainPanel/YinDaoUpLevel/yinDao_upLevelBtn";
         Engine.Links["MainPanel.skinBg"] = "SkinBG";
+        Engine.Links["RemodelPanel.yinDao_backBtn"] = "~/YinDaoBack/yinDao_backBtn";
+        Engine.Links["RemodelPanel.yinDao_upLevelBtn"] = "~/YinDaoUpLevel/yinDao_upLevelBtn";
         Engine.Names["MainPanel.bgAnim"] = Numbered("bgAnim_", 4);
         // Five skins for each of the ten cars.
         Engine.Names["GaragePanel.carBtns"] = Numbered("Car_", 10);
