@@ -25,16 +25,35 @@ public static class Registry
         Engine.Links["RemodelPanel.yinDao_upLevelBtn"] = "~/YinDaoUpLevel/yinDao_upLevelBtn";
         Engine.Names["MainPanel.bgAnim"] = Numbered("bgAnim_", 4);
         // Five skins for each of the ten cars.
-        Engine.Names["GaragePanel.carBtns"] = Numbered("Car_", 10);
-        Engine.Names["GaragePanel.allCars"] = Numbered("Car_", 10);
+        // The garage's cars are its buttons, beside the divider (first) under carParent.
+        Engine.Names["GaragePanel.carBtns"] = Numbered("carParent/Car_", 10);
+        Engine.Names["GaragePanel.allCars"] = Numbered("carParent/Car_", 10);
+        Engine.Links["GaragePanel.lineBg"] = "~/carParent/lineBg";
+        // The skin panel finds its car model in the scene; each of the five skin slots holds a look
+        // button (with its picture) and a buy button (with its price and currency icon).
+        Engine.Links["SkinPanel.skinCarModel"] = null;
+        Engine.Links["SkinPanel.skinCamera"] = null;
+        Engine.Names["SkinPanel.Car_02_Materials"] = CarMaterials();
+        Engine.Names["SkinPanel.allSkinBtns"] = Numbered("Skins/Skin_", 5, "/LookBtn");
+        Engine.Names["SkinPanel.allSkinImages"] = Numbered("Skins/Skin_", 5, "/LookBtn");
+        Engine.Names["SkinPanel.allSkinGoldTxt"] = Numbered("Skins/Skin_", 5, "/BuyBtn/GoldTxt");
+        Engine.Names["SkinPanel.allSkinMoneyIcon"] = Numbered("Skins/Skin_", 5, "/BuyBtn/MoneyIcon");
         Engine.Names["MapPanel.grids"] = Numbered("grids_", 4);
         Engine.Names["UnLockDwPanel.allDwItems"] = Numbered("allDwItems_", Table_level.data.Count);
-        Engine.Names["MainPanel.allCarMaterials"] = Enumerable.Range(0, 50).Select(i => "Car_" + i / 5 + "_Skin_" + i % 5).ToArray();
+        Engine.Names["MainPanel.allCarMaterials"] = CarMaterials();
 
         Prefab("Prefabs/Dialog/SettingPanel", typeof(SetUpPanel));
         Prefab("Prefabs/Dialog/RemodelPanel", typeof(RemodelPanel));
-        Prefab("Prefabs/Dialog/GaragePanel", typeof(GaragePanel));
-        Prefab("Prefabs/Dialog/SkinPanel", typeof(SkinPanel));
+        Engine.Prefabs["Prefabs/Dialog/GaragePanel"] = root =>
+        {
+            Engine.Build(root, "carParent/lineBg");
+            Engine.Build(root, "", typeof(GaragePanel));
+        };
+        Engine.Prefabs["Prefabs/Dialog/SkinPanel"] = root =>
+        {
+            Engine.Build(root, "", typeof(SkinPanel));
+            foreach (UnityEngine.GameObject tip in root.GetComponent<SkinPanel>().allTipPanel) tip.SetActive(false);
+        };
         Prefab("Prefabs/Dialog/TaskPanel", typeof(TaskPanel));
         Prefab("Prefabs/Dialog/AchievementPanel", typeof(AchievementPanel));
         Prefab("Prefabs/Dialog/MapPanel", typeof(MapPanel));
@@ -45,6 +64,7 @@ public static class Registry
         Prefab("Prefabs/Dialog/StrongerPanel", typeof(StrongerPanel));
         Prefab("Prefabs/Dialog/MatchPanel", typeof(MatchPanel));
         Prefab("Prefabs/Dialog/BattlePanel", typeof(BattlePanel));
+        for (int car = 0; car < 10; car++) Prefab("Prefabs/HallPanel/Car_" + car, typeof(SkinModeRote));
         Prefab("Prefabs/UIPrefabs/Tips", typeof(Tips));
         Prefab("Prefabs/UIPrefabs/TaskPrefab", typeof(TaskPrefab), typeof(FlyCoinAni));
         Prefab("Prefabs/UIPrefabs/AchievementPrefab", typeof(AchievePrefab), typeof(FlyCoinAni));
@@ -64,6 +84,9 @@ public static class Registry
         Engine.Build("ModelGroup/HallCar_0", typeof(SkinModeRote));
         Engine.Build("ModelGroup/dizuoHall");
         Engine.Build("ModelGroup/HallModelCamera", typeof(UnityEngine.Camera));
+        Engine.Build("ModelGroup/Car_0", typeof(SkinModeRote)).SetActive(false);
+        Engine.Build("ModelGroup/dizuoSkinPanel").SetActive(false);
+        Engine.Build("ModelGroup/SkinModelCamera", typeof(UnityEngine.Camera)).SetActive(false);
         Engine.Build("ModelGroup", typeof(DontDestroyOnLoad));
         Engine.Build("SkinBG", typeof(DontDestroyOnLoad)).SetActive(false);
         Engine.Build("Canvas/MainPanel", typeof(MainPanel));
@@ -73,5 +96,9 @@ public static class Registry
     static void Prefab(string path, params Type[] components) =>
         Engine.Prefabs[path] = root => Engine.Build(root, "", components);
 
-    static string[] Numbered(string prefix, int count) => Enumerable.Range(0, count).Select(i => prefix + i).ToArray();
+    static string[] Numbered(string prefix, int count, string suffix = "") =>
+        Enumerable.Range(0, count).Select(i => prefix + i + suffix).ToArray();
+
+    /// <summary>Five skins for each of the ten cars, car × 5 + skin.</summary>
+    static string[] CarMaterials() => Enumerable.Range(0, 50).Select(i => "Car_" + i / 5 + "_Skin_" + i % 5).ToArray();
 }

@@ -1,4 +1,7 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.IO;
 using System.Reflection;
 using FrameWork;
@@ -10,6 +13,12 @@ using Xunit;
 /// <summary>Runs the game as the start does, each test from a fresh engine, save folder and singletons.</summary>
 public static class GameRun
 {
+    static List<(FieldInfo, object)> initial;
+
+    /// <summary>Lists and arrays are copied, so a test's changes never reach the saved start values.</summary>
+    static object Copy(object value) =>
+        value is Array a ? a.Clone() : value is IList list && value.GetType().IsGenericType ? Activator.CreateInstance(value.GetType(), list) : value;
+
     /// <summary>Starts the game as the start does; seed runs first, on the fresh save folder.</summary>
     public static void Start(Action seed = null)
     {
@@ -34,6 +43,21 @@ public static class GameRun
         Engine.Reset();
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH",
             Path.Combine(Path.GetTempPath(), "carbattle-tests", Guid.NewGuid().ToString("N")));
+        // The game's static state starts again as in a new process, from a copy taken before any test ran.
+        if (initial == null)
+        {
+            initial = new List<(FieldInfo, object)>();
+            foreach (Type t in typeof(StartUp).Assembly.GetTypes())
+            {
+                if (t.IsGenericTypeDefinition) continue;
+                RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!f.IsLiteral && !f.IsInitOnly) initial.Add((f, Copy(f.GetValue(null))));
+                }
+            }
+        }
+        foreach ((FieldInfo f, object value) in initial) f.SetValue(null, Copy(value));
         foreach (Type t in typeof(StartUp).Assembly.GetTypes())
         {
             Type b = t.BaseType;

@@ -20,7 +20,10 @@ namespace UnityStandIn
         public static readonly Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>();
         /// <summary>The registry: "Type.field" of an array or list to the names of its placeholder elements.</summary>
         public static readonly Dictionary<string, string[]> Names = new Dictionary<string, string[]>();
-        /// <summary>The registry: "Type.field" to the path (from a root) of the object the field refers to, where that is not a child named after the field.</summary>
+        /// <summary>
+        /// The registry: "Type.field" to the path (from a root) of the object the field refers to, where that is
+        /// not a child named after the field; null leaves the field null, as a prefab's reference to a scene object is.
+        /// </summary>
         public static readonly Dictionary<string, string> Links = new Dictionary<string, string>();
         /// <summary>Every exception thrown by the game's code inside a frame, as Unity logs them.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
@@ -560,7 +563,8 @@ namespace UnityStandIn
                     }
                     else if (Placeable(ft) && (value == null || (value is Object o && o == null)))
                     {
-                        f.SetValue(c, Links.TryGetValue(key, out string path) ? Linked(c, ft, path, depth) : Placeholder(c, ft, f.Name, depth));
+                        if (!Links.TryGetValue(key, out string path)) f.SetValue(c, Placeholder(c, ft, f.Name, depth));
+                        else if (path != null) f.SetValue(c, Linked(c, ft, path, depth));
                     }
                 }
             }
@@ -593,7 +597,7 @@ namespace UnityStandIn
                 asset.name = name;
                 return asset;
             }
-            GameObject child = owner.transform.Find(name)?.gameObject ?? MakeChild(owner.transform, name);
+            GameObject child = owner.transform.Find(name).gameObject;
             if (type == typeof(GameObject)) return child;
             Component existing = child.components.FirstOrDefault(type.IsInstanceOfType);
             if (existing != null) return existing;
