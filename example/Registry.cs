@@ -23,6 +23,14 @@ public static class Registry
         Engine.Links["MainPanel.skinBg"] = "SkinBG";
         Engine.Links["RemodelPanel.yinDao_backBtn"] = "~/YinDaoBack/yinDao_backBtn";
         Engine.Links["RemodelPanel.yinDao_upLevelBtn"] = "~/YinDaoUpLevel/yinDao_upLevelBtn";
+        Engine.Links["TaskPanel.taskParentObj"] = "~/TaskScroll/Viewport/taskParentObj";
+        Engine.Links["TaskPanel.achieveParentObj"] = "~/AchieveScroll/Viewport/achieveParentObj";
+        Engine.Links["TaskPanel.goldTxt"] = "~/GoldBar/goldTxt";
+        Engine.Links["TaskPanel.yinDao_taskBtn"] = "~/YinDaoTask/yinDao_taskBtn";
+        Engine.Links["TaskPanel.yinDao_backBtn"] = "~/YinDaoBack/yinDao_backBtn";
+        Engine.Names["TaskPanel.curTaskFillAmount"] = Numbered("curTaskFillAmount_", Table_task.data.Count);
+        Engine.Names["TaskPrefab.allTaskIcon"] = Numbered("allTaskIcon_", Table_task.data.Count);
+        Engine.Names["AchievePrefab.allAchieveIcon"] = Numbered("allAchieveIcon_", Table_achievement.data.Count);
         Engine.Names["MainPanel.bgAnim"] = Numbered("bgAnim_", 4);
         // Five skins for each of the ten cars.
         // The garage's cars are its buttons, beside the divider (first) under carParent.

@@ -1,0 +1,96 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityStandIn;
+using Xunit;
+
+public class TaskTests
+{
+    const string Panel = "UIRoot/DialogRoot/NormalUI/TaskPanel/";
+
+    static void OpenTasks(Action seed = null)
+    {
+        GameRun.Lobby(seed);
+        Engine.Click(Engine.FindPath("Canvas/MainPanel/taskBtn"));
+        Engine.RunFrames(2);
+    }
+
+    static T Row<T>(int index) where T : MonoBehaviour =>
+        Engine.FindPath(Panel.TrimEnd('/')).GetComponentsInChildren<T>(true)
+            .First(r => (int)r.GetType().GetField("index").GetValue(r) == index);
+
+    [Fact]
+    public void AFinishedTaskPaysItsRewardOnce()
+    {
+        GameRun.Lobby();
+        AccountData.ChangeTask(0);
+        Engine.Click(Engine.FindPath("Canvas/MainPanel/taskBtn"));
+        Engine.RunFrames(2);
+        TaskPrefab row = Row<TaskPrefab>(0);
+        Assert.Equal("1/1", row.progressTxt.text);
+
+        Engine.Click(row.receiveBtn.gameObject);
+        Engine.RunFrames(1);
+        Engine.Click(row.receiveBtn.gameObject);
+
+        int reward = Table_task.data[0].task_money_number;
+        Assert.Equal(reward, PlayerPrefs.GetInt("Gold"));
+        Assert.Equal(1, PlayerPrefs.GetInt("task_0"));
+        Assert.Equal(reward.ToString(), GameRun.Text(Panel + "GoldBar/goldTxt"));
+        Assert.Equal(reward.ToString(), GameRun.Text("Canvas/MainPanel/goldTxt"));
+        Assert.Equal(1, PlayerPrefs.GetInt("taskOverNumber"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void AnUnfinishedTaskOnlyShowsTheTip()
+    {
+        OpenTasks();
+        Engine.Click(Row<TaskPrefab>(2).receiveBtn.gameObject);
+
+        Assert.Equal(0, PlayerPrefs.GetInt("Diamond"));
+        Assert.Equal(0, PlayerPrefs.GetInt("task_2"));
+        Assert.Equal("完成任务即可获得奖励", GameRun.Text("UIRoot/DialogRoot/NormalUI/Tips(Clone)/text"));
+    }
+
+    [Fact]
+    public void AnAchievementStageClaimAdvancesTheStageAndPays()
+    {
+        GameRun.Lobby();
+        int target = Table_achievement.data[5].ach_number[0];
+        for (int i = 0; i < target; i++) AccountData.ChangeAchieve(5);
+        Engine.Click(Engine.FindPath("Canvas/MainPanel/taskBtn"));
+        Engine.RunFrames(2);
+        Engine.Click(Engine.FindPath(Panel + "openAchieveBtn"));
+        Engine.RunFrames(1);
+        AchievePrefab row = Row<AchievePrefab>(5);
+
+        Engine.Click(row.receiveBtn.gameObject);
+        Engine.Click(row.receiveBtn.gameObject);
+
+        Assert.Equal(1, AccountData.allAchieveCurIndex[5]);
+        Assert.Equal(Table_achievement.data[5].ach_money_number[1], AccountData.diamondNum);
+        Assert.Equal(target + "/" + Table_achievement.data[5].ach_number[1], row.progressTxt.text);
+        Assert.False(Engine.FindPath(Panel + "TaskScroll").activeSelf);
+    }
+
+    [Fact]
+    public void AFullTaskBarOpensTheChestOnceADay()
+    {
+        DateTime now = DateTime.Now;
+        OpenTasks(() =>
+        {
+            PlayerPrefs.SetString("LoginTime", now.Year + "/" + now.Month + "/" + now.Day);
+            PlayerPrefs.SetInt("taskOverNumber", Table_task.data.Count);
+        });
+        Button chest = GameRun.Find<Button>(Panel + "boxIconBtn");
+        Assert.True(chest.enabled);
+
+        Engine.Click(chest.gameObject);
+
+        Assert.Equal(1, PlayerPrefs.GetInt("taskBoxIsGet"));
+        Assert.True(Engine.FindPath("UIRoot/DialogRoot/NormalUI/BoxChouJiang").activeSelf);
+        Assert.False(chest.enabled);
+    }
+}
