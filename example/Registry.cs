@@ -67,7 +67,12 @@ public static class Registry
         Prefab("Prefabs/Dialog/MapPanel", typeof(MapPanel));
         Prefab("Prefabs/Dialog/UnLockDwPanel", typeof(UnLockDwPanel));
         Prefab("Prefabs/Dialog/RankPanel", typeof(RankPanel));
-        Prefab("Prefabs/Dialog/BoxChouJiang", typeof(BoxChouJiangPanel));
+        Engine.Names["BoxChouJiangPanel.allCarMaterials"] = CarMaterials();
+        Engine.Prefabs["Prefabs/Dialog/BoxChouJiang"] = root =>
+        {
+            Engine.Build(root, "closeBtn", typeof(ClosePanel));
+            Engine.Build(root, "", typeof(BoxChouJiangPanel));
+        };
         Prefab("Prefabs/Dialog/RewardPanelNew", typeof(RewardPanelNew), typeof(FlyCoinAni));
         Prefab("Prefabs/Dialog/StrongerPanel", typeof(StrongerPanel));
         Prefab("Prefabs/Dialog/MatchPanel", typeof(MatchPanel));
