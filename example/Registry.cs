@@ -64,7 +64,12 @@ public static class Registry
         };
         Prefab("Prefabs/Dialog/TaskPanel", typeof(TaskPanel));
         Prefab("Prefabs/Dialog/AchievementPanel", typeof(AchievementPanel));
-        Prefab("Prefabs/Dialog/MapPanel", typeof(MapPanel));
+        // Each map's first child is its lock.
+        Engine.Prefabs["Prefabs/Dialog/MapPanel"] = root =>
+        {
+            for (int i = 0; i < 4; i++) Engine.Build(root, "grids_" + i + "/Lock");
+            Engine.Build(root, "", typeof(MapPanel));
+        };
         Prefab("Prefabs/Dialog/UnLockDwPanel", typeof(UnLockDwPanel));
         Prefab("Prefabs/Dialog/RankPanel", typeof(RankPanel));
         Engine.Names["BoxChouJiangPanel.allCarMaterials"] = CarMaterials();
@@ -104,6 +109,8 @@ public static class Registry
         Engine.Build("SkinBG", typeof(DontDestroyOnLoad)).SetActive(false);
         Engine.Build("Canvas/MainPanel", typeof(MainPanel));
         Engine.Build("Canvas", typeof(DontDestroyOnLoad));
+        Engine.Build("Canvas/SettingCurMapID_Test", typeof(SettingCurMapID_Test))
+            .GetComponent<SettingCurMapID_Test>().curMapIDShowTxt.text = "0";
     }
 
     static void Prefab(string path, params Type[] components) =>
