@@ -10,7 +10,8 @@ using UnityStandIn;
 /// </summary>
 public static class Program
 {
-    const string Help = "commands: frames N | seconds S | click PATH | key K | show [PATH] | quit";
+    const string Help = "commands: frames N | seconds S | click PATH | press PATH | drag PATH DX DY | release PATH | " +
+                        "key K | contact PATH PATH | activate PATH | show [PATH] | quit";
 
     public static void Main()
     {
@@ -41,6 +42,28 @@ public static class Program
                 break;
             case "click":
                 WithObject(arg, Engine.Click);
+                Engine.RunFrames(1);
+                break;
+            case "press":
+                WithObject(arg, Engine.Press);
+                Engine.RunFrames(1);
+                break;
+            case "drag":
+                string[] drag = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                WithObject(drag[0], go => Engine.Drag(go, float.Parse(drag[1], CultureInfo.InvariantCulture), float.Parse(drag[2], CultureInfo.InvariantCulture)));
+                Engine.RunFrames(1);
+                break;
+            case "release":
+                WithObject(arg, go => Engine.Release(go, false));
+                Engine.RunFrames(1);
+                break;
+            case "contact":
+                string[] pair = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                WithObject(pair[0], a => WithObject(pair[1], b => Engine.Contact(a, b)));
+                Engine.RunFrames(1);
+                break;
+            case "activate":
+                WithObject(arg, go => go.SetActive(true));
                 Engine.RunFrames(1);
                 break;
             case "key":

@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Reflection;
+using UnityEngine;
 using UnityStandIn;
 
 /// <summary>
@@ -14,6 +16,8 @@ public static class Registry
     {
         Engine.Scenes[FirstScene] = () => Engine.Build("StartUp", typeof(StartUp), typeof(Login));
         Engine.Scenes["GameMain"] = Lobby;
+        for (int map = 0; map < GameConst.allMapNames.Length; map++) Engine.Scenes["MyMap_" + map] = Map;
+        Engine.Scenes["MapNew"] = Map;
 
         // Objects the code walks up from, and objects that stand outside their panel.
         Engine.Links["MainPanel.segmentImg"] = "Canvas/MainPanel/DwBtn/segmentImg";
@@ -31,6 +35,23 @@ public static class Registry
         Engine.Names["TaskPanel.curTaskFillAmount"] = Numbered("curTaskFillAmount_", Table_task.data.Count);
         Engine.Names["TaskPrefab.allTaskIcon"] = Numbered("allTaskIcon_", Table_task.data.Count);
         Engine.Names["AchievePrefab.allAchieveIcon"] = Numbered("allAchieveIcon_", Table_achievement.data.Count);
+        // The battle screen: groups the code walks up from, the rank rows under playerParent, and
+        // the row and kill-line templates.
+        Engine.Links["BattlePanel.time"] = "~/TimeBar/time";
+        Engine.Links["BattlePanel.timeTxt"] = "~/TimeBar/timeTxt";
+        Engine.Links["BattlePanel.curGameNumInfo"] = "~/GameNum/curGameNumInfo";
+        Engine.Links["BattlePanel.speedTxt"] = "~/SpeedBar/speedTxt";
+        Engine.Links["BattlePanel.impactTxt"] = "~/ImpactBar/impactTxt";
+        Engine.Links["BattlePanel.resistanceTxt"] = "~/ResistanceBar/resistanceTxt";
+        Engine.Links["BattlePanel.allPlayerInfoParent"] = "~/playerParent";
+        Engine.Links["BattlePanel.player_0"] = "~/playerParent/player_0";
+        Engine.Links["BattlePanel.img"] = null;
+        Engine.Links["BattlePanel.uiCamera"] = null;
+        Engine.Names["BattlePanel.allSkillIcon"] = Numbered("allSkillIcon_", 7);
+        Engine.Names["Actor.allCarMaterials"] = CarMaterials();
+        Engine.Names["Actor.allKillEffect"] = Numbered("allKillEffect_", 7);
+        Engine.Names["Actor.skillModeShow"] = Numbered("skillModeShow_", 7);
+        Engine.Names["Actor.skillShowIcon"] = Numbered("skillShowIcon_", 7);
         Engine.Names["MainPanel.bgAnim"] = Numbered("bgAnim_", 4);
         // Five skins for each of the ten cars.
         // The garage's cars are its buttons, beside the divider (first) under carParent.
@@ -81,7 +102,19 @@ public static class Registry
         Prefab("Prefabs/Dialog/RewardPanelNew", typeof(RewardPanelNew), typeof(FlyCoinAni));
         Prefab("Prefabs/Dialog/StrongerPanel", typeof(StrongerPanel));
         Prefab("Prefabs/Dialog/MatchPanel", typeof(MatchPanel));
-        Prefab("Prefabs/Dialog/BattlePanel", typeof(BattlePanel));
+        Engine.Prefabs["Prefabs/Dialog/BattlePanel"] = root =>
+        {
+            Engine.Build(root, "killIcon");
+            Engine.Build(root, "killInfo/Text", typeof(UnityEngine.UI.Text));
+            Engine.Build(root, "Joystick", typeof(Joystick));
+            Engine.Build(root, "", typeof(BattlePanel));
+            root.GetComponent<BattlePanel>().playerPre.SetActive(false);
+        };
+        for (int car = 0; car < 10; car++)
+        {
+            Car(FrameWork.GameMgr.PlayerCarPath + car, typeof(Player));
+            Car(FrameWork.GameMgr.EnemyCarPath + car, typeof(Enemy), typeof(BehaviorDesigner.Runtime.BehaviorTree));
+        }
         for (int car = 0; car < 10; car++) Prefab("Prefabs/HallPanel/Car_" + car, typeof(SkinModeRote));
         Prefab("Prefabs/UIPrefabs/Tips", typeof(Tips));
         Prefab("Prefabs/UIPrefabs/TaskPrefab", typeof(TaskPrefab), typeof(FlyCoinAni));
@@ -112,6 +145,44 @@ public static class Registry
         Engine.Build("Canvas/SettingCurMapID_Test", typeof(SettingCurMapID_Test))
             .GetComponent<SettingCurMapID_Test>().curMapIDShowTxt.text = "0";
     }
+
+    /// <summary>A map scene: spawn points, four track pieces on the wall layer, the water, the edge and the camera.</summary>
+    static void Map()
+    {
+        const int players = 10;
+        var spawns = Enumerable.Range(0, players)
+            .Select(i => new Vector3(8 * Mathf.Cos(i * 2 * Mathf.PI / players), 0.5f, 8 * Mathf.Sin(i * 2 * Mathf.PI / players))).ToList();
+        BornPosition born = Engine.Build("BornPosition", typeof(BornPosition)).GetComponent<BornPosition>();
+        typeof(BornPosition).GetField("postion", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(born, spawns);
+        born.initLookAt = spawns.Select(p => new Vector3(0, 0.5f, 0)).ToList();
+        born.yPosUpZ = 12;
+        born.yPosDownZ = -12;
+        for (int i = 0; i < 4; i++)
+        {
+            GameObject piece = Engine.Build("Map/Racetrack" + i, typeof(BoxCollider));
+            piece.layer = FrameWork.MapMgr.WallLayerIndex;
+            piece.transform.position = new Vector3(i % 2 == 0 ? -10 : 10, 0, i < 2 ? 10 : -10);
+            piece.GetComponent<BoxCollider>().size = new Vector3(20, 1, 20);
+        }
+        Engine.Build("Map/Water", typeof(DeadArea), typeof(BoxCollider)).transform.position = new Vector3(0, -5, 0);
+        Engine.Build("Map/Edge", typeof(EmptyWallManager), typeof(BoxCollider));
+        GameObject camera = Engine.Build("Main Camera", typeof(Camera), typeof(Follow));
+        camera.tag = "MainCamera";
+        camera.transform.position = new Vector3(0, 30, -30);
+        Follow follow = camera.GetComponent<Follow>();
+        follow.disY = 12;
+        follow.disZ = 10;
+    }
+
+    /// <summary>A car: tagged Car, with its collider and rigidbody.</summary>
+    static void Car(string path, params Type[] components) =>
+        Engine.Prefabs[path] = root =>
+        {
+            root.tag = "Car";
+            root.AddComponent<Rigidbody>();
+            root.AddComponent<BoxCollider>().size = new Vector3(2, 1, 4);
+            Engine.Build(root, "", components);
+        };
 
     static void Prefab(string path, params Type[] components) =>
         Engine.Prefabs[path] = root => Engine.Build(root, "", components);

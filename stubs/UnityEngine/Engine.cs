@@ -533,7 +533,7 @@ namespace UnityStandIn
         internal static bool IsEngineType(Type type) => type.Assembly == typeof(Object).Assembly;
 
         static bool Serialized(FieldInfo f) =>
-            !f.IsStatic && !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
+            !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
 
         /// <summary>Gives each null serialized field of a game component a blank placeholder, as a scene would hold.</summary>
         static void Fill(Component c, int depth)
@@ -543,7 +543,8 @@ namespace UnityStandIn
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!Serialized(f)) continue;
+                    // A hidden field is never set in a scene, so it keeps its null.
+                    if (!Serialized(f) || f.IsDefined(typeof(HideInInspector), false)) continue;
                     object value = f.GetValue(c);
                     Type ft = f.FieldType;
                     string key = t.Name + "." + f.Name;
@@ -614,17 +615,18 @@ namespace UnityStandIn
             Object asset;
             if (type == typeof(GameObject) || type == typeof(Object))
             {
-                bool wasAsset = BuildingAsset;
-                BuildingAsset = true;
+                bool wasAsset = BuildingAsset, wasPlaceholder = BuildingPlaceholder;
+                BuildingAsset = BuildingPlaceholder = true;
                 try
                 {
-                    var go = new GameObject(name) { placeholder = true };
+                    var go = new GameObject(name);
                     if (Prefabs.TryGetValue(path, out Action<GameObject> fill)) Guard(() => fill(go));
                     asset = go;
                 }
                 finally
                 {
                     BuildingAsset = wasAsset;
+                    BuildingPlaceholder = wasPlaceholder;
                 }
             }
             else
