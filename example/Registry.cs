@@ -49,9 +49,17 @@ public static class Registry
         Engine.Links["BattlePanel.uiCamera"] = null;
         Engine.Names["BattlePanel.allSkillIcon"] = Numbered("allSkillIcon_", 7);
         Engine.Names["Actor.allCarMaterials"] = CarMaterials();
-        Engine.Names["Actor.allKillEffect"] = Numbered("allKillEffect_", 7);
+        // The skills' effect templates ride on each car, switched off: 0 the shield, then mine,
+        // missile, dash, freeze ball, oil drum and smoke.
+        Engine.Names["Actor.allKillEffect"] = SkillEffects;
         Engine.Names["Actor.skillModeShow"] = Numbered("skillModeShow_", 7);
         Engine.Names["Actor.skillShowIcon"] = Numbered("skillShowIcon_", 7);
+        Engine.Links["RefreshProp.allSkillProps"] = null;
+        // What the skills' effects are handed when they are made.
+        foreach (string field in new[] { "SkillEffectManager.parent", "SkillEffectManager.actor", "SkillEffectManager.cCPar",
+                     "SkillEffectDestory.actor", "MoveCurve.startPosPont", "MoveCurve.targetPosPoint" })
+            Engine.Links[field] = null;
+        Engine.Names["SaeneObstacleManager.racetrackAllObstacles"] = Obstacles;
         Engine.Names["MainPanel.bgAnim"] = Numbered("bgAnim_", 4);
         // Five skins for each of the ten cars.
         // The garage's cars are its buttons, beside the divider (first) under carParent.
@@ -110,6 +118,19 @@ public static class Registry
             Engine.Build(root, "", typeof(BattlePanel));
             root.GetComponent<BattlePanel>().playerPre.SetActive(false);
         };
+        for (int skill = 0; skill < SkillEffects.Length; skill++)
+        {
+            Engine.Prefabs["Prefabs/SkillProps/New/SkillProp_" + skill] = root =>
+            {
+                root.tag = "Prop";
+                Engine.Build(root, "", typeof(BoxCollider), typeof(Prop));
+            };
+        }
+        Engine.Prefabs[FrameWork.MapMgr.PixelPath] = root =>
+        {
+            root.tag = "Pixel";
+            Engine.Build(root, "", typeof(BoxCollider), typeof(PickUpItem));
+        };
         for (int car = 0; car < 10; car++)
         {
             Car(FrameWork.GameMgr.PlayerCarPath + car, typeof(Player));
@@ -165,6 +186,18 @@ public static class Registry
             piece.GetComponent<BoxCollider>().size = new Vector3(20, 1, 20);
         }
         Engine.Build("Map/Water", typeof(DeadArea), typeof(BoxCollider)).transform.position = new Vector3(0, -5, 0);
+        for (int i = 0; i < Obstacles.Length; i++)
+        {
+            GameObject obstacle = Engine.Build("Map/Obstacles/" + Obstacles[i], typeof(BoxCollider), typeof(Obstacle));
+            obstacle.tag = "Obstacle";
+            obstacle.transform.position = new Vector3(-6 + 6 * i, 0.5f, 4);
+        }
+        Engine.Build("Map/Obstacles", typeof(SaeneObstacleManager));
+        RefreshProp props = Engine.Build("Map/Props", typeof(RefreshProp)).GetComponent<RefreshProp>();
+        props.allSkillProps = Enumerable.Range(0, SkillEffects.Length)
+            .Select(i => Resources.Load<GameObject>("Prefabs/SkillProps/New/SkillProp_" + i)).ToArray();
+        typeof(RefreshProp).GetField("postion", BindingFlags.NonPublic | BindingFlags.Instance)
+            .SetValue(props, new[] { new Vector3(-4, 0.5f, -4), new Vector3(4, 0.5f, -4) }.ToList());
         Engine.Build("Map/Edge", typeof(EmptyWallManager), typeof(BoxCollider));
         GameObject camera = Engine.Build("Main Camera", typeof(Camera), typeof(Follow));
         camera.tag = "MainCamera";
@@ -174,14 +207,28 @@ public static class Registry
         follow.disZ = 10;
     }
 
-    /// <summary>A car: tagged Car, with its collider and rigidbody.</summary>
+    static readonly string[] SkillEffects = { "myHuDun", "DiLei", "DaoDan", "ChongCi", "BingDan", "YouQiTong", "YanWuDan" };
+    static readonly string[] Obstacles = { "tree_0", "Cone_1", "TirePile_2" };
+
+    /// <summary>
+    /// A car: tagged Car, with its collider and rigidbody, and its skills' switched-off effect
+    /// templates, models (the oil drum's and smoke's fly in a curve) and icons.
+    /// </summary>
     static void Car(string path, params Type[] components) =>
         Engine.Prefabs[path] = root =>
         {
             root.tag = "Car";
             root.AddComponent<Rigidbody>();
             root.AddComponent<BoxCollider>().size = new Vector3(2, 1, 4);
+            Engine.Build(root, SkillEffects[0], typeof(SkillEffectDestory));
+            for (int i = 1; i < SkillEffects.Length; i++) Engine.Build(root, SkillEffects[i], typeof(Rigidbody), typeof(BoxCollider), typeof(SkillEffectManager));
+            Engine.Build(root, "effectGuangQuan", typeof(SkillEffectManager));
+            Engine.Build(root, "skillModeShow_5", typeof(MoveCurve));
+            Engine.Build(root, "skillModeShow_6", typeof(MoveCurve));
             Engine.Build(root, "", components);
+            Actor actor = root.GetComponent<Actor>();
+            foreach (GameObject template in actor.allKillEffect.Concat(actor.skillModeShow).Concat(actor.skillShowIcon)) template.SetActive(false);
+            actor.effectGuangQuan.SetActive(false);
         };
 
     static void Prefab(string path, params Type[] components) =>

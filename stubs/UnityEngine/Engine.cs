@@ -548,6 +548,7 @@ namespace UnityStandIn
                     object value = f.GetValue(c);
                     Type ft = f.FieldType;
                     string key = t.Name + "." + f.Name;
+                    if (Links.TryGetValue(key, out string link) && link == null) continue;
                     if (ft.IsArray && Placeable(ft.GetElementType()) && (value == null || ((Array)value).Length == 0))
                     {
                         string[] names = ElementNames(key, f.Name);
@@ -564,8 +565,7 @@ namespace UnityStandIn
                     }
                     else if (Placeable(ft) && (value == null || (value is Object o && o == null)))
                     {
-                        if (!Links.TryGetValue(key, out string path)) f.SetValue(c, Placeholder(c, ft, f.Name, depth));
-                        else if (path != null) f.SetValue(c, Linked(c, ft, path, depth));
+                        f.SetValue(c, link != null ? Linked(c, ft, link, depth) : Placeholder(c, ft, f.Name, depth));
                     }
                 }
             }

@@ -88,6 +88,11 @@ namespace UnityEngine
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == parentT) return;
+            if (p != null && p.IsChildOf(this))
+            {
+                Debug.LogError("Cannot make " + name + " a child of its own child " + p.name);
+                return;
+            }
             Vector3 wp = position;
             Quaternion wr = rotation;
             Vector3 ws = lossyScale;
