@@ -60,6 +60,14 @@ public static class Registry
                      "SkillEffectDestory.actor", "MoveCurve.startPosPont", "MoveCurve.targetPosPoint" })
             Engine.Links[field] = null;
         Engine.Names["SaeneObstacleManager.racetrackAllObstacles"] = Obstacles;
+        Engine.Links["UpdateSprite.startBtn"] = "Canvas/MainPanel/YinDaoStartGame/yinDao_startGameBtn";
+        Engine.Names["EndPanelAnimation.allXingXingFly"] = Numbered("allXingXingFly_", 5);
+        Engine.Names["EndPanelAnimation.allXingXing"] = Numbered("allXingXing_", 5);
+        Engine.Names["EndPanelAnimation.allBaoShi"] = Numbered("allBaoShi_", 7);
+        Engine.Names["EndPanelAnimation.allChiBang"] = Numbered("allChiBang_", 7);
+        Engine.Names["EndPanelAnimation.allDwImages"] = Numbered("allDwImages_", 7);
+        Engine.Names["EndPanelAnimation.allRibbon"] = Numbered("allRibbon_", 7);
+        Engine.Names["EndPanelUpLevelAnim.allDwSprites"] = Numbered("allDwSprites_", Table_level.data.Count);
         Engine.Names["MainPanel.bgAnim"] = Numbered("bgAnim_", 4);
         // Five skins for each of the ten cars.
         // The garage's cars are its buttons, beside the divider (first) under carParent.
@@ -152,6 +160,12 @@ public static class Registry
         Engine.Build("UIRoot/DialogRoot/NormalUI");
         Engine.Build("UIRoot/DialogRoot/LoadPanelAnim", typeof(LoadPanelAnim)).SetActive(false);
         Engine.Build("UIRoot/DialogRoot/EndGetBoxAnim", typeof(EndGetBoxAnim)).SetActive(false);
+        Engine.Build("UIRoot/DialogRoot/LoadPanelAnim/LoadIcon", typeof(LoadAnim));
+        Engine.Build("UIRoot/DialogRoot/EndGetBoxAnim/lightBg", typeof(MyRote));
+        // The end screen: nothing in the code opens it, so it waits switched off until activated.
+        for (int i = 0; i < 5; i++) Engine.Build("UIRoot/DialogRoot/EndPanel/allXingXingFly_" + i, typeof(XinXinFlyAnim));
+        Engine.Build("UIRoot/DialogRoot/EndPanel", typeof(EndPanelAnimation)).SetActive(false);
+        Engine.Build("UIRoot/DialogRoot/EndPanelUpLevel", typeof(EndPanelUpLevelAnim)).SetActive(false);
         Engine.Build("UIRoot", typeof(DontDestroyOnLoad));
         Engine.Build("ModelGroup/HallCar_0", typeof(SkinModeRote));
         Engine.Build("ModelGroup/dizuoHall");
@@ -161,7 +175,10 @@ public static class Registry
         Engine.Build("ModelGroup/SkinModelCamera", typeof(UnityEngine.Camera)).SetActive(false);
         Engine.Build("ModelGroup", typeof(DontDestroyOnLoad));
         Engine.Build("SkinBG", typeof(DontDestroyOnLoad)).SetActive(false);
-        Engine.Build("Canvas/MainPanel", typeof(MainPanel));
+        Engine.Build("Canvas/MainPanel/startBtn", typeof(ButtonAnim));
+        Engine.Build("Canvas/MainPanel/YinDaoStartGame/GuideAnim", typeof(UpdateSprite));
+        Engine.Build("Canvas/MainPanel/GoldBar", typeof(GoldMainPrefabManager));
+        Engine.Build("Canvas/MainPanel", typeof(MainPanel), typeof(MatchSaveArea));
         Engine.Build("Canvas", typeof(DontDestroyOnLoad));
         Engine.Build("Canvas/SettingCurMapID_Test", typeof(SettingCurMapID_Test))
             .GetComponent<SettingCurMapID_Test>().curMapIDShowTxt.text = "0";
