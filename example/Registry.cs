@@ -14,7 +14,11 @@ public static class Registry
 
     public static void Install()
     {
-        Engine.Scenes[FirstScene] = () => Engine.Build("StartUp", typeof(StartUp), typeof(Login));
+        Engine.Scenes[FirstScene] = () =>
+        {
+            Engine.Build("StartUp", typeof(StartUp), typeof(Login));
+            Engine.Build("MyAD", typeof(MyAD), typeof(DontDestroyOnLoad));
+        };
         Engine.Scenes["GameMain"] = Lobby;
         for (int map = 0; map < GameConst.allMapNames.Length; map++) Engine.Scenes["MyMap_" + map] = Map;
         Engine.Scenes["MapNew"] = Map;
@@ -116,7 +120,16 @@ public static class Registry
             Engine.Build(root, "", typeof(BoxChouJiangPanel));
         };
         Prefab("Prefabs/Dialog/RewardPanelNew", typeof(RewardPanelNew), typeof(FlyCoinAni));
-        Prefab("Prefabs/Dialog/StrongerPanel", typeof(StrongerPanel));
+        // The boost panel: the receive button sits in its labelled frame, and the start label is
+        // known by its tag.
+        Engine.Links["StrongerPanel.receiveBtn"] = "~/receiveBtn/Button";
+        Engine.Links["StrongerPanel.titleTxt"] = "~/strongTitleTxt";
+        Engine.Prefabs["Prefabs/Dialog/StrongerPanel"] = root =>
+        {
+            Engine.Build(root, "receiveBtn", typeof(UnityEngine.UI.Text));
+            Engine.Build(root, "startLabel", typeof(UnityEngine.UI.Text)).tag = "StronggerStart";
+            Engine.Build(root, "", typeof(StrongerPanel));
+        };
         Prefab("Prefabs/Dialog/MatchPanel", typeof(MatchPanel));
         Engine.Prefabs["Prefabs/Dialog/BattlePanel"] = root =>
         {

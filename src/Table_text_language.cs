@@ -19,6 +19,7 @@ dict.Add("impactTxt", new Data("impactTxt","冲击力","Impact"));
 dict.Add("resistanceTxt", new Data("resistanceTxt","抗性","Resistance"));
 dict.Add("stabilityTxt", new Data("stabilityTxt","稳定性","Stability"));
 dict.Add("titleTxt", new Data("titleTxt","匹配中","Matching"));
+dict.Add("strongTitleTxt", new Data("strongTitleTxt","强化","Boost"));
 dict.Add("titleMTxt", new Data("titleMTxt","全属性提升50%","All stats +50%"));
 dict.Add("startBtn", new Data("startBtn","直接开始","Start"));
 dict.Add("receiveBtn", new Data("receiveBtn","免费领取","Get it free"));
