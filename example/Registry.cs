@@ -17,6 +17,10 @@ public static class Registry
         Engine.Scenes[FirstScene] = () =>
         {
             Engine.Build("StartUp", typeof(StartUp), typeof(Login));
+            // The start screen's hot-update panels, kept with the starter.
+            Engine.Build("StartUp/StartUpPanel/updateTip", typeof(StartUpTipPanel));
+            Engine.Build("StartUp/StartUpPanel/updateFail", typeof(StartUpFailPanel));
+            Engine.Build("StartUp/StartUpPanel", typeof(StartUpPanel));
             Engine.Build("MyAD", typeof(MyAD), typeof(DontDestroyOnLoad));
         };
         Engine.Scenes["GameMain"] = Lobby;

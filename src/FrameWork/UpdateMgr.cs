@@ -42,6 +42,7 @@ namespace FrameWork
         protected override void Awake()
         {
             base.Awake();
+            InitData();
         }
         /// <summary>
         /// 数据初始化
