@@ -163,6 +163,16 @@ public static class Registry
         }
         for (int car = 0; car < 10; car++) Prefab("Prefabs/HallPanel/Car_" + car, typeof(SkinModeRote));
         Prefab("Prefabs/UIPrefabs/Tips", typeof(Tips));
+        // The confirm dialog knows its buttons by their names.
+        Engine.Links["TipsUI.closeBtn"] = "~/Close";
+        Engine.Links["TipsUI.sureBtn"] = "~/Button";
+        Engine.Prefabs["Prefabs/Dialog/TipsUI"] = root =>
+        {
+            Engine.Build(root, "Close", typeof(UnityEngine.UI.Image));
+            Engine.Build(root, "Button", typeof(UnityEngine.UI.Image));
+            Engine.Build(root, "Button/Text", typeof(UnityEngine.UI.Text));
+            Engine.Build(root, "", typeof(TipsUI));
+        };
         Prefab("Prefabs/UIPrefabs/TaskPrefab", typeof(TaskPrefab), typeof(FlyCoinAni));
         Prefab("Prefabs/UIPrefabs/AchievementPrefab", typeof(AchievePrefab), typeof(FlyCoinAni));
         Prefab("Prefabs/Effect/SoundPrefab", typeof(SoundPlay));

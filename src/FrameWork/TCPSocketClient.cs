@@ -53,6 +53,7 @@ namespace FrameWork
 
         void OnConnect(IAsyncResult asr)
         {
+            client.EndConnect(asr);
             outStream = client.GetStream();
             outStream.BeginRead(byteBuffer, 0, MAX_READ, new AsyncCallback(OnRead), null);
         }
@@ -169,7 +170,7 @@ namespace FrameWork
                     Debug.Log(string.Format("====Decode====length==={0}==", length));
                     if (length > 0)
                     {
-                        reader.ReadBytes(length);
+                        return reader.ReadBytes(length);
                     }
                 }
             }

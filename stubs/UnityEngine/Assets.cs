@@ -61,11 +61,12 @@ namespace UnityEngine
 
         public string[] GetAllAssetNames() => entries.Keys.Select(k => k.ToLowerInvariant()).ToArray();
 
-        /// <summary>Finds the asset by its path or by its file name, ignoring case.</summary>
+        /// <summary>Finds the asset by its path, or by its file name with or without the extension, ignoring case.</summary>
         public T LoadAsset<T>(string name) where T : Object
         {
             string key = entries.Keys.FirstOrDefault(k => string.Equals(k, name, StringComparison.OrdinalIgnoreCase))
-                ?? entries.Keys.FirstOrDefault(k => string.Equals(Path.GetFileName(k), name, StringComparison.OrdinalIgnoreCase));
+                ?? entries.Keys.FirstOrDefault(k => string.Equals(Path.GetFileName(k), name, StringComparison.OrdinalIgnoreCase))
+                ?? entries.Keys.FirstOrDefault(k => string.Equals(Path.GetFileNameWithoutExtension(k), name, StringComparison.OrdinalIgnoreCase));
             if (key == null) return null;
             if (loaded.TryGetValue(key, out Object found)) return found as T;
             Object asset;

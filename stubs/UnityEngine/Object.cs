@@ -149,6 +149,8 @@ namespace UnityEngine
             {
                 if (type.IsInstanceOfType(c)) return c;
             }
+            // As in Unity, an object holds one graphic at most.
+            if (typeof(UnityEngine.UI.Graphic).IsAssignableFrom(type) && components.Exists(c => c is UnityEngine.UI.Graphic)) return null;
             return placeholder && Engine.IsEngineType(type) && !type.IsAbstract && !destroyed ? AddComponent(type) : null;
         }
 
