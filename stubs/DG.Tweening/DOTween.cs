@@ -190,7 +190,7 @@ namespace DG.Tweening
                         return;
                     }
                     Vector3 offset = UnityEngine.Random.insideUnitSphere * strength * (fadeOut ? 1f - p : 1f);
-                    if (snapping) offset = new Vector3(Mathf.Round(offset.x), Mathf.Round(offset.y), Mathf.Round(offset.z));
+                    if (snapping) offset = new Vector3((float)Math.Round(offset.x), (float)Math.Round(offset.y), (float)Math.Round(offset.z));
                     t.localPosition = from + offset;
                 };
             }) { ease = Ease.Linear };
