@@ -83,7 +83,8 @@ public class FrameworkTests
         {
             NetworkStream stream = server.GetStream();
             stream.ReadTimeout = 5000;
-            Thread.Sleep(100);
+            var connected = typeof(TCPSocketClient).GetField("outStream", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            for (int i = 0; i < 200 && connected.GetValue(client) == null; i++) Thread.Sleep(10);
             client.SendMessage(7, new StringValue { Value = "hi" });
 
             var reader = new BinaryReader(stream);

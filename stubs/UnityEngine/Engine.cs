@@ -577,18 +577,8 @@ namespace UnityStandIn
         static bool Placeable(Type t) => typeof(Object).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Object);
 
         /// <summary>A path starting with "~/" is below the owner's root (a prefab's own tree); others start at a scene root.</summary>
-        static Object Linked(Component owner, Type type, string path, int depth)
-        {
-            GameObject target = path.StartsWith("~/")
-                ? owner.transform.root.Find(path.Substring(2)).gameObject
-                : FindPath(path) ?? Build(path);
-            if (type == typeof(GameObject)) return target;
-            Component existing = target.components.FirstOrDefault(type.IsInstanceOfType);
-            if (existing != null) return existing;
-            Component added = target.AddComponent(type);
-            Fill(added, depth + 1);
-            return added;
-        }
+        static Object Linked(Component owner, Type type, string path, int depth) =>
+            Carried(path.StartsWith("~/") ? owner.transform.root.Find(path.Substring(2)).gameObject : FindPath(path) ?? Build(path), type, depth);
 
         static Object Placeholder(Component owner, Type type, string name, int depth)
         {
@@ -598,11 +588,16 @@ namespace UnityStandIn
                 asset.name = name;
                 return asset;
             }
-            GameObject child = owner.transform.Find(name).gameObject;
-            if (type == typeof(GameObject)) return child;
-            Component existing = child.components.FirstOrDefault(type.IsInstanceOfType);
+            return Carried(owner.transform.Find(name).gameObject, type, depth);
+        }
+
+        /// <summary>The object itself, or its component of the type, added (and filled) when missing.</summary>
+        static Object Carried(GameObject go, Type type, int depth)
+        {
+            if (type == typeof(GameObject)) return go;
+            Component existing = go.components.FirstOrDefault(type.IsInstanceOfType);
             if (existing != null) return existing;
-            Component added = child.AddComponent(type);
+            Component added = go.AddComponent(type);
             Fill(added, depth + 1);
             return added;
         }
