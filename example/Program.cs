@@ -27,6 +27,7 @@ public static class Program
             if (words[0] == "quit") break;
             Console.WriteLine("> " + line.Trim());
             Run(words[0], arg);
+            PlayerPrefs.Save();
         }
     }
 

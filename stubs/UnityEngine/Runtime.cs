@@ -50,11 +50,15 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Kept in PlayerPrefs.txt under Application.persistentDataPath: one "key=value" a line.</summary>
+    /// <summary>
+    /// Kept in PlayerPrefs.txt under Application.persistentDataPath: one "key=value" a line. As in Unity,
+    /// changes are written by Save (the start saves after each command), not on every set.
+    /// </summary>
     public static class PlayerPrefs
     {
         static Dictionary<string, string> values;
         static string loadedFrom;
+        static bool dirty;
 
         static Dictionary<string, string> Values
         {
@@ -64,6 +68,7 @@ namespace UnityEngine
                 {
                     loadedFrom = FilePath;
                     values = new Dictionary<string, string>();
+                    dirty = false;
                     if (File.Exists(loadedFrom))
                     {
                         foreach (string line in File.ReadAllLines(loadedFrom))
@@ -93,23 +98,25 @@ namespace UnityEngine
 
         public static void DeleteKey(string key)
         {
-            if (Values.Remove(key)) Save();
+            dirty |= Values.Remove(key);
         }
 
         public static void DeleteAll()
         {
             Values.Clear();
-            Save();
+            dirty = true;
         }
 
         static void Set(string key, string value)
         {
             Values[key] = value;
-            Save();
+            dirty = true;
         }
 
         public static void Save()
         {
+            if (!dirty) return;
+            dirty = false;
             Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
             var lines = new List<string>();
             foreach (KeyValuePair<string, string> kv in Values) lines.Add(kv.Key + "=" + kv.Value.Replace("\n", "\\n"));
