@@ -135,6 +135,11 @@ public static class Registry
             Engine.Build(root, "", typeof(StrongerPanel));
         };
         Prefab("Prefabs/Dialog/MatchPanel", typeof(MatchPanel));
+        Engine.Prefabs["Prefabs/Dialog/EndPanel"] = root =>
+        {
+            for (int i = 0; i < 5; i++) Engine.Build(root, "allXingXingFly_" + i, typeof(XinXinFlyAnim));
+            Engine.Build(root, "", typeof(EndPanelAnimation));
+        };
         Engine.Prefabs["Prefabs/Dialog/BattlePanel"] = root =>
         {
             Engine.Build(root, "killIcon");
@@ -181,6 +186,8 @@ public static class Registry
     /// <summary>The lobby: the roots the code finds in GameMain, each kept across scenes.</summary>
     static void Lobby()
     {
+        // Every lobby root is kept across scenes: back from a match, they are already there.
+        if (Engine.FindPath("Canvas") != null) return;
         Engine.Build("NotDestoryGameObject/DicIcon");
         Engine.Build("NotDestoryGameObject", typeof(NotDestoryGameObject), typeof(DontDestroyOnLoad));
         Engine.Build("UIRoot/UICamera", typeof(UnityEngine.Camera));
@@ -189,9 +196,6 @@ public static class Registry
         Engine.Build("UIRoot/DialogRoot/EndGetBoxAnim", typeof(EndGetBoxAnim)).SetActive(false);
         Engine.Build("UIRoot/DialogRoot/LoadPanelAnim/LoadIcon", typeof(LoadAnim));
         Engine.Build("UIRoot/DialogRoot/EndGetBoxAnim/lightBg", typeof(MyRote));
-        // The end screen: nothing in the code opens it, so it waits switched off until activated.
-        for (int i = 0; i < 5; i++) Engine.Build("UIRoot/DialogRoot/EndPanel/allXingXingFly_" + i, typeof(XinXinFlyAnim));
-        Engine.Build("UIRoot/DialogRoot/EndPanel", typeof(EndPanelAnimation)).SetActive(false);
         Engine.Build("UIRoot/DialogRoot/EndPanelUpLevel", typeof(EndPanelUpLevelAnim)).SetActive(false);
         Engine.Build("UIRoot", typeof(DontDestroyOnLoad));
         Engine.Build("ModelGroup/HallCar_0", typeof(SkinModeRote));

@@ -34,6 +34,24 @@ public static class GameRun
         Engine.RunFrames(5);
     }
 
+    /// <summary>Starts a match from the lobby and runs past loading, the camera flight and READY/GO.</summary>
+    public static Player StartMatch(Action seed = null)
+    {
+        Lobby(seed);
+        Engine.Click(Engine.FindPath("Canvas/MainPanel/startBtn"));
+        Engine.RunSeconds(10);
+        return UnityEngine.GameObject.Find("GameCar_0").GetComponent<Player>();
+    }
+
+    /// <summary>Knocks a car into the water, so the player's car leads, and runs the clock out.</summary>
+    public static void WinMatch(Action seed = null)
+    {
+        Player player = StartMatch(seed);
+        Engine.Contact(player.gameObject, UnityEngine.GameObject.Find("EnemyCar_1"));
+        Engine.Contact(UnityEngine.GameObject.Find("EnemyCar_1"), UnityEngine.GameObject.Find("Map/Water"));
+        Engine.RunSeconds(Singleton<GameData>.Instance.RetainTime + 0.05f);
+    }
+
     public static T Find<T>(string path) => Engine.FindPath(path).GetComponent<T>();
 
     public static string Text(string path) => Find<UnityEngine.UI.Text>(path).text;

@@ -7,18 +7,10 @@ public class MatchTests
 {
     const string Battle = "UIRoot/DialogRoot/NormalUI/BattlePanel/";
 
-    /// <summary>Starts a match from the lobby and runs past loading, the camera flight and READY/GO.</summary>
-    static void StartMatch()
-    {
-        GameRun.Lobby();
-        Engine.Click(Engine.FindPath("Canvas/MainPanel/startBtn"));
-        Engine.RunSeconds(10);
-    }
-
     [Fact]
     public void AMatchStartsWithTheRosterAndAKnockoutIsCredited()
     {
-        StartMatch();
+        GameRun.StartMatch();
         GameData data = Singleton<GameData>.Instance;
         Assert.Equal("MyMap_0", Engine.ActiveScene);
         Assert.True(data.IsStart);
@@ -47,7 +39,7 @@ public class MatchTests
     [Fact]
     public void TheJoystickSteersThePlayersCar()
     {
-        StartMatch();
+        GameRun.StartMatch();
         GameObject joystick = Engine.FindPath(Battle + "Joystick");
         Transform car = GameObject.Find("GameCar_0").transform;
 
@@ -62,18 +54,35 @@ public class MatchTests
     }
 
     [Fact]
-    public void TheMatchIsOverWhenTheClockRunsOutOrThePlayerFalls()
+    public void AWonMatchIsCountedAndEndsInTheLobbyAndALostOneOffersTheBoost()
     {
-        StartMatch();
-        Engine.RunSeconds(Singleton<GameData>.Instance.RetainTime + 1);
-        Assert.False(Singleton<GameData>.Instance.IsStart);
+        GameRun.WinMatch();
         Assert.True(AccountData.gameIsOver);
         Assert.Equal(0, Singleton<GameData>.Instance.RetainTime);
+        Assert.True(Engine.FindPath("UIRoot/DialogRoot/NormalUI/EndPanel").activeSelf);
+        Assert.Equal(new[] { 1, 1 }, new[] { AccountData.GetTask(0), AccountData.GetTask(1) });
+        Assert.Equal(new[] { 2, 1, 0 }, new[] { PlayerPrefs.GetInt("Level"), PlayerPrefs.GetInt("LastLevel"), PlayerPrefs.GetInt("FailCount") });
+        Assert.Equal("1_", PlayerPrefs.GetString("allBoxIndex"));
 
-        StartMatch();
+        // The end screen closes, and the lobby loads behind the 2 s loading panel.
+        Engine.RunSeconds(3);
+        Assert.Equal("GameMain", Engine.ActiveScene);
+        Assert.False(Engine.FindPath(Battle.TrimEnd('/')).activeSelf);
+        Assert.True(Engine.FindPath("Canvas/MainPanel/startBtn").activeSelf);
+        Assert.Equal("黑铁2", GameRun.Text("Canvas/MainPanel/curDwTxt"));
+        Assert.Equal("0", GameRun.Text("Canvas/MainPanel/boxIndexTxt"));
+        Engine.RunSeconds(5);
+        Assert.True(Engine.FindPath("UIRoot/DialogRoot/EndPanelUpLevel").activeSelf);
+        Assert.Equal("1", GameRun.Text("Canvas/MainPanel/boxIndexTxt"));
+
+        Engine.Click(Engine.FindPath("Canvas/MainPanel/startBtn"));
+        Engine.RunSeconds(10);
         Engine.Contact(GameObject.Find("GameCar_0"), GameObject.Find("Map/Water"));
-        Engine.RunFrames(2);
-        Assert.False(Singleton<GameData>.Instance.IsStart);
-        Assert.True(AccountData.gameIsOver);
+        Engine.RunSeconds(3);
+        Assert.Equal("GameMain", Engine.ActiveScene);
+        Assert.Equal(new[] { 2, 1 }, new[] { PlayerPrefs.GetInt("Level"), PlayerPrefs.GetInt("FailCount") });
+        Engine.Click(Engine.FindPath("Canvas/MainPanel/startBtn"));
+        Assert.True(Engine.FindPath("UIRoot/DialogRoot/NormalUI/StrongerPanel").activeSelf);
+        Assert.Empty(Engine.Errors);
     }
 }

@@ -6,18 +6,10 @@ using Xunit;
 
 public class SkillTests
 {
-    static Player StartMatch()
-    {
-        GameRun.Lobby();
-        Engine.Click(Engine.FindPath("Canvas/MainPanel/startBtn"));
-        Engine.RunSeconds(10);
-        return GameObject.Find("GameCar_0").GetComponent<Player>();
-    }
-
     [Fact]
     public void BreakingAnObstacleCountsTheTaskAndLeavesPixelsThatAddMass()
     {
-        Player player = StartMatch();
+        Player player = GameRun.StartMatch();
         Engine.Contact(player.gameObject, Engine.FindPath("Map/Obstacles/tree_0"));
         Engine.RunFrames(1);
 
@@ -38,7 +30,7 @@ public class SkillTests
     [Fact]
     public void APropGivesItsSkillAndReleasingTheJoystickFiresIt()
     {
-        Player player = StartMatch();
+        Player player = GameRun.StartMatch();
         GameObject prop = Engine.FindPath("Map/Props").transform.GetChild(0).gameObject;
         int skill = int.Parse(prop.name.Split('_')[2]);
 
