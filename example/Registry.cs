@@ -54,6 +54,7 @@ public static class Registry
         Engine.Links["BattlePanel.allPlayerInfoParent"] = "~/playerParent";
         Engine.Links["BattlePanel.player_0"] = "~/playerParent/player_0";
         Engine.Links["BattlePanel.img"] = null;
+        Engine.Links["BattlePanel.gameTipTxt"] = "~/gameTip/gameTipTxt";
         Engine.Links["BattlePanel.uiCamera"] = null;
         Engine.Names["BattlePanel.allSkillIcon"] = Numbered("allSkillIcon_", 7);
         Engine.Names["Actor.allCarMaterials"] = CarMaterials();
@@ -143,7 +144,11 @@ public static class Registry
         Engine.Prefabs["Prefabs/Dialog/BattlePanel"] = root =>
         {
             Engine.Build(root, "killIcon");
-            Engine.Build(root, "killInfo/Text", typeof(UnityEngine.UI.Text));
+            // The kill line's label is named by its text key; the tip's text sits inside the tip;
+            // leftTop holds the half-extents of the screen, where the name tags show.
+            Engine.Build(root, "killInfo/kill", typeof(UnityEngine.UI.Text));
+            Engine.Build(root, "gameTip/gameTipTxt", typeof(UnityEngine.UI.Text));
+            Engine.Build(root, "SupportView/leftTop").transform.localPosition = new Vector3(-Screen.width / 2f, Screen.height / 2f, 0);
             Engine.Build(root, "Joystick", typeof(Joystick));
             Engine.Build(root, "", typeof(BattlePanel));
             root.GetComponent<BattlePanel>().playerPre.SetActive(false);
@@ -232,6 +237,8 @@ public static class Registry
             piece.layer = FrameWork.MapMgr.WallLayerIndex;
             piece.transform.position = new Vector3(i % 2 == 0 ? -10 : 10, 0, i < 2 ? 10 : -10);
             piece.GetComponent<BoxCollider>().size = new Vector3(20, 1, 20);
+            // A piece's pivot is its surface, the height cars ride at.
+            piece.GetComponent<BoxCollider>().center = new Vector3(0, -0.5f, 0);
         }
         Engine.Build("Map/Water", typeof(DeadArea), typeof(BoxCollider)).transform.position = new Vector3(0, -5, 0);
         for (int i = 0; i < Obstacles.Length; i++)
@@ -250,13 +257,15 @@ public static class Registry
         GameObject camera = Engine.Build("Main Camera", typeof(Camera), typeof(Follow));
         camera.tag = "MainCamera";
         camera.transform.position = new Vector3(0, 30, -30);
+        camera.transform.rotation = Quaternion.Euler(50, 0, 0);
         Follow follow = camera.GetComponent<Follow>();
         follow.disY = 12;
         follow.disZ = 10;
     }
 
     static readonly string[] SkillEffects = { "myHuDun", "DiLei", "DaoDan", "ChongCi", "BingDan", "YouQiTong", "YanWuDan" };
-    static readonly string[] Obstacles = { "tree_0", "Cone_1", "TirePile_2" };
+    /// <summary>The map's obstacles, each named by its Table_obstacle ID.</summary>
+    static readonly string[] Obstacles = { "tree_50", "Cone_8", "TirePile_9" };
 
     /// <summary>
     /// A car: tagged Car, with its collider and rigidbody, and its skills' switched-off effect
@@ -269,8 +278,16 @@ public static class Registry
             root.AddComponent<Rigidbody>();
             root.AddComponent<BoxCollider>().size = new Vector3(2, 1, 4);
             Engine.Build(root, SkillEffects[0], typeof(SkillEffectDestory));
-            for (int i = 1; i < SkillEffects.Length; i++) Engine.Build(root, SkillEffects[i], typeof(Rigidbody), typeof(BoxCollider), typeof(SkillEffectManager));
+            // The missile, the freeze ball and the two zones hit as triggers; the mine by collision.
+            for (int i = 1; i < SkillEffects.Length; i++)
+                Engine.Build(root, SkillEffects[i], typeof(Rigidbody), typeof(BoxCollider), typeof(SkillEffectManager))
+                    .GetComponent<BoxCollider>().isTrigger = i == 2 || i >= 4;
             Engine.Build(root, "effectGuangQuan", typeof(SkillEffectManager));
+            foreach (SkillEffectManager effect in root.GetComponentsInChildren<SkillEffectManager>())
+            {
+                effect.moveSpeed = 30;
+                effect.showTime = 3;
+            }
             Engine.Build(root, "skillModeShow_5", typeof(MoveCurve));
             Engine.Build(root, "skillModeShow_6", typeof(MoveCurve));
             Engine.Build(root, "", components);

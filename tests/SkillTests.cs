@@ -10,20 +10,20 @@ public class SkillTests
     public void BreakingAnObstacleCountsTheTaskAndLeavesPixelsThatAddMass()
     {
         Player player = GameRun.StartMatch();
-        Engine.Contact(player.gameObject, Engine.FindPath("Map/Obstacles/tree_0"));
+        Engine.Contact(player.gameObject, Engine.FindPath("Map/Obstacles/tree_50"));
         Engine.RunFrames(1);
 
         Assert.Equal(1, AccountData.GetTask(3));
         Assert.Equal(1, AccountData.GetAchieve(3));
         var pixels = Singleton<GameData>.Instance.PickUpItemList;
-        Assert.Equal(Table_obstacle.data[1].obstacle_number, pixels.Count);
+        Assert.Equal(Table_obstacle.data[50].obstacle_number, pixels.Count);
 
         Engine.Contact(player.gameObject, pixels[0].gameObject);
         Assert.Equal(GameConst.car_initial_quality + GameConst.block_quality, player.data.Quality);
-        Assert.Equal(Table_obstacle.data[1].obstacle_number - 1, pixels.Count);
+        Assert.Equal(Table_obstacle.data[50].obstacle_number - 1, pixels.Count);
 
         Engine.RunSeconds(1.5f);
-        Assert.True(Engine.FindPath("Map/Obstacles/tree_0") == null || !Engine.FindPath("Map/Obstacles/tree_0").activeSelf);
+        Assert.True(Engine.FindPath("Map/Obstacles/tree_50") == null || !Engine.FindPath("Map/Obstacles/tree_50").activeSelf);
         Assert.Empty(Engine.Errors);
     }
 
@@ -51,6 +51,38 @@ public class SkillTests
 
         Engine.RunSeconds(11);
         Assert.Equal(2, Engine.FindPath("Map/Props").transform.childCount);
+        Assert.Empty(Engine.Errors);
+    }
+
+    /// <summary>Takes the prop at path and fires its skill with the joystick.</summary>
+    static void Fire(Player player, string prop)
+    {
+        Engine.Contact(player.gameObject, Engine.FindPath(prop));
+        Engine.RunFrames(2);
+        GameObject joystick = Engine.FindPath("UIRoot/DialogRoot/NormalUI/BattlePanel/Joystick");
+        Engine.Press(joystick);
+        Engine.Release(joystick, false);
+    }
+
+    [Fact]
+    public void TheMineIsPlacedOnTheTrackAndAMissileHitCreditsTheShooter()
+    {
+        Fire(GameRun.StartMatch(() => PlayerPrefs.SetString("UnlockKillIndex", "1")), "Map/Props/0_SkillProp_1");
+        Assert.False(AccountData.killIsProp);
+        Assert.True(GameObject.Find("DiLei").activeInHierarchy);
+
+        Player player = GameRun.StartMatch();
+        Fire(player, "Map/Props/0_SkillProp_2");
+        GameObject missile = GameObject.Find("DaoDan");
+        Vector3 from = missile.transform.position;
+        Engine.RunSeconds(0.5f);
+        Assert.True(Vector3.Distance(from, missile.transform.position) > 5);
+        GameObject enemy = GameObject.Find("EnemyCar_5");
+        Engine.Contact(missile, enemy);
+        Engine.Contact(enemy, GameObject.Find("Map/Water"));
+        Engine.RunFrames(2);
+        Assert.Equal(2 * GameConst.car_initial_quality, player.data.Quality);
+        Assert.Equal(1, Singleton<GameData>.Instance.KillNumber);
         Assert.Empty(Engine.Errors);
     }
 }

@@ -37,7 +37,6 @@ namespace FrameWork
             for (int i = 1; i < AccountData.curGamePlayerNums; i++)
             {
                 GameObject enemy = SpawnCar(EnemyCarPath + Random.Range(0, AccountData.carNums), "EnemyCar_" + i, i);
-                enemy.GetComponent<Enemy>().enabled = false;
                 gameData.saveAllEnemy.Add(enemy);
             }
 

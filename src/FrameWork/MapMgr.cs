@@ -43,19 +43,16 @@ namespace FrameWork
         }
 
         /// <summary>
-        /// Scatters the obstacle's pixels (Table_obstacle's obstacle_number for its name, else one)
-        /// around pos, as mass pickups.
+        /// Scatters the obstacle's pixels around pos, as mass pickups: Table_obstacle's obstacle_number
+        /// for the ID that ends the obstacle's name (name_ID), else one.
         /// </summary>
         public void CreatPixel(Vector3 pos, GameObject obstacle)
         {
             int number = 1;
-            foreach (Table_obstacle.Data row in Table_obstacle.data.Values)
+            Table_obstacle.Data row;
+            if (int.TryParse(obstacle.name.Substring(obstacle.name.LastIndexOf('_') + 1), out int id) && Table_obstacle.data.TryGetValue(id, out row))
             {
-                if (obstacle.name.StartsWith(row.obstacle_name))
-                {
-                    number = row.obstacle_number;
-                    break;
-                }
+                number = row.obstacle_number;
             }
 
             GameObject prefab = Resources.Load<GameObject>(PixelPath);
@@ -63,8 +60,7 @@ namespace FrameWork
             {
                 Vector3 offset = Random.insideUnitSphere * 2f;
                 offset.y = 0;
-                GameObject pixel = MonoSingleton<PoolMgr>.Instance.GetGameObject(prefab, pos + offset);
-                pixel.tag = "Pixel";
+                MonoSingleton<PoolMgr>.Instance.GetGameObject(prefab, pos + offset);
             }
         }
     }

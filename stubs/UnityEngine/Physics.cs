@@ -1,5 +1,6 @@
-// Stand-in for Unity's physics: rigidbodies and colliders hold their settings, Raycast hits nothing, and
-// a contact or trigger between two objects is sent to both when the start reports it (Engine.Contact).
+// Stand-in for Unity's physics: rigidbodies and colliders hold their settings, rays are a query of the
+// colliders' bounds (nothing is simulated), and a contact or trigger between two objects is sent to both
+// when the start reports it (Engine.Contact).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -96,19 +97,24 @@ namespace UnityEngine
         public Vector3 direction { get; set; }
     }
 
-    /// <summary>No physics is simulated: rays and casts hit nothing.</summary>
+    /// <summary>No physics is simulated: rays are a query of the enabled colliders' bounds.</summary>
     public static class Physics
     {
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) =>
+            Raycast(origin, direction, out hitInfo, maxDistance, ~0);
+
+        /// <summary>The nearest hit of RaycastAll's query.</summary>
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
-            hitInfo = default(RaycastHit);
-            return false;
+            RaycastHit[] hits = RaycastAll(origin, direction, maxDistance, layerMask);
+            hitInfo = hits.Length > 0 ? hits[0] : default(RaycastHit);
+            return hits.Length > 0;
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) =>
-            Raycast(origin, direction, out hitInfo, maxDistance);
-
-        /// <summary>A scene query, not simulation: every enabled collider on the layers whose bounds the ray crosses, nearest first.</summary>
+        /// <summary>
+        /// A scene query, not simulation: every enabled collider on the layers whose bounds the ray crosses, nearest
+        /// first; as in Unity, a collider the ray starts inside is not hit.
+        /// </summary>
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
         {
             var hits = new List<(float, RaycastHit)>();
@@ -118,13 +124,16 @@ namespace UnityEngine
                 if ((layerMask & (1 << go.layer)) == 0) continue;
                 foreach (Collider c in go.GetComponents<Collider>())
                 {
-                    if (c.enabled && Enters(c.bounds, origin, d, maxDistance, out float t))
+                    if (c.enabled && !Inside(c.bounds, origin) && Enters(c.bounds, origin, d, maxDistance, out float t))
                         hits.Add((t, new RaycastHit { collider = c, point = origin + d * t }));
                 }
             }
             hits.Sort((a, b) => a.Item1.CompareTo(b.Item1));
             return hits.ConvertAll(h => h.Item2).ToArray();
         }
+
+        static bool Inside(Bounds b, Vector3 p) =>
+            p.x > b.min.x && p.x < b.max.x && p.y > b.min.y && p.y < b.max.y && p.z > b.min.z && p.z < b.max.z;
 
         static bool Enters(Bounds b, Vector3 o, Vector3 d, float max, out float near)
         {
