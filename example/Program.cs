@@ -11,7 +11,7 @@ using UnityStandIn;
 public static class Program
 {
     const string Help = "commands: frames N | seconds S | click PATH | press PATH | drag PATH DX DY | release PATH | " +
-                        "key K | contact PATH PATH | activate PATH | show [PATH] | quit";
+                        "key K | contact PATH PATH | activate PATH | open NAME | show [PATH] | quit";
 
     public static void Main()
     {
@@ -65,6 +65,10 @@ public static class Program
                 break;
             case "activate":
                 WithObject(arg, go => go.SetActive(true));
+                Engine.RunFrames(1);
+                break;
+            case "open":
+                Engine.Guard(() => FrameWork.Singleton<FrameWork.UIMgr>.Instance.OpenUI(arg));
                 Engine.RunFrames(1);
                 break;
             case "key":

@@ -16,7 +16,7 @@ public static class Registry
     {
         Engine.Scenes[FirstScene] = () =>
         {
-            Engine.Build("StartUp", typeof(StartUp), typeof(Login));
+            Engine.Build("StartUp", typeof(StartUp), typeof(Login), typeof(DontDestroyOnLoad));
             // The start screen's hot-update panels, kept with the starter.
             Engine.Build("StartUp/StartUpPanel/updateTip", typeof(StartUpTipPanel));
             Engine.Build("StartUp/StartUpPanel/updateFail", typeof(StartUpFailPanel));
@@ -28,6 +28,10 @@ public static class Registry
         Engine.Scenes["MapNew"] = Map;
 
         // Objects the code walks up from, and objects that stand outside their panel.
+        // The start screen's texts sit in the groups that show them.
+        Engine.Links["StartUpPanel.failText"] = "~/StartUpPanel/updateFail/failText";
+        Engine.Links["StartUpPanel.updateProgress"] = "~/StartUpPanel/updateInfo/updateProgress";
+        Engine.Links["StartUpPanel.progressImg"] = "~/StartUpPanel/updateInfo/progressImg";
         Engine.Links["MainPanel.segmentImg"] = "Canvas/MainPanel/DwBtn/segmentImg";
         Engine.Links["MainPanel.yinDao_startGameBtn"] = "Canvas/MainPanel/YinDaoStartGame/yinDao_startGameBtn";
         Engine.Links["MainPanel.yinDao_taskBtn"] = "Canvas/MainPanel/YinDaoTask/yinDao_taskBtn";
@@ -97,7 +101,7 @@ public static class Registry
         Engine.Names["MainPanel.allCarMaterials"] = CarMaterials();
 
         Prefab("Prefabs/Dialog/SettingPanel", typeof(SetUpPanel));
-        Prefab("Prefabs/Dialog/RemodelPanel", typeof(RemodelPanel));
+        Guided("Prefabs/Dialog/RemodelPanel", typeof(RemodelPanel), "YinDaoBack", "YinDaoUpLevel");
         Engine.Prefabs["Prefabs/Dialog/GaragePanel"] = root =>
         {
             Engine.Build(root, "carParent/lineBg");
@@ -108,7 +112,7 @@ public static class Registry
             Engine.Build(root, "", typeof(SkinPanel));
             foreach (UnityEngine.GameObject tip in root.GetComponent<SkinPanel>().allTipPanel) tip.SetActive(false);
         };
-        Prefab("Prefabs/Dialog/TaskPanel", typeof(TaskPanel));
+        Guided("Prefabs/Dialog/TaskPanel", typeof(TaskPanel), "YinDaoTask", "YinDaoBack");
         Prefab("Prefabs/Dialog/AchievementPanel", typeof(AchievementPanel));
         // Each map's first child is its lock.
         Engine.Prefabs["Prefabs/Dialog/MapPanel"] = root =>
@@ -116,7 +120,13 @@ public static class Registry
             for (int i = 0; i < 4; i++) Engine.Build(root, "grids_" + i + "/Lock");
             Engine.Build(root, "", typeof(MapPanel));
         };
-        Prefab("Prefabs/Dialog/UnLockDwPanel", typeof(UnLockDwPanel));
+        // The rank ladder's guide and its rows' reward tips wait hidden.
+        Engine.Prefabs["Prefabs/Dialog/UnLockDwPanel"] = root =>
+        {
+            for (int i = 0; i < Table_level.data.Count; i++) Engine.Build(root, "allDwItems_" + i + "/Tip").SetActive(false);
+            Engine.Build(root, "DwYinDao").SetActive(false);
+            Engine.Build(root, "", typeof(UnLockDwPanel));
+        };
         Prefab("Prefabs/Dialog/RankPanel", typeof(RankPanel));
         Engine.Names["BoxChouJiangPanel.allCarMaterials"] = CarMaterials();
         Engine.Prefabs["Prefabs/Dialog/BoxChouJiang"] = root =>
@@ -125,15 +135,17 @@ public static class Registry
             Engine.Build(root, "", typeof(BoxChouJiangPanel));
         };
         Prefab("Prefabs/Dialog/RewardPanelNew", typeof(RewardPanelNew), typeof(FlyCoinAni));
-        // The boost panel: the receive button sits in its labelled frame, and the start label is
-        // known by its tag.
+        // The boost panel: the receive button sits in its labelled frame; the start text is known by
+        // its tag, and with its Button off the panel takes its click.
         Engine.Links["StrongerPanel.receiveBtn"] = "~/receiveBtn/Button";
         Engine.Links["StrongerPanel.titleTxt"] = "~/strongTitleTxt";
         Engine.Prefabs["Prefabs/Dialog/StrongerPanel"] = root =>
         {
             Engine.Build(root, "receiveBtn", typeof(UnityEngine.UI.Text));
-            Engine.Build(root, "startLabel", typeof(UnityEngine.UI.Text)).tag = "StronggerStart";
             Engine.Build(root, "", typeof(StrongerPanel));
+            GameObject start = root.GetComponent<StrongerPanel>().startBtn.gameObject;
+            start.tag = "StronggerStart";
+            start.GetComponent<UnityEngine.UI.Button>().enabled = false;
         };
         Prefab("Prefabs/Dialog/MatchPanel", typeof(MatchPanel));
         Engine.Prefabs["Prefabs/Dialog/EndPanel"] = root =>
@@ -214,7 +226,10 @@ public static class Registry
         Engine.Build("Canvas/MainPanel/startBtn", typeof(ButtonAnim));
         Engine.Build("Canvas/MainPanel/YinDaoStartGame/GuideAnim", typeof(UpdateSprite));
         Engine.Build("Canvas/MainPanel/GoldBar", typeof(GoldMainPrefabManager));
+        Engine.Build("Canvas/MainPanel/OnlineReward", typeof(SkillCoolingManager));
         Engine.Build("Canvas/MainPanel", typeof(MainPanel), typeof(MatchSaveArea));
+        // The tutorial's pointers wait hidden until their step shows them.
+        foreach (string guide in new[] { "YinDaoStartGame", "YinDaoTask", "YinDaoUpLevel" }) Engine.FindPath("Canvas/MainPanel/" + guide).SetActive(false);
         Engine.Build("Canvas", typeof(DontDestroyOnLoad));
         Engine.Build("Canvas/SettingCurMapID_Test", typeof(SettingCurMapID_Test))
             .GetComponent<SettingCurMapID_Test>().curMapIDShowTxt.text = "0";
@@ -298,6 +313,14 @@ public static class Registry
 
     static void Prefab(string path, params Type[] components) =>
         Engine.Prefabs[path] = root => Engine.Build(root, "", components);
+
+    /// <summary>A panel whose tutorial pointer groups wait hidden until their step shows them.</summary>
+    static void Guided(string path, Type panel, params string[] guides) =>
+        Engine.Prefabs[path] = root =>
+        {
+            Engine.Build(root, "", panel);
+            foreach (string guide in guides) root.transform.Find(guide).gameObject.SetActive(false);
+        };
 
     static string[] Numbered(string prefix, int count, string suffix = "") =>
         Enumerable.Range(0, count).Select(i => prefix + i + suffix).ToArray();

@@ -756,6 +756,7 @@ public class AccountData
         Singleton<DelegateMgr>.Instance.updateUpTipIcon?.Invoke();
         Singleton<DelegateMgr>.Instance.updateGoldTxt_TaskPanel?.Invoke(gold);
         Singleton<DelegateMgr>.Instance.updateGoldTxt_SkinPanel?.Invoke(gold);
+        Singleton<DelegateMgr>.Instance.updateGoldTxt_AchievementPanel?.Invoke(gold);
         PlayerPrefs.SetInt("Gold", gold);
     }
 
@@ -769,6 +770,7 @@ public class AccountData
         Singleton<DelegateMgr>.Instance.updateDiamondNumTxt?.Invoke(diamondNum);
         Singleton<DelegateMgr>.Instance.updateDiamondTxt_TaskPanel?.Invoke(diamondNum);
         Singleton<DelegateMgr>.Instance.updateDiamondTxt_SkinPanel?.Invoke(diamondNum);
+        Singleton<DelegateMgr>.Instance.updateDiamondTxt_AchievementPanel?.Invoke(diamondNum);
         PlayerPrefs.SetInt("diamondNum",diamondNum);
     }
     #endregion

@@ -6,7 +6,6 @@ public class StartUp : MonoBehaviour
 
     void Awake()
     {
-        DontDestroyOnLoad(gameObject);
     }
 
     void Update()

@@ -44,7 +44,7 @@ public class AdTests
     public void TheStartLabelStartsWithoutTheBoost()
     {
         OpenBoost();
-        Engine.Click(Engine.FindPath(Panel + "/startLabel"));
+        Engine.Click(Engine.FindPath(Panel + "/startBtn"));
         Engine.RunSeconds(10);
 
         Assert.False(Singleton<GameData>.Instance.Stronger);

@@ -79,10 +79,18 @@ public class BoxTests
     }
 
     [Fact]
-    public void TheFreeRewardGrowsAndPaysAsTheCoinsLand()
+    public void TheOnlineRewardWaitsItsTimeThenGrowsAndPaysAsTheCoinsLand()
     {
-        GameRun.Lobby();
-        GameObject panel = Singleton<UIMgr>.Instance.OpenUI("RewardPanelNew");
+        GameRun.Lobby(() => PlayerPrefs.SetFloat("currentTime", GameConst.unlock_time - 1));
+        Engine.Click(Engine.FindPath(Main + "OnlineReward/clickTip"));
+        Assert.Equal("领取时间未到", GameRun.Text(Dialogs + "Tips(Clone)/text"));
+        Engine.Click(Engine.FindPath(Main + "OnlineReward/onlineRewardBtn"));
+        Assert.Null(Engine.FindPath(Dialogs + "RewardPanelNew"));
+
+        Engine.RunSeconds(1.1f);
+        Assert.False(Engine.FindPath(Main + "OnlineReward/clickTip").activeSelf);
+        Engine.Click(Engine.FindPath(Main + "OnlineReward/onlineRewardBtn"));
+        GameObject panel = Engine.FindPath(Dialogs + "RewardPanelNew");
         Assert.Equal(1, PlayerPrefs.GetInt("GetFreeAwardNum"));
         int first = int.Parse(GameRun.Text(Dialogs + "RewardPanelNew/getGoldNumText").TrimStart('+'));
         Assert.InRange(first, 250 + 180, 350 + 220);
@@ -96,7 +104,8 @@ public class BoxTests
 
         Engine.Click(Engine.FindPath(Dialogs + "RewardPanelNew/closeBtn"));
         Assert.False(panel.activeSelf);
-        Singleton<UIMgr>.Instance.OpenUI("RewardPanelNew");
+        Engine.PressKey(KeyCode.G);
+        Engine.RunFrames(1);
         Assert.Equal(2, PlayerPrefs.GetInt("GetFreeAwardNum"));
         Assert.InRange(int.Parse(GameRun.Text(Dialogs + "RewardPanelNew/getGoldNumText").TrimStart('+')), 250 + 360, 350 + 440);
     }

@@ -119,6 +119,6 @@ public class HotUpdateTests : IDisposable
         RunUntil(() => Engine.FindPath(Panel + "updateFail").activeSelf);
 
         Assert.True(Engine.FindPath(Panel + "updateFail").activeSelf);
-        Assert.Contains("404", GameRun.Text(Panel + "failText"));
+        Assert.Contains("404", GameRun.Text(Panel + "updateFail/failText"));
     }
 }
