@@ -531,6 +531,8 @@ public class AccountData
                 PlayerPrefs.SetInt("achieveIndex_" + id, curIndex);
                 break;
         }
+        // The stage in memory stays on the table, as the saved one does.
+        allAchieveCurIndex[id] = Mathf.Min(allAchieveCurIndex[id], dataStep.Count - 1);
         Singleton<DelegateMgr>.Instance.taskTipAnim?.Invoke();
     }
 

@@ -138,14 +138,15 @@ public class AchievePrefab : MonoBehaviour
            }
 
            //  重新刷新达成目标数量   如果成就累计量已经达到最大 标记为已拿取成就
-           if (indexMoneyNum >= taskData.ach_money_number.Count)
+           if (indexMoneyNum >= taskData.ach_money_number.Count - 1)
            {
                PlayerPrefs.SetInt("achieve_" + index, 1);
            }
 
            //  累加成就
+           int shownIndex = indexMoneyNum;
            AccountData.ChangeAchieve(index, true);
-           // The progress text and the reward paid below both read this updated tier.
+           // The progress text reads the updated tier; the reward paid below is the tier that was shown.
            indexMoneyNum = AccountData.allAchieveCurIndex[index];
            progressTxt.text = AccountData.GetAchieve(index) + "/" + taskData.ach_number[indexMoneyNum];
            progressImg.fillAmount = (float)AccountData.GetAchieve(index) / taskData.ach_number[indexMoneyNum];
@@ -166,13 +167,13 @@ public class AchievePrefab : MonoBehaviour
            if (taskData.ach_money_type == 0)
            {
                //  记录获得的金币
-               AccountData.ChangeGold(taskData.ach_money_number[indexMoneyNum]);
+               AccountData.ChangeGold(taskData.ach_money_number[shownIndex]);
                flyCoinAni.coinObjPrefab = goldPrefab; flyCoinAni.toPosObj = goldTargetPoint.gameObject;
            }
            else
            {
                //  记录获得的钻石
-               AccountData.ChangeDiamond(taskData.ach_money_number[indexMoneyNum]);
+               AccountData.ChangeDiamond(taskData.ach_money_number[shownIndex]);
                flyCoinAni.coinObjPrefab = dialmondPrefab; flyCoinAni.toPosObj = dialmondTargetPoint.gameObject;
            }
 

@@ -54,25 +54,37 @@ public class TaskTests
         Assert.Equal("完成任务即可获得奖励", GameRun.Text("UIRoot/DialogRoot/NormalUI/Tips(Clone)/text"));
     }
 
-    [Fact]
-    public void AnAchievementStageClaimAdvancesTheStageAndPays()
+    /// <summary>Opens the achievement panel by name, as the start's open command does, and claims row 0.</summary>
+    static AchievePrefab ClaimGamesAchievement(Action seed)
     {
-        GameRun.Lobby();
-        int target = Table_achievement.data[5].ach_number[0];
-        for (int i = 0; i < target; i++) AccountData.ChangeAchieve(5);
-        Engine.Click(Engine.FindPath("Canvas/MainPanel/taskBtn"));
-        Engine.RunFrames(2);
-        Engine.Click(Engine.FindPath(Panel + "openAchieveBtn"));
+        GameRun.Lobby(seed);
+        GameObject panel = FrameWork.Singleton<FrameWork.UIMgr>.Instance.OpenUI("AchievementPanel");
         Engine.RunFrames(1);
-        AchievePrefab row = Row<AchievePrefab>(5);
-
+        AchievePrefab row = panel.GetComponentsInChildren<AchievePrefab>().First(r => r.index == 0);
         Engine.Click(row.receiveBtn.gameObject);
-        Engine.Click(row.receiveBtn.gameObject);
+        return row;
+    }
 
-        Assert.Equal(1, AccountData.allAchieveCurIndex[5]);
-        Assert.Equal(Table_achievement.data[5].ach_money_number[1], AccountData.diamondNum);
-        Assert.Equal(target + "/" + Table_achievement.data[5].ach_number[1], row.progressTxt.text);
-        Assert.False(Engine.FindPath(Panel + "TaskScroll").activeSelf);
+    [Fact]
+    public void AnAchievementClaimPaysTheStageShownAndTheLastStageIsTaken()
+    {
+        ClaimGamesAchievement(() => PlayerPrefs.SetInt("DailyGameCount_achieve", 30));
+        Assert.Equal(20, AccountData.diamondNum);
+        Assert.Equal("20", GameRun.Text("UIRoot/DialogRoot/NormalUI/AchievementPanel/diamondTxt"));
+        Assert.Equal(0, PlayerPrefs.GetInt("achieve_0"));
+
+        AchievePrefab row = ClaimGamesAchievement(() =>
+        {
+            PlayerPrefs.SetInt("achieveIndex_0", 2);
+            PlayerPrefs.SetInt("DailyGameCount_achieve", 100);
+        });
+        Assert.Equal(100, AccountData.diamondNum);
+        Assert.Equal(1, PlayerPrefs.GetInt("achieve_0"));
+        Assert.False(row.receiveBtn.enabled);
+        row.gameObject.SetActive(false);
+        row.gameObject.SetActive(true);
+        Assert.False(row.receiveBtn.enabled);
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
