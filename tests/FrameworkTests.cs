@@ -50,12 +50,13 @@ public class FrameworkTests
     {
         GameRun.Lobby();
         string data = Utils.DataPath;
-        Bundle(data + "/StreamingAssets", ("AssetBundleManifest", "ui.asset: common.asset"));
+        Bundle(data + "/StreamingAssets", ("AssetBundleManifest", "ui.asset: common.asset\nhud.asset: common.asset"));
         Bundle(data + "/AndroidRes/AndroidRes", ("AssetBundleManifest", ""));
         Bundle(data + "/AndroidRes/Arena.unity", ("Arena.unity", "scene"));
         File.WriteAllText(data + "/files.txt", "ui.asset|0\ncommon.asset|0");
         Bundle(data + "/ui.asset", ("Assets/UI/Panel.prefab", "panel"), ("Assets/UI/Notice.txt", "hello"));
         Bundle(data + "/common.asset", ("Assets/Common/Font.txt", "font"));
+        Bundle(data + "/hud.asset", ("Assets/HUD/Bar.prefab", "bar"));
 
         ResourceMgr.Instance.Initialize();
         TextAsset notice = null;
@@ -66,27 +67,47 @@ public class FrameworkTests
 
         Assert.Equal("hello", notice.text);
         Assert.Equal("Panel", panel.name);
+
+        // A second bundle shares the dependency already loaded.
+        GameObject bar = null;
+        ResourceMgr.Instance.LoadPrefab("HUD/Bar", g => bar = g);
+        Engine.RunFrames(3);
+        Assert.Equal("Bar", bar.name);
         Assert.True(ResourceMgr.Instance.HasUpdateScene("Arena"));
         Assert.False(ResourceMgr.Instance.HasUpdateScene("Arena"));
         Assert.Empty(Engine.Errors);
     }
 
+    /// <summary>Runs frames until the condition holds, the socket's thread working meanwhile.</summary>
+    static void RunUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 300 && !done(); i++)
+        {
+            Thread.Sleep(10);
+            Engine.RunFrames(1);
+        }
+    }
+
     [Fact]
-    public void MessagesAreFramedBothWays()
+    public void TheSocketReportsItsConnectionFramesMessagesBothWaysAndReportsARefusal()
     {
         GameRun.Lobby();
+        Assert.NotNull(NetMgr.Instance);
+        var received = new System.Collections.Generic.List<(int command, byte[] data)>();
+        Singleton<DelegateMgr>.Instance.receiveNetMessage += (command, data) => received.Add((command, data));
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
         var client = new TCPSocketClient();
-        client.ConnectServer("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+        client.ConnectServer("127.0.0.1", port);
         using (TcpClient server = listener.AcceptTcpClient())
         {
-            NetworkStream stream = server.GetStream();
-            stream.ReadTimeout = 5000;
-            var connected = typeof(TCPSocketClient).GetField("outStream", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-            for (int i = 0; i < 200 && connected.GetValue(client) == null; i++) Thread.Sleep(10);
+            RunUntil(() => received.Count > 0);
+            Assert.Equal(Protocal.Connect, received[0].command);
             client.SendMessage(7, new StringValue { Value = "hi" });
 
+            NetworkStream stream = server.GetStream();
+            stream.ReadTimeout = 5000;
             var reader = new BinaryReader(stream);
             ushort length = reader.ReadUInt16();
             Assert.Equal(7, reader.ReadInt16());
@@ -101,18 +122,18 @@ public class FrameworkTests
             writer.Write(payload.Length);
             writer.Write(payload);
             writer.Flush();
-
-            var queue = (System.Collections.Generic.Queue<System.Collections.Generic.KeyValuePair<int, byte[]>>)typeof(NetMgr)
-                .GetField("mReceiveMsg", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-            for (int i = 0; i < 200 && queue.Count == 0; i++) Thread.Sleep(10);
-            var received = queue.Peek();
-            Assert.Equal(9, received.Key);
-            Assert.Equal("back", StringValue.Parser.ParseFrom(received.Value).Value);
-            Engine.RunFrames(1);
-            Assert.Empty(queue);
+            RunUntil(() => received.Count > 1);
+            Assert.Equal(9, received[1].command);
+            Assert.Equal("back", StringValue.Parser.ParseFrom(received[1].data).Value);
         }
-        client.Close();
+        RunUntil(() => received.Count > 2);
+        Assert.Equal(Protocal.Disconnect, received[2].command);
         listener.Stop();
+
+        received.Clear();
+        new TCPSocketClient().ConnectServer("127.0.0.1", port);
+        RunUntil(() => received.Count > 0);
+        Assert.Equal(new[] { Protocal.Exception }, received.ConvertAll(r => r.command));
     }
 
     [Fact]

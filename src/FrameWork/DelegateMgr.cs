@@ -33,6 +33,7 @@ namespace FrameWork
         public Action loadStrongPanelAD;
         public Action openSkinPanel;
         public Action rEADY_Go_Anim;
+        public Action<int, byte[]> receiveNetMessage;
         public Action refreshMainPanel;
         public Action resetKillCoolTime;
         public SettingHallCarModeState settingHallCarModeState;

@@ -44,6 +44,7 @@ namespace FrameWork
 
         void Notity(int commandId, byte[] buff)
         {
+            Singleton<DelegateMgr>.Instance.receiveNetMessage?.Invoke(commandId, buff);
         }
     }
 }

@@ -118,6 +118,10 @@ namespace FrameWork
             string[] dependAbs = internalManifest.GetAllDependencies(abName);
             for (int i = 0; i < dependAbs.Length; i++)
             {
+                if (bundles.ContainsKey(dependAbs[i]))
+                {
+                    continue;
+                }
                 AssetBundleCreateRequest request = AssetBundle.LoadFromFileAsync(string.Format("{0}/{1}", resPath, dependAbs[i]));
                 yield return request;
                 AssetBundle bundle = request.assetBundle;

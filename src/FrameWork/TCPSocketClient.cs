@@ -53,8 +53,17 @@ namespace FrameWork
 
         void OnConnect(IAsyncResult asr)
         {
-            client.EndConnect(asr);
+            try
+            {
+                client.EndConnect(asr);
+            }
+            catch (Exception ex)
+            {
+                OnDisconnected(DisType.Exception, ex.Message);
+                return;
+            }
             outStream = client.GetStream();
+            NetMgr.Instance.AddEvent(Protocal.Connect, null);
             outStream.BeginRead(byteBuffer, 0, MAX_READ, new AsyncCallback(OnRead), null);
         }
         /// <summary>
@@ -92,6 +101,7 @@ namespace FrameWork
         {
             Close();
             Debug.LogError("Connection was closed by the server:>" + msg + " Distype:>" + dis);
+            NetMgr.Instance.AddEvent(dis == DisType.Exception ? (short)Protocal.Exception : (short)Protocal.Disconnect, null);
         }
 
         /// <summary>

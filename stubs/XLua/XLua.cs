@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using MoonSharp.Interpreter;
 using MoonSharp.Interpreter.Loaders;
@@ -15,6 +16,17 @@ namespace XLua
     {
         readonly Script script = new Script(CoreModules.Preset_Complete);
         readonly List<CustomLoader> loaders = new List<CustomLoader>();
+
+        /// <summary>
+        /// MoonSharp takes the engine stand-in's UnityEngine types for Unity and tries Unity's script loader; this is
+        /// not Unity, so it is told so before its first script, and runs with the loader below.
+        /// </summary>
+        static LuaEnv()
+        {
+            Type detector = typeof(Script).Assembly.GetType("MoonSharp.Interpreter.Platforms.PlatformAutoDetector");
+            detector.GetMethod("AutoDetectPlatformFlags", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            detector.GetProperty("IsRunningOnUnity").SetValue(null, false);
+        }
 
         public LuaEnv()
         {
