@@ -82,7 +82,6 @@ public static class Registry
         Engine.Names["EndPanelAnimation.allRibbon"] = Numbered("allRibbon_", 7);
         Engine.Names["EndPanelUpLevelAnim.allDwSprites"] = Numbered("allDwSprites_", Table_level.data.Count);
         Engine.Names["MainPanel.bgAnim"] = Numbered("bgAnim_", 4);
-        // Five skins for each of the ten cars.
         // The garage's cars are its buttons, beside the divider (first) under carParent.
         Engine.Names["GaragePanel.carBtns"] = Numbered("carParent/Car_", 10);
         Engine.Names["GaragePanel.allCars"] = Numbered("carParent/Car_", 10);

@@ -11,8 +11,8 @@ public class FlyCoinAni : MonoBehaviour
     public GameObject fromPosObj;
     public GameObject toPosObj;
     public GameObject parent;
-    public int coinNum = 5;
-    public float flyTime = 0.5f;
+    private const int coinNum = 5;
+    private const float flyTime = 0.5f;
 
     public void RunAni()
     {

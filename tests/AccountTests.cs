@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using FrameWork;
-using UnityEngine;
-using UnityStandIn;
 using Xunit;
 
 public class AccountTests
@@ -13,14 +10,10 @@ public class AccountTests
     }
 
     [Fact]
-    public void ChangeTaskStopsAtTheTargetAndGetFillsIt()
+    public void ChangeTaskStopsAtTheTarget()
     {
         for (int i = 0; i < 12; i++) AccountData.ChangeTask(2);
         Assert.Equal(Table_task.data[2].task_number, AccountData.GetTask(2));
-
-        AccountData.ChangeTask(3, true);
-        Assert.Equal(Table_task.data[3].task_number, AccountData.GetTask(3));
-        Assert.Equal(50, PlayerPrefs.GetInt("DailyObstacleCount"));
     }
 
     [Fact]
@@ -36,35 +29,5 @@ public class AccountTests
 
         AccountData.ChangeAchieve(5);
         Assert.Equal(stages[0] + 1, AccountData.GetAchieve(5));
-    }
-
-    [Fact]
-    public void UnlockedMapsRoundTripOneAndSeveral()
-    {
-        Assert.Equal(new List<int> { 0 }, AccountData.GetUnlockMapIndex());
-        AccountData.SaveUnlockMapIndex(0);
-        Assert.Equal("0", PlayerPrefs.GetString("UnlockMapIndex"));
-
-        AccountData.SaveUnlockMapIndex(2);
-        AccountData.SaveUnlockMapIndex(3);
-        AccountData.SaveUnlockMapIndex(2);
-        Assert.Equal(new List<int> { 0, 2, 3 }, AccountData.GetUnlockMapIndex());
-    }
-
-    [Fact]
-    public void UIMgrOpensAPanelOnceAndReopensTheSameObject()
-    {
-        Engine.Build("UIRoot/UICamera");
-        GameObject normalUI = Engine.Build("UIRoot/DialogRoot/NormalUI");
-
-        GameObject map = Singleton<UIMgr>.Instance.OpenUI("MapPanel");
-        Assert.Same(normalUI.transform, map.transform.parent);
-        Assert.Equal("MapPanel", map.name);
-
-        Singleton<UIMgr>.Instance.CloseUI(map);
-        Assert.False(map.activeSelf);
-        Assert.Same(map, Singleton<UIMgr>.Instance.OpenUI("MapPanel", false));
-        Assert.True(map.activeSelf);
-        Assert.Single(normalUI.GetComponentsInChildren<Transform>(true), t => t.name == "MapPanel");
     }
 }

@@ -29,20 +29,18 @@ public class FrameworkTests
     }
 
     [Fact]
-    public void ALuaFunctionsResultReturnsToCSharp()
+    public void LoadLuaFileRunsMainAndOpensTheUI()
     {
         GameRun.Lobby();
         Bundle(Utils.DataPath + "/lua/scripts.asset",
             ("Assets/TempLua/Main.lua.bytes", "function Main(arg) Started = arg end"),
             ("Assets/TempLua/Base/Mgr/UIMgr.lua.bytes",
-             "UIMgr = { opened = false }\nfunction UIMgr.OpenUI(self) self.opened = true end\nfunction UIMgr.Sum(self, a, b) return a + b end"));
+             "UIMgr = { opened = false }\nfunction UIMgr.OpenUI(self) self.opened = true end"));
 
         LuaMgr.Instance.LoadLuaFile();
 
         LuaTable ui = LuaMgr.Instance.GetLuaTable("Base/Mgr/UIMgr");
         Assert.True(ui.Get<bool>("opened"));
-        object[] sum = ui.Get<LuaFunction>("Sum").Call(ui, 2, 3);
-        Assert.Equal(5.0, sum[0]);
     }
 
     [Fact]

@@ -56,20 +56,28 @@ public class MatchTests
     [Fact]
     public void AWonMatchIsCountedAndEndsInTheLobbyAndALostOneOffersTheBoost()
     {
-        GameRun.WinMatch();
+        GameRun.WinMatch(() => PlayerPrefs.SetInt("Level", 8));
         Assert.True(AccountData.gameIsOver);
         Assert.Equal(0, Singleton<GameData>.Instance.RetainTime);
-        Assert.True(Engine.FindPath("UIRoot/DialogRoot/NormalUI/EndPanel").activeSelf);
         Assert.Equal(new[] { 1, 1 }, new[] { AccountData.GetTask(0), AccountData.GetTask(1) });
-        Assert.Equal(new[] { 2, 1, 0 }, new[] { PlayerPrefs.GetInt("Level"), PlayerPrefs.GetInt("LastLevel"), PlayerPrefs.GetInt("FailCount") });
+        Assert.Equal(new[] { 9, 8, 0 }, new[] { PlayerPrefs.GetInt("Level"), PlayerPrefs.GetInt("LastLevel"), PlayerPrefs.GetInt("FailCount") });
         Assert.Equal("1_", PlayerPrefs.GetString("allBoxIndex"));
 
+        // The end screen shows level 9: stars 0 and 1 lit, the gem, then star 2 flies in.
+        const string End = "UIRoot/DialogRoot/NormalUI/EndPanel/";
+        Assert.True(Engine.FindPath(End + "allXingXing_1").activeSelf);
+        Assert.False(Engine.FindPath(End + "allXingXing_2").activeSelf);
+        Assert.True(Engine.FindPath(End + "allBaoShi_1").activeSelf);
+        Engine.RunSeconds(1);
+        Assert.True(Engine.FindPath(End + "allXingXingFly_2").activeSelf);
+
         // The end screen closes, and the lobby loads behind the 2 s loading panel.
-        Engine.RunSeconds(3);
+        Engine.RunSeconds(2);
         Assert.Equal("GameMain", Engine.ActiveScene);
+        Assert.False(Engine.FindPath(End.TrimEnd('/')).activeSelf);
         Assert.False(Engine.FindPath(Battle.TrimEnd('/')).activeSelf);
         Assert.True(Engine.FindPath("Canvas/MainPanel/startBtn").activeSelf);
-        Assert.Equal("黑铁2", GameRun.Text("Canvas/MainPanel/curDwTxt"));
+        Assert.Equal(Table_level.data[9].level_name, GameRun.Text("Canvas/MainPanel/curDwTxt"));
         Assert.Equal("0", GameRun.Text("Canvas/MainPanel/boxIndexTxt"));
         Engine.RunSeconds(5);
         Assert.True(Engine.FindPath("UIRoot/DialogRoot/EndPanelUpLevel").activeSelf);
@@ -80,7 +88,7 @@ public class MatchTests
         Engine.Contact(GameObject.Find("GameCar_0"), GameObject.Find("Map/Water"));
         Engine.RunSeconds(3);
         Assert.Equal("GameMain", Engine.ActiveScene);
-        Assert.Equal(new[] { 2, 1 }, new[] { PlayerPrefs.GetInt("Level"), PlayerPrefs.GetInt("FailCount") });
+        Assert.Equal(new[] { 9, 1 }, new[] { PlayerPrefs.GetInt("Level"), PlayerPrefs.GetInt("FailCount") });
         Engine.Click(Engine.FindPath("Canvas/MainPanel/startBtn"));
         Assert.True(Engine.FindPath("UIRoot/DialogRoot/NormalUI/StrongerPanel").activeSelf);
         Assert.Empty(Engine.Errors);

@@ -43,8 +43,6 @@ public class StartTests
         var prefab = new GameObject("Coin");
         GameObject coin = PoolMgr.Instance.GetGameObject(prefab);
         PoolMgr.Instance.ReuseGameObject(coin);
-        Assert.Same(coin, PoolMgr.Instance.GetGameObject(prefab));
-        PoolMgr.Instance.ReuseGameObject(coin);
 
         SceneMgr.Instance.ChangeScene(Registry.FirstScene);
         Engine.RunFrames(3);

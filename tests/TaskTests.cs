@@ -16,6 +16,13 @@ public class TaskTests
         Engine.RunFrames(2);
     }
 
+    /// <summary>Today's login is saved, so the saved daily counts hold.</summary>
+    static void SavedToday()
+    {
+        DateTime now = DateTime.Now;
+        PlayerPrefs.SetString("LoginTime", now.Year + "/" + now.Month + "/" + now.Day);
+    }
+
     static T Row<T>(int index) where T : MonoBehaviour =>
         Engine.FindPath(Panel.TrimEnd('/')).GetComponentsInChildren<T>(true)
             .First(r => (int)r.GetType().GetField("index").GetValue(r) == index);
@@ -23,10 +30,11 @@ public class TaskTests
     [Fact]
     public void AFinishedTaskPaysItsRewardOnce()
     {
-        GameRun.Lobby();
-        AccountData.ChangeTask(0);
-        Engine.Click(Engine.FindPath("Canvas/MainPanel/taskBtn"));
-        Engine.RunFrames(2);
+        OpenTasks(() =>
+        {
+            SavedToday();
+            PlayerPrefs.SetInt("DailyGameCount", 1);
+        });
         TaskPrefab row = Row<TaskPrefab>(0);
         Assert.Equal("1/1", row.progressTxt.text);
 
@@ -90,10 +98,9 @@ public class TaskTests
     [Fact]
     public void AFullTaskBarOpensTheChestOnceADay()
     {
-        DateTime now = DateTime.Now;
         OpenTasks(() =>
         {
-            PlayerPrefs.SetString("LoginTime", now.Year + "/" + now.Month + "/" + now.Day);
+            SavedToday();
             PlayerPrefs.SetInt("taskOverNumber", Table_task.data.Count);
         });
         Button chest = GameRun.Find<Button>(Panel + "boxIconBtn");

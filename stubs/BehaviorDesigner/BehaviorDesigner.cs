@@ -4,21 +4,10 @@ namespace BehaviorDesigner.Runtime
 {
     public class BehaviorTree : UnityEngine.Behaviour
     {
-        public bool isRunning { get; private set; }
+        public void EnableBehavior() => enabled = true;
 
-        public void EnableBehavior()
-        {
-            enabled = true;
-            isRunning = true;
-        }
-
-        /// <summary>Starts the tree, as Unity's Start of an enabled tree does.</summary>
-        public void Start() => isRunning = enabled;
-
-        public void DisableBehavior()
-        {
-            isRunning = false;
-        }
+        /// <summary>Starts the tree, as Unity's Start of an enabled tree does; no tree asset is here to run.</summary>
+        public void Start() { }
     }
 }
 
@@ -32,9 +21,6 @@ namespace BehaviorDesigner.Runtime.Tasks
         public UnityEngine.Transform transform => gameObject.transform;
 
         public virtual void OnAwake() { }
-        public virtual void OnStart() { }
-        public virtual TaskStatus OnUpdate() => TaskStatus.Success;
-        public virtual void OnEnd() { }
 
         protected T GetComponent<T>() => gameObject.GetComponent<T>();
     }

@@ -60,13 +60,9 @@ namespace ByteDance.Union
         public AdSlot(string codeId, AdSlotType type, AdOrientation orientation)
         {
             CodeId = codeId;
-            Type = type;
-            Orientation = orientation;
         }
 
         public string CodeId { get; }
-        public AdSlotType Type { get; }
-        public AdOrientation Orientation { get; }
     }
 
     /// <summary>The ad network: a load is answered at once with a ready video ad.</summary>

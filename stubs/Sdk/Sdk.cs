@@ -6,15 +6,10 @@ public class Tracking
 {
     public static Tracking Instance { get; } = new Tracking();
 
-    public string appKey, channel;
     public bool printLog;
     public readonly List<string> events = new List<string>();
 
-    public void init(string appKey, string channel)
-    {
-        this.appKey = appKey;
-        this.channel = channel;
-    }
+    public void init(string appKey, string channel) { }
 
     public void setPrintLog(bool print) => printLog = print;
 

@@ -63,7 +63,6 @@ namespace UnityStandIn
             ActiveScene = "";
             Time.time = Time.unscaledTime = 0f;
             Time.frameCount = 0;
-            Time.timeScale = 1f;
         }
 
         /// <summary>Runs the game's [RuntimeInitializeOnLoadMethod]s around loading the first scene.</summary>
@@ -412,9 +411,6 @@ namespace UnityStandIn
 
         internal static void CancelInvoke(MonoBehaviour owner, string method) =>
             invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-            invokes.Any(i => i.owner == owner && i.method == method);
 
         static void RunInvokes()
         {

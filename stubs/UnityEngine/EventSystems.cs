@@ -19,7 +19,6 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        public GameObject selectedObject { get; set; }
     }
 
     public class PointerEventData : BaseEventData
@@ -27,7 +26,6 @@ namespace UnityEngine.EventSystems
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public Vector2 pressPosition { get; set; }
-        public GameObject pointerPress { get; set; }
         public GameObject pointerEnter { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
     }
@@ -93,7 +91,7 @@ namespace UnityStandIn
         }
 
         static PointerEventData Data(GameObject target) =>
-            new PointerEventData { position = pointer, pressPosition = Vector2.zero, pointerPress = target, pointerEnter = target, selectedObject = target,
+            new PointerEventData { position = pointer, pressPosition = Vector2.zero, pointerEnter = target,
                 pointerCurrentRaycast = new RaycastResult { gameObject = target } };
 
         static void Send<T>(GameObject target, Action<T> call) where T : class, IEventSystemHandler

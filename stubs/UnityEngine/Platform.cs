@@ -1,7 +1,6 @@
 // Stand-in for Unity's platform services: Random, the player's platform, vibration, the Android bridge
-// (there is no Java VM here, so calls are recorded and do nothing) and the editor attributes.
+// (there is no phone or Java VM here, so vibrating and calls do nothing) and the editor attributes.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -28,22 +27,19 @@ namespace UnityEngine
 
     public static class Handheld
     {
-        public static int vibrations;
-        public static void Vibrate() => vibrations++;
+        public static void Vibrate() { }
     }
 
     public class AndroidJavaObject : IDisposable
     {
-        public readonly List<string> calls = new List<string>();
         public AndroidJavaObject(string className, params object[] args) { }
-        public void Call(string methodName, params object[] args) => calls.Add(methodName);
+        public void Call(string methodName, params object[] args) { }
         public void Dispose() { }
     }
 
     public class AndroidJavaProxy
     {
-        public readonly string javaInterface;
-        public AndroidJavaProxy(string javaInterface) { this.javaInterface = javaInterface; }
+        public AndroidJavaProxy(string javaInterface) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }

@@ -1,6 +1,7 @@
 // Stand-in for Unity's runtime services: Time, Debug, Application, PlayerPrefs (a plain text file, one
 // key and value a line), Resources (blank placeholders), SceneManager with AsyncOperation, the yield
-// instructions of coroutines, Input and the serialization attributes.
+// instructions of coroutines, Input (keys the start presses; no axis is moved, so GetAxis is 0: only
+// wheelcontrol reads it, and no scene places wheelcontrol) and the serialization attributes.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -12,13 +13,10 @@ namespace UnityEngine
     public static class Time
     {
         public const float FrameSeconds = 1f / 30f;
-        public static float timeScale = 1f;
-        public static float deltaTime => FrameSeconds * timeScale;
+        public static float deltaTime => FrameSeconds;
         public static float unscaledDeltaTime => FrameSeconds;
-        public static float fixedDeltaTime => deltaTime;
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
-        public static float realtimeSinceStartup => unscaledTime;
         public static int frameCount { get; internal set; }
     }
 
@@ -27,7 +25,6 @@ namespace UnityEngine
         public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.WriteLine("warning: " + message);
         public static void LogError(object message) => Console.WriteLine("error: " + message);
-        public static void LogException(Exception e) => Console.WriteLine("exception: " + e);
     }
 
     public static class Application
@@ -84,7 +81,6 @@ namespace UnityEngine
 
         static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
 
-        public static bool HasKey(string key) => Values.ContainsKey(key);
         public static int GetInt(string key, int defaultValue = 0) =>
             Values.TryGetValue(key, out string v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i) ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) =>
@@ -99,12 +95,6 @@ namespace UnityEngine
         public static void DeleteKey(string key)
         {
             dirty |= Values.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            dirty = true;
         }
 
         static void Set(string key, string value)
@@ -185,22 +175,14 @@ namespace UnityEngine
     {
         internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        /// <summary>No keyboard or joystick axis is moved here.</summary>
         public static float GetAxis(string axisName) => 0f;
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     public static class SceneManager
     {
-        public static Scene GetActiveScene() => new Scene { name = Engine.ActiveScene };
-        public static void LoadScene(string sceneName) => Engine.QueueScene(sceneName);
         public static AsyncOperation LoadSceneAsync(string sceneName) => Engine.QueueScene(sceneName);
     }
 }
