@@ -36,6 +36,7 @@ public static class Registry
         Engine.Links["MainPanel.yinDao_startGameBtn"] = "Canvas/MainPanel/YinDaoStartGame/yinDao_startGameBtn";
         Engine.Links["MainPanel.yinDao_taskBtn"] = "Canvas/MainPanel/YinDaoTask/yinDao_taskBtn";
         Engine.Links["MainPanel.yinDao_upLevelBtn"] = "Canvas/MainPanel/YinDaoUpLevel/yinDao_upLevelBtn";
+        Engine.Links["MainPanel.yinDao_DwBtn"] = "Canvas/MainPanel/yinDaoDw/yinDao_DwBtn";
         Engine.Links["MainPanel.skinBg"] = "SkinBG";
         Engine.Links["RemodelPanel.yinDao_backBtn"] = "~/YinDaoBack/yinDao_backBtn";
         Engine.Links["RemodelPanel.yinDao_upLevelBtn"] = "~/YinDaoUpLevel/yinDao_upLevelBtn";
@@ -70,8 +71,11 @@ public static class Registry
         Engine.Links["RefreshProp.allSkillProps"] = null;
         // What the skills' effects are handed when they are made.
         foreach (string field in new[] { "SkillEffectManager.parent", "SkillEffectManager.actor", "SkillEffectManager.cCPar",
-                     "SkillEffectDestory.actor", "MoveCurve.startPosPont", "MoveCurve.targetPosPoint" })
+                     "SkillEffectDestory.actor", "Bingdan_hitManager.actor",
+                     "MoveCurve.startPosPont", "MoveCurve.targetPosPoint" })
             Engine.Links[field] = null;
+        // A car holds the freeze ball's impact only once it is hit.
+        Engine.Attached.Add("bingDanImpactEff");
         Engine.Names["SaeneObstacleManager.racetrackAllObstacles"] = Obstacles;
         Engine.Links["UpdateSprite.startBtn"] = "Canvas/MainPanel/YinDaoStartGame/yinDao_startGameBtn";
         Engine.Names["EndPanelAnimation.allXingXingFly"] = Numbered("allXingXingFly_", 5);
@@ -292,6 +296,8 @@ public static class Registry
             root.AddComponent<Rigidbody>();
             root.AddComponent<BoxCollider>().size = new Vector3(2, 1, 4);
             Engine.Build(root, SkillEffects[0], typeof(SkillEffectDestory));
+            // The freeze ball's impact template, which thaws the car it lands on.
+            Engine.Build(root, SkillEffects[4] + "/bingDanImpactEff", typeof(Bingdan_hitManager)).SetActive(false);
             // The missile, the freeze ball and the two zones hit as triggers; the mine by collision.
             for (int i = 1; i < SkillEffects.Length; i++)
                 Engine.Build(root, SkillEffects[i], typeof(Rigidbody), typeof(BoxCollider), typeof(SkillEffectManager))

@@ -65,7 +65,7 @@ public class SkillTests
     }
 
     [Fact]
-    public void TheMineIsPlacedOnTheTrackAndAMissileHitCreditsTheShooter()
+    public void TheMineIsPlacedOnTheTrackAMissileHitCreditsTheShooterAndAFreezeBallStopsACarForThreeSeconds()
     {
         Fire(GameRun.StartMatch(() => PlayerPrefs.SetString("UnlockKillIndex", "1")), "Map/Props/0_SkillProp_1");
         Assert.False(AccountData.killIsProp);
@@ -83,6 +83,13 @@ public class SkillTests
         Engine.RunFrames(2);
         Assert.Equal(2 * GameConst.car_initial_quality, player.data.Quality);
         Assert.Equal(1, Singleton<GameData>.Instance.KillNumber);
+
+        Fire(GameRun.StartMatch(() => PlayerPrefs.SetString("UnlockKillIndex", "4")), "Map/Props/0_SkillProp_4");
+        Engine.Contact(GameObject.Find("BingDan"), GameObject.Find("EnemyCar_1"));
+        BehaviorDesigner.Runtime.BehaviorTree tree = GameObject.Find("EnemyCar_1").GetComponent<BehaviorDesigner.Runtime.BehaviorTree>();
+        Assert.False(tree.enabled);
+        Engine.RunSeconds(3.1f);
+        Assert.True(tree.enabled);
         Assert.Empty(Engine.Errors);
     }
 }

@@ -25,6 +25,8 @@ namespace UnityStandIn
         /// not a child named after the field; null leaves the field null, as a prefab's reference to a scene object is.
         /// </summary>
         public static readonly Dictionary<string, string> Links = new Dictionary<string, string>();
+        /// <summary>The registry: names of objects the game itself attaches under others at run time, which Find then leaves missing.</summary>
+        public static readonly HashSet<string> Attached = new HashSet<string>();
         /// <summary>Every exception thrown by the game's code inside a frame, as Unity logs them.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
 

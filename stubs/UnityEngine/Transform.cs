@@ -1,6 +1,6 @@
 // Stand-in for Unity's Transform: parent and children, sibling order, Find by path, and local and world
 // position, rotation and scale. Inside a placeholder tree (design.md) Find and GetChild make the missing
-// children as blank placeholders.
+// children as blank placeholders, except those the registry names as attached by the game at run time.
 using System.Collections;
 using System.Collections.Generic;
 using UnityStandIn;
@@ -131,7 +131,7 @@ namespace UnityEngine
                 }
                 if (next == null)
                 {
-                    if (!t.gameObject.placeholder) return null;
+                    if (!t.gameObject.placeholder || (!Engine.BuildingPlaceholder && Engine.Attached.Contains(part))) return null;
                     next = Engine.MakeChild(t, part).transform;
                 }
                 t = next;
