@@ -76,6 +76,8 @@ public static class Registry
             Engine.Links[field] = null;
         // A car holds the freeze ball's impact only once it is hit.
         Engine.Attached.Add("bingDanImpactEff");
+        // The hall holds one car; the game makes the chosen one's model itself.
+        Engine.Attached.UnionWith(Numbered("HallCar_", 10));
         Engine.Names["SaeneObstacleManager.racetrackAllObstacles"] = Obstacles;
         Engine.Links["UpdateSprite.startBtn"] = "Canvas/MainPanel/YinDaoStartGame/yinDao_startGameBtn";
         Engine.Names["EndPanelAnimation.allXingXingFly"] = Numbered("allXingXingFly_", 5);

@@ -151,8 +151,6 @@ public class AccountData
 
     public static void GetAccountData()
     {
-        PlayerPrefs.DeleteKey("curCarID");
-        PlayerPrefs.DeleteKey("curCarSkinID");
         curCarMaterialIndex = PlayerPrefs.GetInt("curCarSkinID", curCarMaterialIndex);
         playerCurCarIndex = PlayerPrefs.GetInt("curCarID", playerCurCarIndex);
         language = PlayerPrefs.GetInt("Language", 0);
@@ -171,7 +169,8 @@ public class AccountData
         curMapIndex = PlayerPrefs.GetInt("curMapIndex", 0);
         // GetLoginTime stamps today's date as a side effect, so the stored daily task counts are
         // read back only when the previous stamp was also today; on a new day they are not loaded.
-        if (GetLoginTime())
+        bool sameDay = GetLoginTime();
+        if (sameDay)
         {
             dailyChampionCount = PlayerPrefs.GetInt("DailyChampionCount", 0);
             dailyGameCount = PlayerPrefs.GetInt("DailyGameCount", 0);
@@ -217,7 +216,7 @@ public class AccountData
             allAchieveCurIndex[i] = PlayerPrefs.GetInt("achieveIndex_" + i,0);
         }
 
-        if (GetLoginTime())
+        if (sameDay)
         {
             taskBoxIsGet = PlayerPrefs.GetInt("taskBoxIsGet", 0);
         }

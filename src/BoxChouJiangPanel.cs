@@ -41,6 +41,7 @@ public class BoxChouJiangPanel : BaseUI
     GameObject curCamera;
     GameObject boxAnimCreatPoint;
     GameObject yanluodi;
+    GameObject boxAnim;
     void InitPanel()
     {
         closeBtn.SetActive(false);
@@ -133,7 +134,7 @@ public class BoxChouJiangPanel : BaseUI
         switch (winType)
         {
             case 0:
-                var doncopyMode = Instantiate<GameObject>(Resources.Load<GameObject>(modePath + "boxAnimNew"), boxCarCreatPoint.transform.parent, true);
+                var doncopyMode = boxAnim = Instantiate<GameObject>(Resources.Load<GameObject>(modePath + "boxAnimNew"), boxCarCreatPoint.transform.parent, true);
                 doncopyMode.transform.position = boxAnimCreatPoint.transform.position;
                 yanluodi = doncopyMode.transform.Find("yanluodi").gameObject;
                 if (curCamera != null)
@@ -147,7 +148,7 @@ public class BoxChouJiangPanel : BaseUI
                 }
                 break;
             case 1:
-                var m = Instantiate<GameObject>(Resources.Load<GameObject>(modePath + "boxAnimNew"), boxCarCreatPoint.transform.parent, true);
+                var m = boxAnim = Instantiate<GameObject>(Resources.Load<GameObject>(modePath + "boxAnimNew"), boxCarCreatPoint.transform.parent, true);
                 m.transform.position = boxAnimCreatPoint.transform.position;
                 var fd = m.transform.Find("yanluodi");
                 if (fd != null)
@@ -165,7 +166,7 @@ public class BoxChouJiangPanel : BaseUI
                 }
                 break;
             case 2:
-                var m1 = Instantiate<GameObject>(Resources.Load<GameObject>(modePath + "boxAnimNew"), boxCarCreatPoint.transform.parent, true);
+                var m1 = boxAnim = Instantiate<GameObject>(Resources.Load<GameObject>(modePath + "boxAnimNew"), boxCarCreatPoint.transform.parent, true);
                 m1.transform.position = boxAnimCreatPoint.transform.position;
                 var fd1 = m1.transform.Find("yanluodi");
                 if (fd1 != null)
@@ -183,7 +184,7 @@ public class BoxChouJiangPanel : BaseUI
                 }
                 break;
             case 3:
-                var m2 = Instantiate<GameObject>(Resources.Load<GameObject>(modePath + "boxAnimNew"), boxCarCreatPoint.transform.parent, true);
+                var m2 = boxAnim = Instantiate<GameObject>(Resources.Load<GameObject>(modePath + "boxAnimNew"), boxCarCreatPoint.transform.parent, true);
                 m2.transform.position = boxAnimCreatPoint.transform.position;
                 var fd2 = m2.transform.Find("yanluodi");
                 if (fd2 != null)
@@ -358,7 +359,7 @@ public class BoxChouJiangPanel : BaseUI
         }
     }
     /// <summary>
-    /// Restores the hall car and camera to their recorded states and removes the shown car model.
+    /// Restores the hall car and camera to their recorded states and removes the shown car model and box animation.
     /// Resets boxOpenPos so the next opening must set it again.
     /// </summary>
     protected override void OnDisable()
@@ -374,6 +375,10 @@ public class BoxChouJiangPanel : BaseUI
         if (curCarMode != null)
         {
             Destroy(curCarMode);
+        }
+        if (boxAnim != null)
+        {
+            Destroy(boxAnim);
         }
         if (curCamera != null)
         {

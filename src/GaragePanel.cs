@@ -92,6 +92,11 @@ public class GaragePanel : BaseUI
         Singleton<DelegateMgr>.Instance.unLockCar += UpdateCarPaiMing;
     }
 
+    private void OnDestroy()
+    {
+        Singleton<DelegateMgr>.Instance.unLockCar -= UpdateCarPaiMing;
+    }
+
 
     //根据数字存储更新车辆锁定状态
     void UpdateCar()

@@ -434,8 +434,8 @@ public class MainPanel : MonoBehaviour
         segmentImg.transform.Find("Text").GetComponent<Text>().text =
             Table_level.data[AccountData.CurLevel()].level_num;
 
-        // The name lookup is clamped at level 30 here, while RefreshMain clamps at 31.
-        curDwTxt.text = Table_level.data[AccountData.CurLevel() > 30 ? 30 : AccountData.CurLevel()].level_name;
+        // The name lookup is clamped at level 31, as in RefreshMain.
+        curDwTxt.text = Table_level.data[AccountData.CurLevel() > 31 ? 31 : AccountData.CurLevel()].level_name;
 
         yinDao_DwBtn.onClick.AddListener(() =>
         {
@@ -630,8 +630,6 @@ public class MainPanel : MonoBehaviour
         if (Singleton<DelegateMgr>.Instance.startGoToMainGameScene == null)
             Singleton<DelegateMgr>.Instance.startGoToMainGameScene += StartGoToMainGameScene;
         
-        // settingHallCarModeState is registered here but is not removed in OnRemoveEvents, so
-        // after this object is destroyed the delegate still points at it.
         if (Singleton<DelegateMgr>.Instance.settingHallCarModeState == null)
         {
             Singleton<DelegateMgr>.Instance.settingHallCarModeState += SettingHallCarModeState;
@@ -693,6 +691,7 @@ public class MainPanel : MonoBehaviour
         Singleton<DelegateMgr>.Instance.openSkinPanel -= OpenSkinPanel;
         Singleton<DelegateMgr>.Instance.startGoToMainGameScene -= StartGoToMainGameScene;
         Singleton<DelegateMgr>.Instance.updateHallCarMode -= UpdateCarMode;
+        Singleton<DelegateMgr>.Instance.settingHallCarModeState -= SettingHallCarModeState;
 
         Singleton<DelegateMgr>.Instance.updateCurrentMapNameTxt -= UpdateMapName;
         

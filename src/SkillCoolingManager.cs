@@ -171,8 +171,8 @@ public class SkillCoolingManager : MonoBehaviour
     {
         // Arguments are elapsed time; they are turned into remaining time here. For example, 2:30
         // elapsed with unlock_time 300 gives 150 s remaining, shown as 02:30. An input of 0:00 is
-        // passed through as 00:00.
-        if (minute != 0 || seconds != 0)
+        // passed through as 00:00 once the time is up.
+        if (minute != 0 || seconds != 0 || currentTime < GameConst.unlock_time)
         {
             float newTime = minute * 60 + seconds;
             float reDuceTime = GameConst.unlock_time - newTime;

@@ -14,7 +14,7 @@ public class SkinModeRote : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        transform.Rotate(new Vector3(0, (Time.deltaTime * 100), 0));
+        transform.Rotate(new Vector3(0, (Time.deltaTime * turnSpeed), 0));
     }
     private void OnDisable()
     {

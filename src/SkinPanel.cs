@@ -436,7 +436,7 @@ public class SkinPanel : BaseUI
             unLockGoldTxt.gameObject.SetActive(true);
             lockGoldTxt.text = "500";
             lockGoldTxt.gameObject.SetActive(false);
-            curMaterials = 0;
+            curMaterials = materialIndex % 5;
 
             // When updateCarMode is true, the viewed car becomes the player's current car with
             // skin 0.
@@ -528,7 +528,7 @@ public class SkinPanel : BaseUI
 
     /// <summary>
     /// Buying requires the car to be unlocked. If the skin is already owned, the click equips it
-    /// instead.
+    /// instead. As in LookUpSkin, the saved skin and the hall model change only for the car in use.
     /// </summary>
     private void BuySkin(int index = 0)
     {
@@ -551,7 +551,10 @@ public class SkinPanel : BaseUI
 
                         curCarMeshRenderer.material = Car_02_Materials[materialIndex];
                         curMaterials = index;
-                        AccountData.ChangeCurCarMaterialIndex(curMaterials);
+                        if (AccountData.playerCurCarIndex == carIDIndex)
+                        {
+                            AccountData.ChangeCurCarMaterialIndex(curMaterials);
+                        }
                         AccountData.ChangeGold(-moneyNum);
                         // Strings are immutable, so the owned flag is set through a char array and
                         // then saved back under the car's "_Skin" key.
@@ -560,7 +563,10 @@ public class SkinPanel : BaseUI
                         skinState = new string(tempSkinStr);
                         PlayerPrefs.SetString(AccountData.curLookupCarName + "_Skin", skinState);
                         UpdateSkinState();
-                        Singleton<DelegateMgr>.Instance.updateHallCarMode(skinCarModel.name, false);
+                        if (AccountData.playerCurCarIndex == carIDIndex)
+                        {
+                            Singleton<DelegateMgr>.Instance.updateHallCarMode(skinCarModel.name, false);
+                        }
                     }
                     else
                     {
@@ -577,14 +583,20 @@ public class SkinPanel : BaseUI
 
                         curCarMeshRenderer.material = Car_02_Materials[materialIndex];
                         curMaterials = index;
-                        AccountData.ChangeCurCarMaterialIndex(curMaterials);
+                        if (AccountData.playerCurCarIndex == carIDIndex)
+                        {
+                            AccountData.ChangeCurCarMaterialIndex(curMaterials);
+                        }
                         AccountData.ChangeDiamond(-moneyNum);
                         char[] tempSkinStr = skinState.ToCharArray();
                         tempSkinStr[index] = '1';
                         skinState = new string(tempSkinStr);
                         PlayerPrefs.SetString(AccountData.curLookupCarName + "_Skin", skinState);
                         UpdateSkinState();
-                        Singleton<DelegateMgr>.Instance.updateHallCarMode(skinCarModel.name, false);
+                        if (AccountData.playerCurCarIndex == carIDIndex)
+                        {
+                            Singleton<DelegateMgr>.Instance.updateHallCarMode(skinCarModel.name, false);
+                        }
                     }
                     else
                     {
@@ -609,9 +621,12 @@ public class SkinPanel : BaseUI
                 }
 
                 curMaterials = index;
-                AccountData.ChangeCurCarMaterialIndex(curMaterials);
                 UpdateSkinState();
-                Singleton<DelegateMgr>.Instance.updateHallCarMode(skinCarModel.name, false);
+                if (AccountData.playerCurCarIndex == carIDIndex)
+                {
+                    AccountData.ChangeCurCarMaterialIndex(curMaterials);
+                    Singleton<DelegateMgr>.Instance.updateHallCarMode(skinCarModel.name, false);
+                }
             }
         }
         else

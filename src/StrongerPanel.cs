@@ -37,6 +37,8 @@ public class StrongerPanel : BaseUI, IPointerClickHandler
         // Resets to half size so the 0.5 second scale-up in OnEnable plays again the next time the
         // panel opens.
         view.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
+        // OnEnable starts the spin again.
+        bg.transform.DOKill();
     }
     protected override void Start()
     {

@@ -323,11 +323,11 @@ public class UnLockDwPanel : BaseUI      //解锁段位
             if (index < allDwItems.Length)
             {
                 var fillAmountSprite = allDwItems[index].transform.Find("Item").gameObject.transform.GetComponent<Image>();
-                if (curLevel + 1 <= Table_level.data.Count)
+                if (curLevel <= Table_level.data.Count)
                 {
-                    // A next-tier exp of 0 or less means there is no threshold, so the bar is
-                    // shown full rather than dividing by it.
-                    if (Table_level.data[curLevel + 1].exp <= 0)
+                    // No next tier, or a next-tier exp of 0 or less, means there is no threshold,
+                    // so the bar is shown full rather than dividing by it.
+                    if (curLevel + 1 > Table_level.data.Count || Table_level.data[curLevel + 1].exp <= 0)
                     {
                         fillAmountSprite.fillAmount = 1;
                     }

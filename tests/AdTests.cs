@@ -45,7 +45,10 @@ public class AdTests
     {
         OpenBoost();
         Engine.Click(Engine.FindPath(Panel + "/startBtn"));
+        Transform bg = Engine.FindPath(Panel).GetComponent<StrongerPanel>().bg.transform;
+        Quaternion closed = bg.localRotation;
         Engine.RunSeconds(10);
+        Assert.Equal(closed, bg.localRotation);
 
         Assert.False(Singleton<GameData>.Instance.Stronger);
         Assert.Equal(0, AccountData.GetTask(4));

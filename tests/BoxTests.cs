@@ -45,6 +45,9 @@ public class BoxTests
         Engine.Click(Engine.FindPath(Dialogs + "BoxChouJiang/closeBtn"));
         Assert.False(panel.activeSelf);
         Assert.True(Engine.FindPath("ModelGroup/HallCar_0").activeSelf);
+        Engine.RunFrames(1);
+        Transform models = GameObject.Find("ModelGroup").transform;
+        Assert.DoesNotContain("boxAnimNew(Clone)", Enumerable.Range(0, models.childCount).Select(i => models.GetChild(i).name));
         Assert.Empty(Engine.Errors);
     }
 

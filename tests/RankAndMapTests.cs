@@ -80,4 +80,16 @@ public class RankAndMapTests
         Assert.Equal(0, PlayerPrefs.GetInt("UnLockIcon_3"));
         Assert.Equal("获得更高段位解锁该奖励", GameRun.Text("UIRoot/DialogRoot/NormalUI/Tips(Clone)/text"));
     }
+
+    [Fact]
+    public void AtTheTopRankEveryRowIsFull()
+    {
+        GameRun.Lobby(() => PlayerPrefs.SetInt("Level", Table_level.data.Count));
+        Engine.Click(Engine.FindPath("Canvas/MainPanel/DwBtn"));
+        Engine.RunFrames(2);
+        foreach (int row in new[] { 0, Table_level.data.Count / 2 })
+        {
+            Assert.Equal(1f, GameRun.Find<UnityEngine.UI.Slider>("UIRoot/DialogRoot/NormalUI/UnLockDwPanel/allDwItems_" + row + "/Slider").value);
+        }
+    }
 }

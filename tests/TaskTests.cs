@@ -111,5 +111,13 @@ public class TaskTests
         Assert.Equal(1, PlayerPrefs.GetInt("taskBoxIsGet"));
         Assert.True(Engine.FindPath("UIRoot/DialogRoot/NormalUI/BoxChouJiang").activeSelf);
         Assert.False(chest.enabled);
+
+        // The next day the chest is not taken yet.
+        GameRun.Lobby(() =>
+        {
+            PlayerPrefs.SetString("LoginTime", "2000/1/1");
+            PlayerPrefs.SetInt("taskBoxIsGet", 1);
+        });
+        Assert.Equal(0, AccountData.taskBoxIsGet);
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for DOTween: tweens really move their target over the engine stand-in's frames, with eases,
-// loops (Restart, Yoyo), delays, Pause/Play, IsPlaying and onComplete. A tween starts playing when made,
+// loops (Restart, Yoyo), delays, Pause/Play, IsPlaying and onComplete, DOKill. A tween starts playing when made,
 // takes its start value when its delay is over, and is killed when complete or when its target is destroyed.
 using System;
 using System.Collections.Generic;
@@ -127,6 +127,17 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
+        /// <summary>Kills the target's tweens, where they stand; returns how many.</summary>
+        public static int DOKill(this Component target)
+        {
+            int count = 0;
+            foreach (Tweener t in DOTween.active)
+            {
+                if (t.target == target && !t.killed) { t.Kill(); count++; }
+            }
+            return count;
+        }
+
         static Tweener Vector(Transform t, float duration, Func<Vector3> get, Action<Vector3> set, Func<Vector3, Vector3> end) =>
             new Tweener(t, duration, () =>
             {
