@@ -346,7 +346,7 @@ public class Actor : Entity
                         rig.constraints = RigidbodyConstraints.FreezeRotation;
 
 
-                        transform.Rotate(0f, transform.rotation.y,transform.rotation.z);   //重置x和z
+                        transform.eulerAngles = new Vector3(0f, transform.eulerAngles.y, 0f);   //重置x和z
                     }
                 }
             // The car snaps to the height of the track piece hit by the ray, so it follows the
@@ -500,7 +500,7 @@ public class Actor : Entity
                 }
                 else
                 {
-                    if (go.transform.parent.name.Contains("Racetrack") && int.TryParse(goName.Replace("Racetrack", ""), out int tempMapIndex))
+                    if (go.transform.parent.name.Contains("Racetrack") && int.TryParse(go.transform.parent.name.Replace("Racetrack", ""), out int tempMapIndex))
                     {
                         singleMapIndex = tempMapIndex;
                     }
@@ -526,7 +526,7 @@ public class Actor : Entity
             result = true;
             Vector3 forward = other.contacts[0].point - transform.position;
 
-            forward.y = other.transform.position.y;
+            forward.y = 0f;
 
             #region AI碰撞检测
             var angle = Vector3.Angle(transform.forward, forward);
@@ -584,7 +584,7 @@ public class Actor : Entity
             // car's resistance, mass and speed. If this car's Resistance, Quality or Speed is zero
             // the result is infinite or NaN before the clamp below.
             var finalForce = GameConst.BaseHitForce * otherCarData.Quality * otherCarData.Impact * otherCarData.Speed / (data.Resistance * data.Quality * data.Speed);
-            if (!result)
+            if (!result || !hitEach)
             {
                 if (!hitEach)
                 {

@@ -141,7 +141,7 @@ public class BattlePanel : BaseUI
             timeTxtAnim.Pause();
         }
 
-        clockShiZhen.transform.rotation = new Quaternion(0, 0, 0, 0);
+        clockShiZhen.transform.rotation = Quaternion.identity;
         if (tweenerClock == null)
         {
             // A shake of 1s duration, strength 3, vibrato 10, randomness 90, restarting forever.
@@ -167,8 +167,9 @@ public class BattlePanel : BaseUI
 
         carTipIcon.transform.localPosition = Vector2.right * 0 + Vector2.up * -48;
         carTipIcon.SetActive(false);
-       // A new tween is created on every enable. Ten Yoyo loops of 0.35s bob the icon between y =
+       // A new tween is created on every enable, in place of the last one. Ten Yoyo loops of 0.35s bob the icon between y =
        // -48 and -68 for 3.5s, and then onComplete hides it.
+       carTipAnim?.Kill();
        carTipAnim = carTipIcon.transform.DOLocalMoveY(-68, 0.35f).SetEase(Ease.Linear).SetLoops(10, LoopType.Yoyo);
         carTipAnim.onComplete = () =>
         {
@@ -933,7 +934,7 @@ public class BattlePanel : BaseUI
 
     /// <summary>
     /// Closes the gap left by a removed row. Every row below it moves up one place, and its label
-    /// is set to the new index.
+    /// is set to the new place, counted from 1.
     /// </summary>
     void UpdatePaiMingTxt(GameObject role)
     {
@@ -944,7 +945,7 @@ public class BattlePanel : BaseUI
             int v = rankList[i].transform.GetSiblingIndex();
             if (v > curIndex)
             {
-                rankList[i].transform.Find("paimingTxt").GetComponent<Text>().text = (v - 1) + "";
+                rankList[i].transform.Find("paimingTxt").GetComponent<Text>().text = v + "";
                 rankList[i].transform.SetSiblingIndex(v - 1);
             }
         }
@@ -1003,10 +1004,12 @@ public class BattlePanel : BaseUI
             if (PlayerPrefs.GetInt("KillTip") == 0)
             {
                 killTip.SetActive(true);
+                killTip.transform.DOKill();
                 killTip.transform.DOScale(Vector3.one * 0.7f, 1f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
             }
             joyKillTip.SetActive(true);
             joyKillTip.transform.localScale = Vector3.one;
+            joyKillTip.transform.DOKill();
             joyKillTip.transform.DOScale(Vector3.one * 1.2f, 0.7f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
         }
    

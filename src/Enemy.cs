@@ -36,9 +36,8 @@ public class Enemy : Actor
         ChangeQuality(0, false);
         supprotView = gameObject.AddComponent<SupprotView>();
         supprotView.nameTxt = data.Name;
-        // Range(int,int) excludes the max, so the last sprite in Sprites is never picked; a
-        // one-element array always gives index 0.
-        supprotView.img = Sprites[Random.Range(0, Sprites.Length - 1)];
+        // Range(int,int) excludes the max, so any sprite in Sprites can be picked.
+        supprotView.img = Sprites[Random.Range(0, Sprites.Length)];
     }
 
     /// <summary>

@@ -67,8 +67,8 @@ public class RefreshProp:MonoBehaviour //道具生成
             go.transform.DOScale(scale, 1);
             // Entries are keyed by position index and are never removed, so a slot can be
             // refreshed any number of times.
-            allProps.Add(i, go.transform.position);
-            allPropInitScale.Add(i, go.transform.localScale);
+            allProps[i] = go.transform.position;
+            allPropInitScale[i] = go.transform.localScale;
         }
     }
     /// <summary>

@@ -107,7 +107,7 @@ public class SkillEffectManager : MonoBehaviour
                         other.rigidbody.AddForceAtPosition((Vector3.left * GameConst.diLeiAddFore) + (Vector3.up * 0 + Vector3.back * GameConst.diLeiAddFore), other.transform.position);
                         if (actor != null && other.transform.name != actor.name)
                         {
-                            actor.data.LastHit = other.gameObject;
+                            other.transform.GetComponent<Actor>().data.LastHit = actor.gameObject;
                         }
                     }
                     Destroy(gameObject);

@@ -8,6 +8,7 @@ public class wheelcontrol : MonoBehaviour
     private WheelCollider[] wheelCollider;
     private float maxDigree; //设置小车可以偏移的最大角度
     private float maxMotor;//设置小车前进的马力
+    private float[] wheelAngle = new float[4];
 
     private void Start()
     {
@@ -40,8 +41,9 @@ public class wheelcontrol : MonoBehaviour
         for (int i = 0; i < 4; i++)
         {
             // rpm / 60 * 360 turns revolutions per minute into degrees per second; for example, 60
-            // rpm gives 360.
-            wheelMesh[i].transform.localRotation = Quaternion.Euler(wheelCollider[i].rpm / 60 * 360, //绕X轴旋转
+            // rpm gives 360. Each step adds its share to the wheel's angle.
+            wheelAngle[i] += wheelCollider[i].rpm / 60 * 360 * Time.deltaTime;
+            wheelMesh[i].transform.localRotation = Quaternion.Euler(wheelAngle[i], //绕X轴旋转
                                                               -wheelCollider[i].steerAngle,//绕Y轴旋转
                                                               wheelMesh[i].transform.localRotation.z//绕Z轴旋转
                                                              );//让电机的mesh物体旋转 ，设置单位时间（60）内绕旋转轴旋转的度数度数为360度 

@@ -37,6 +37,25 @@ public class MatchTests
     }
 
     [Fact]
+    public void ACarHitInTheSideByAnotherFrontTakesTheMutualHitsShare()
+    {
+        Player player = GameRun.StartMatch();
+        GameObject enemy = GameObject.Find("EnemyCar_1");
+        player.transform.position = new Vector3(0, 2, 0);
+        player.transform.rotation = Quaternion.identity;
+        enemy.transform.position = new Vector3(2, 2, 0);
+        enemy.transform.rotation = Quaternion.LookRotation(Vector3.left);
+
+        Engine.Contact(player.gameObject, enemy);
+
+        CarData mine = player.data, other = enemy.GetComponent<Actor>().data;
+        float full = GameConst.BaseHitForce * other.Quality * other.Impact * other.Speed / (mine.Resistance * mine.Quality * mine.Speed);
+        Vector3 push = player.GetComponent<Rigidbody>().velocity;
+        Assert.Equal(Mathf.Clamp(full * GameConst.HitEachCoefficient, GameConst.MinHitForce, GameConst.MaxHitForce), push.magnitude, 3);
+        Assert.True(push.x < 0);
+    }
+
+    [Fact]
     public void TheJoystickSteersThePlayersCar()
     {
         GameRun.StartMatch();

@@ -51,6 +51,13 @@ public class SkillTests
 
         Engine.RunSeconds(11);
         Assert.Equal(2, Engine.FindPath("Map/Props").transform.childCount);
+
+        // Switched off and on again, the spawner places its props once more.
+        GameObject props = Engine.FindPath("Map/Props");
+        props.SetActive(false);
+        props.SetActive(true);
+        Engine.RunFrames(1);
+        Assert.Equal(4, props.transform.childCount);
         Assert.Empty(Engine.Errors);
     }
 
@@ -70,6 +77,10 @@ public class SkillTests
         Fire(GameRun.StartMatch(() => PlayerPrefs.SetString("UnlockKillIndex", "1")), "Map/Props/0_SkillProp_1");
         Assert.False(AccountData.killIsProp);
         Assert.True(GameObject.Find("DiLei").activeInHierarchy);
+        Engine.Contact(GameObject.Find("DiLei"), GameObject.Find("EnemyCar_1"));
+        Engine.Contact(GameObject.Find("EnemyCar_1"), GameObject.Find("Map/Water"));
+        Engine.RunFrames(2);
+        Assert.Equal(1, Singleton<GameData>.Instance.KillNumber);
 
         Player player = GameRun.StartMatch();
         Fire(player, "Map/Props/0_SkillProp_2");
