@@ -60,17 +60,19 @@ public class FrameworkTests
         TextAsset notice = null;
         GameObject panel = null;
         ResourceMgr.Instance.LoadPrefab<TextAsset>("UI/Notice", t => notice = t);
-        Engine.RunFrames(2);
+        Engine.RunFrames(4);
         ResourceMgr.Instance.LoadPrefab("UI/Panel", g => panel = g);
 
         Assert.Equal("hello", notice.text);
         Assert.Equal("Panel", panel.name);
 
-        // A second bundle shares the dependency already loaded.
-        GameObject bar = null;
+        // A second bundle shares the dependency already loaded; two requests in one frame share one load.
+        GameObject bar = null, again = null;
         ResourceMgr.Instance.LoadPrefab("HUD/Bar", g => bar = g);
+        ResourceMgr.Instance.LoadPrefab("HUD/Bar", g => again = g);
         Engine.RunFrames(3);
         Assert.Equal("Bar", bar.name);
+        Assert.Same(bar, again);
         Assert.True(ResourceMgr.Instance.HasUpdateScene("Arena"));
         Assert.False(ResourceMgr.Instance.HasUpdateScene("Arena"));
         Assert.Empty(Engine.Errors);

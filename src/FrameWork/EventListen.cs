@@ -47,18 +47,17 @@ namespace FrameWork
 
         void Update()
         {
-            // While pressed, onTouch repeats every frame with the last stored event data once
-            // tickCount exceeds UpdateTick (0.05 s).
+            // While pressed, onTouch repeats with the last stored event data each time tickCount
+            // exceeds UpdateTick (0.05 s).
             if (isTouch && onTouch != null)
             {
                 if (tickCount > UpdateTick)
                 {
                     onTouch(gameObject, isTouch, pointerEventData);
+                    tickCount = 0;
                 }
             }
 
-            // tickCount only grows here and is never reset, so after the first 0.05 s of this
-            // component's life the repeat starts on the first held frame.
             tickCount += Time.deltaTime;
         }
 

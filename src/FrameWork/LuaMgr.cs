@@ -193,6 +193,10 @@ namespace FrameWork
 
         public void Clear()
         {
+            foreach (AssetBundle ab in new HashSet<AssetBundle>(luaAb.Values))
+            {
+                ab.Unload(false);
+            }
             luaAb.Clear();
         }
 

@@ -14,6 +14,7 @@ namespace FrameWork
         private AssetBundle assetBundle;
         private Dictionary<string, AssetBundle> bundles;
         private Dictionary<string, bool> downFiles;
+        private HashSet<string> loading = new HashSet<string>();
         private string resPath;
 
         //变体
@@ -86,14 +87,21 @@ namespace FrameWork
             path = path.Substring(0, index);
 
             AssetBundle bundle;
+            // A bundle already being loaded for another request is waited for, not loaded twice.
+            while (loading.Contains(path))
+            {
+                yield return null;
+            }
             if (!(bundles.TryGetValue(path, out bundle)))
             {
+                loading.Add(path);
                 string fileName = string.Format("{0}/{1}.asset", resPath, path);
                 AssetBundleCreateRequest request = AssetBundle.LoadFromFileAsync(fileName);
                 yield return request;
                 bundle = request.assetBundle;
                 bundles.Add(path, bundle);
-                StartCoroutine(LoadDependencies(string.Format("{0}.asset", path)));
+                yield return StartCoroutine(LoadDependencies(string.Format("{0}.asset", path)));
+                loading.Remove(path);
             }
             if (func != null)
             {
