@@ -62,7 +62,7 @@ public class EndPanelUpLevelAnim : MonoBehaviour
         dWIconLast.DOFade(1, 0.28f);
         dWIconLast.DOFade(1, 0.28f);
 
-        upLevelAnimPar.transform.Rotate(new Vector3(0, 0, 0));
+        upLevelAnimPar.transform.rotation = Quaternion.identity;
         // Turns 90 degrees in 0.63s, edge-on. Then the new icon appears and the turn goes on to
         // 180 degrees in 0.56s.
         upLevelAnimPar.transform.DORotate(new Vector3(0, 90, 0), 0.63f, RotateMode.Fast).onComplete = ()=>{

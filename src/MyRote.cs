@@ -15,7 +15,7 @@ public class MyRote : MonoBehaviour
     {
         if (!angleInit)
         {
-            transform.localRotation = new Quaternion(0, 0, 0, 0);
+            transform.localRotation = Quaternion.identity;
         }
         vector3 = new Vector3(transform.localRotation.x, transform.localRotation.y, transform.localRotation.z);
     }
@@ -24,12 +24,12 @@ public class MyRote : MonoBehaviour
     {
         if(rotateDir == 2)
         {
-            // Spins at 100 degrees per second around Z when rotateDir is 2, around Y when 1; any
+            // Spins at turnSpeed degrees per second around Z when rotateDir is 2, around Y when 1; any
             // other value leaves it still.
-            transform.Rotate(new Vector3(0, 0, -Time.deltaTime * 100));
+            transform.Rotate(new Vector3(0, 0, -Time.deltaTime * turnSpeed));
         }else if(rotateDir == 1)
         {
-            transform.Rotate(new Vector3(0, -Time.deltaTime * 100, 0));
+            transform.Rotate(new Vector3(0, -Time.deltaTime * turnSpeed, 0));
         }
     }
 

@@ -28,7 +28,8 @@ public class SoundPlay : MonoBehaviour
             haveFinish = false;
             mAudioPlayer.volume = volume;
             mAudioPlayer.loop = loop;
-            mAudioPlayer.PlayOneShot(clip);
+            mAudioPlayer.clip = clip;
+            mAudioPlayer.Play();
             // Non-looping clips return to the pool after clip.length seconds; looping ones wait
             // for Stop.
             if (!loop)
@@ -43,6 +44,7 @@ public class SoundPlay : MonoBehaviour
     public void Stop()
     {
         mAudioPlayer.Stop();
+        CancelInvoke("OnFxPlayFinish");
         OnFxPlayFinish();
     }
 

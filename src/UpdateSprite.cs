@@ -84,6 +84,7 @@ public class UpdateSprite : MonoBehaviour//新手引导动画
     }
     private void OnDisable()
     {
+        CancelInvoke("SettingCurrentSprite");
         if (tweenerHand != null)
         {
             tweenerHand.Pause();

@@ -13,11 +13,11 @@ public class XinXinFlyAnim : MonoBehaviour{ //点赞的时候飞到金币上方
     private void OnEnable()
     {
         initPos = fromPoint.localPosition;
-        transform.localRotation = new Quaternion(0,0,rotateZ,0);
+        transform.localRotation = Quaternion.Euler(0, 0, rotateZ);
         transform.localScale = Vector3.one *3;
         float endValueY = targetPoint.localPosition.y;
         transform.DOLocalMoveY(endValueY, 1).SetEase(Ease.InQuad).onComplete = ()=> {
-            transform.localRotation = new Quaternion(0, 0, rotateZ, 0);
+            transform.localRotation = Quaternion.Euler(0, 0, rotateZ);
         };
         transform.DOScale(Vector3.one, 1);
         transform.DOLocalRotate(new Vector3(0,0,360 + rotateZ),1, RotateMode.FastBeyond360);

@@ -101,6 +101,9 @@ public class MatchTests
         Engine.RunSeconds(5);
         Assert.True(Engine.FindPath("UIRoot/DialogRoot/EndPanelUpLevel").activeSelf);
         Assert.Equal("1", GameRun.Text("Canvas/MainPanel/boxIndexTxt"));
+        // The box's turning light keeps a real rotation.
+        Quaternion light = Engine.FindPath("UIRoot/DialogRoot/EndGetBoxAnim/lightBg").transform.localRotation;
+        Assert.Equal(1f, Quaternion.Dot(light, light), 3);
 
         Engine.Click(Engine.FindPath("Canvas/MainPanel/startBtn"));
         Engine.RunSeconds(10);
