@@ -551,10 +551,6 @@ public class SkinPanel : BaseUI
 
                         curCarMeshRenderer.material = Car_02_Materials[materialIndex];
                         curMaterials = index;
-                        if (AccountData.playerCurCarIndex == carIDIndex)
-                        {
-                            AccountData.ChangeCurCarMaterialIndex(curMaterials);
-                        }
                         AccountData.ChangeGold(-moneyNum);
                         // Strings are immutable, so the owned flag is set through a char array and
                         // then saved back under the car's "_Skin" key.
@@ -565,6 +561,7 @@ public class SkinPanel : BaseUI
                         UpdateSkinState();
                         if (AccountData.playerCurCarIndex == carIDIndex)
                         {
+                            AccountData.ChangeCurCarMaterialIndex(curMaterials);
                             Singleton<DelegateMgr>.Instance.updateHallCarMode(skinCarModel.name, false);
                         }
                     }
@@ -583,10 +580,6 @@ public class SkinPanel : BaseUI
 
                         curCarMeshRenderer.material = Car_02_Materials[materialIndex];
                         curMaterials = index;
-                        if (AccountData.playerCurCarIndex == carIDIndex)
-                        {
-                            AccountData.ChangeCurCarMaterialIndex(curMaterials);
-                        }
                         AccountData.ChangeDiamond(-moneyNum);
                         char[] tempSkinStr = skinState.ToCharArray();
                         tempSkinStr[index] = '1';
@@ -595,6 +588,7 @@ public class SkinPanel : BaseUI
                         UpdateSkinState();
                         if (AccountData.playerCurCarIndex == carIDIndex)
                         {
+                            AccountData.ChangeCurCarMaterialIndex(curMaterials);
                             Singleton<DelegateMgr>.Instance.updateHallCarMode(skinCarModel.name, false);
                         }
                     }

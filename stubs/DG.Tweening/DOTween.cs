@@ -127,15 +127,13 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        /// <summary>Kills the target's tweens, where they stand; returns how many.</summary>
-        public static int DOKill(this Component target)
+        /// <summary>Kills the target's tweens where they stand.</summary>
+        public static void DOKill(this Component target)
         {
-            int count = 0;
             foreach (Tweener t in DOTween.active)
             {
-                if (t.target == target && !t.killed) { t.Kill(); count++; }
+                if (t.target == target) t.Kill();
             }
-            return count;
         }
 
         static Tweener Vector(Transform t, float duration, Func<Vector3> get, Action<Vector3> set, Func<Vector3, Vector3> end) =>
