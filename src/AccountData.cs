@@ -192,10 +192,10 @@ public class AccountData
         //初始钥匙数量
         chestKeyNum = PlayerPrefs.GetInt("chestKeyNum", 0);
 
-        enableVibration = (PlayerPrefs.GetInt("enableVibration", 1) != 0) ? true : false;
-        enableSound = (PlayerPrefs.GetInt("enableSound", 1) != 0) ? true : false;
-        enableMusic = (PlayerPrefs.GetInt("enableMusic", 1) != 0) ? true : false;
-        hasRemovedAds = (PlayerPrefs.GetInt("hasRemovedAds", 0) != 0) ? true : false;
+        enableVibration = PlayerPrefs.GetInt("enableVibration", 1) != 0;
+        enableSound = PlayerPrefs.GetInt("enableSound", 1) != 0;
+        enableMusic = PlayerPrefs.GetInt("enableMusic", 1) != 0;
+        hasRemovedAds = PlayerPrefs.GetInt("hasRemovedAds", 0) != 0;
 
         loginDays = PlayerPrefs.GetInt("loginDays", 0);
         prevLoginTimeStr = PlayerPrefs.GetString("prevLoginTime_str", "");
@@ -204,7 +204,7 @@ public class AccountData
         // 覆盖为最新的登录时间
         PlayerPrefs.SetString("prevLoginTime_str", curDateTime.ToString());
 
-        hasClickedEndless = (PlayerPrefs.GetInt("hasClickedEndless", 0) != 0) ? true : false;
+        hasClickedEndless = PlayerPrefs.GetInt("hasClickedEndless", 0) != 0;
 
 
 
@@ -545,25 +545,25 @@ public class AccountData
         List<int> dataStep = Table_achievement.data[id].ach_number;
         int curIndex = allAchieveCurIndex[id];
         //计算上级基础
-        int num = 0;
+        int finishedStagesTotal = 0;
         for (int i = 0; i < curIndex; i++)
         {
-            num += dataStep[i];
+            finishedStagesTotal += dataStep[i];
         }
         switch (id)
         {
             case 0:
-                return dailyGameCount_achieve+num;
+                return dailyGameCount_achieve+finishedStagesTotal;
             case 1:
-                return dailyChampionCount_achieve+num;
+                return dailyChampionCount_achieve+finishedStagesTotal;
             case 2:
-                return dailyKillCount_achieve+num;
+                return dailyKillCount_achieve+finishedStagesTotal;
             case 3:
-                return dailyObstacleCount_achieve+num;
+                return dailyObstacleCount_achieve+finishedStagesTotal;
             case 4:
-                return dailyWatchADCount_achieve+num;
+                return dailyWatchADCount_achieve+finishedStagesTotal;
             case 5:
-                return dailyUnlockCarCount_achieve+num;
+                return dailyUnlockCarCount_achieve+finishedStagesTotal;
         }
 
         return 0;
@@ -983,12 +983,12 @@ public class AccountData
         //当前时间
         string curTime = GetCurrentTime();
         Debug.Log(curTime);
-        DateTime dt1 = Convert.ToDateTime(curTime);
+        DateTime now = Convert.ToDateTime(curTime);
         string boxTime = PlayerPrefs.GetString("unLockBoxTime", "");
         if (boxTime != "")
         {
-            DateTime dt2 = Convert.ToDateTime(boxTime);
-            TimeSpan mTime = dt1 - dt2;
+            DateTime unlockTime = Convert.ToDateTime(boxTime);
+            TimeSpan mTime = now - unlockTime;
             //天、时、分转秒
             return mTime.Days* 3600* 24 + mTime.Hours * 3600 + mTime.Minutes * 60 + mTime.Seconds;
         }
@@ -1001,16 +1001,16 @@ public class AccountData
     /// <returns></returns>
     public static string LeadTimeFormatting()
     {
-        //当前时间
-        long curTime = Get_LeadTime();
+        //已经过去的秒数
+        long leadTime = Get_LeadTime();
         //如果为-1 返回空字符串
-        if (curTime == -1)
+        if (leadTime == -1)
         {
             return "";
         }
         //转换成分秒 返回
-        long fen = curTime / 60;//整除---整数
-        long miao = curTime % 60;//整除---整数
+        long fen = leadTime / 60;//整除---整数
+        long miao = leadTime % 60;//整除---整数
 
         return fen + "_" + miao;
     }
@@ -1191,12 +1191,12 @@ public class AccountData
         return list;
     }
 
-    public static void SaveUnlockMapIndex(int killIndex = 0)
+    public static void SaveUnlockMapIndex(int mapIndex = 0)
     {
         List<int> list = GetUnlockMapIndex();
-        if (!list.Contains(killIndex))
+        if (!list.Contains(mapIndex))
         {
-            list.Add(killIndex);
+            list.Add(mapIndex);
         }
         if (list.Count > 1)
         {

@@ -49,28 +49,28 @@ public class AchievePrefab : MonoBehaviour
         if (receiveBtnBg == null)
             receiveBtnBg = receiveBtn.transform.GetComponent<Image>();
 
-        Table_achievement.Data taskData = Table_achievement.data[index];
-        moneyTypeImg.sprite = taskData.ach_money_type == 0 ? moneySprites[0] : moneySprites[1];
+        Table_achievement.Data achieveData = Table_achievement.data[index];
+        moneyTypeImg.sprite = achieveData.ach_money_type == 0 ? moneySprites[0] : moneySprites[1];
 
         // The tier picks both the target from ach_number and the reward from ach_money_number, so
         // it must be a valid position in both lists.
         int overIndex = AccountData.allAchieveCurIndex[index];
 
-        moneyNumTxt.text = taskData.ach_money_number[overIndex].ToString();
+        moneyNumTxt.text = achieveData.ach_money_number[overIndex].ToString();
 
         // The title text must contain at least one '|' or titles[1] throws. The target goes
         // between the two parts: "Win |games" with target 10 gives "Win 10games".
-        string[] titles = AccountData.language == 0 ? taskData.ach_msg_cn.Split('|') : taskData.ach_msg_en.Split('|');
+        string[] titles = AccountData.language == 0 ? achieveData.ach_msg_cn.Split('|') : achieveData.ach_msg_en.Split('|');
 
-        titleName.text = titles[0] + taskData.ach_number[overIndex] + titles[1];
+        titleName.text = titles[0] + achieveData.ach_number[overIndex] + titles[1];
 
-        progressTxt.text = AccountData.GetAchieve(index) + "/" + taskData.ach_number[overIndex];
+        progressTxt.text = AccountData.GetAchieve(index) + "/" + achieveData.ach_number[overIndex];
         receiveTxt.text = AccountData.language == 0 ? "领取" : "receive";
 
         // The float cast is needed because integer division would show 0 until the target is
         // reached; 3/10 gives 0.3. fillAmount is clamped to 0..1, so progress past the target
         // still reads as full.
-        progressImg.fillAmount = (float)AccountData.GetAchieve(index) / taskData.ach_number[overIndex];
+        progressImg.fillAmount = (float)AccountData.GetAchieve(index) / achieveData.ach_number[overIndex];
         if (progressImg.fillAmount < 1)
         {
             receiveBtnBg.sprite = allIcon[1];
@@ -113,7 +113,7 @@ public class AchievePrefab : MonoBehaviour
             receiveBtnBg = receiveBtn.transform.GetComponent<Image>();
 
 
-        Table_achievement.Data taskData = Table_achievement.data[index];
+        Table_achievement.Data achieveData = Table_achievement.data[index];
         // The click handler below captures this and updates it after each claim.
         int indexMoneyNum = AccountData.allAchieveCurIndex[index];
 
@@ -125,20 +125,18 @@ public class AchievePrefab : MonoBehaviour
            // blue sprite means claimed. It does not read saved data.
            if (progressImg.fillAmount < 1)
            {
-               string s = "当前成就未完成";
-               Singleton<TipsMgr>.Instance.OpenTips(s);
+               Singleton<TipsMgr>.Instance.OpenTips("当前成就未完成");
                return;
            }
 
            if (receiveBtnBg.sprite.name == allIcon[2].name)
            {
-               string s = "当前成就已完成";
-               Singleton<TipsMgr>.Instance.OpenTips(s);
+               Singleton<TipsMgr>.Instance.OpenTips("当前成就已完成");
                return;
            }
 
            //  重新刷新达成目标数量   如果成就累计量已经达到最大 标记为已拿取成就
-           if (indexMoneyNum >= taskData.ach_money_number.Count - 1)
+           if (indexMoneyNum >= achieveData.ach_money_number.Count - 1)
            {
                PlayerPrefs.SetInt("achieve_" + index, 1);
            }
@@ -148,8 +146,8 @@ public class AchievePrefab : MonoBehaviour
            AccountData.ChangeAchieve(index, true);
            // The progress text reads the updated tier; the reward paid below is the tier that was shown.
            indexMoneyNum = AccountData.allAchieveCurIndex[index];
-           progressTxt.text = AccountData.GetAchieve(index) + "/" + taskData.ach_number[indexMoneyNum];
-           progressImg.fillAmount = (float)AccountData.GetAchieve(index) / taskData.ach_number[indexMoneyNum];
+           progressTxt.text = AccountData.GetAchieve(index) + "/" + achieveData.ach_number[indexMoneyNum];
+           progressImg.fillAmount = (float)AccountData.GetAchieve(index) / achieveData.ach_number[indexMoneyNum];
 
            receiveBtnBg.sprite = allIcon[2];
            numberTxt.SetActive(false);
@@ -164,16 +162,16 @@ public class AchievePrefab : MonoBehaviour
            // reordered.
            goldFromPoint.transform.position = receiveBtn.transform.position;
            flyCoinAni.fromPosObj = goldFromPoint.gameObject;
-           if (taskData.ach_money_type == 0)
+           if (achieveData.ach_money_type == 0)
            {
                //  记录获得的金币
-               AccountData.ChangeGold(taskData.ach_money_number[shownIndex]);
+               AccountData.ChangeGold(achieveData.ach_money_number[shownIndex]);
                flyCoinAni.coinObjPrefab = goldPrefab; flyCoinAni.toPosObj = goldTargetPoint.gameObject;
            }
            else
            {
                //  记录获得的钻石
-               AccountData.ChangeDiamond(taskData.ach_money_number[shownIndex]);
+               AccountData.ChangeDiamond(achieveData.ach_money_number[shownIndex]);
                flyCoinAni.coinObjPrefab = dialmondPrefab; flyCoinAni.toPosObj = dialmondTargetPoint.gameObject;
            }
 
@@ -189,18 +187,18 @@ public class AchievePrefab : MonoBehaviour
        });
 
 
-        moneyTypeImg.sprite = taskData.ach_money_type == 0 ? moneySprites[0] : moneySprites[1];
+        moneyTypeImg.sprite = achieveData.ach_money_type == 0 ? moneySprites[0] : moneySprites[1];
 
-        moneyNumTxt.text = taskData.ach_money_number[indexMoneyNum].ToString();
+        moneyNumTxt.text = achieveData.ach_money_number[indexMoneyNum].ToString();
 
-        string[] titles = AccountData.language == 0 ? taskData.ach_msg_cn.Split('|') : taskData.ach_msg_en.Split('|');
+        string[] titles = AccountData.language == 0 ? achieveData.ach_msg_cn.Split('|') : achieveData.ach_msg_en.Split('|');
 
-        titleName.text = titles[0] + taskData.ach_number[indexMoneyNum] + titles[1];
+        titleName.text = titles[0] + achieveData.ach_number[indexMoneyNum] + titles[1];
 
-        progressTxt.text = AccountData.GetAchieve(index) + "/" + taskData.ach_number[indexMoneyNum];
+        progressTxt.text = AccountData.GetAchieve(index) + "/" + achieveData.ach_number[indexMoneyNum];
         receiveTxt.text = AccountData.language == 0 ? "领取" : "receive";
 
-        progressImg.fillAmount = (float)AccountData.GetAchieve(index) / taskData.ach_number[indexMoneyNum];
+        progressImg.fillAmount = (float)AccountData.GetAchieve(index) / achieveData.ach_number[indexMoneyNum];
         if (progressImg.fillAmount < 1)
         {
             receiveBtnBg.sprite = allIcon[1];

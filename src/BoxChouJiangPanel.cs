@@ -81,12 +81,12 @@ public class BoxChouJiangPanel : BaseUI
         }
         if (modelGroup != null)
         {
-            var _playerModel = modelGroup.transform.Find("HallCar_" + AccountData.playerCurCarIndex);
-            if (_playerModel != null)
+            var playerModel = modelGroup.transform.Find("HallCar_" + AccountData.playerCurCarIndex);
+            if (playerModel != null)
             {
-                otherCarModeState = _playerModel.gameObject.activeSelf;
-                otherCarMode = _playerModel.gameObject;
-                _playerModel.gameObject.SetActive(false);
+                otherCarModeState = playerModel.gameObject.activeSelf;
+                otherCarMode = playerModel.gameObject;
+                playerModel.gameObject.SetActive(false);
             }
             var hallModelCamera = modelGroup.transform.Find("HallModelCamera");
             if (hallModelCamera != null)
@@ -104,13 +104,13 @@ public class BoxChouJiangPanel : BaseUI
     }
     void OpenBox()
     {
-        // ran lies in (0, 1] in steps of 1/maxRange, e.g. a roll of 250 gives 0.25. Below
+        // roll lies in (0, 1] in steps of 1/maxRange, e.g. a roll of 250 gives 0.25. Below
         // chouJiangGetGoldPercent it gives gold; otherwise a car or a skin with even odds.
-        var ran = System.Convert.ToDouble((float)UnityEngine.Random.Range(1, maxRange + 1) / (float)maxRange);
-        if (ran >= GameConst.chouJiangGetGoldPercent)
+        float roll = (float)Random.Range(1, maxRange + 1) / maxRange;
+        if (roll >= GameConst.chouJiangGetGoldPercent)
         {
-            var ccc = Random.Range(1, 101);
-            if (ccc <= 50)
+            int carOrSkinRoll = Random.Range(1, 101);
+            if (carOrSkinRoll <= 50)
             {
                 ShowBoxMode(2);//车
             }
@@ -134,9 +134,9 @@ public class BoxChouJiangPanel : BaseUI
         switch (winType)
         {
             case 0:
-                var doncopyMode = boxAnim = Instantiate<GameObject>(Resources.Load<GameObject>(modePath + "boxAnimNew"), boxCarCreatPoint.transform.parent, true);
-                doncopyMode.transform.position = boxAnimCreatPoint.transform.position;
-                yanluodi = doncopyMode.transform.Find("yanluodi").gameObject;
+                boxAnim = Instantiate<GameObject>(Resources.Load<GameObject>(modePath + "boxAnimNew"), boxCarCreatPoint.transform.parent, true);
+                boxAnim.transform.position = boxAnimCreatPoint.transform.position;
+                yanluodi = boxAnim.transform.Find("yanluodi").gameObject;
                 if (curCamera != null)
                 {
                     curCamera.SetActive(true);
@@ -148,12 +148,12 @@ public class BoxChouJiangPanel : BaseUI
                 }
                 break;
             case 1:
-                var m = boxAnim = Instantiate<GameObject>(Resources.Load<GameObject>(modePath + "boxAnimNew"), boxCarCreatPoint.transform.parent, true);
-                m.transform.position = boxAnimCreatPoint.transform.position;
-                var fd = m.transform.Find("yanluodi");
-                if (fd != null)
+                boxAnim = Instantiate<GameObject>(Resources.Load<GameObject>(modePath + "boxAnimNew"), boxCarCreatPoint.transform.parent, true);
+                boxAnim.transform.position = boxAnimCreatPoint.transform.position;
+                var goldYanluodi = boxAnim.transform.Find("yanluodi");
+                if (goldYanluodi != null)
                 {
-                    yanluodi = fd.gameObject;
+                    yanluodi = goldYanluodi.gameObject;
                 }
                 if (curCamera != null)
                 {
@@ -166,12 +166,12 @@ public class BoxChouJiangPanel : BaseUI
                 }
                 break;
             case 2:
-                var m1 = boxAnim = Instantiate<GameObject>(Resources.Load<GameObject>(modePath + "boxAnimNew"), boxCarCreatPoint.transform.parent, true);
-                m1.transform.position = boxAnimCreatPoint.transform.position;
-                var fd1 = m1.transform.Find("yanluodi");
-                if (fd1 != null)
+                boxAnim = Instantiate<GameObject>(Resources.Load<GameObject>(modePath + "boxAnimNew"), boxCarCreatPoint.transform.parent, true);
+                boxAnim.transform.position = boxAnimCreatPoint.transform.position;
+                var carYanluodi = boxAnim.transform.Find("yanluodi");
+                if (carYanluodi != null)
                 {
-                    yanluodi = fd1.gameObject;
+                    yanluodi = carYanluodi.gameObject;
                 }
                 if (curCamera != null)
                 {
@@ -184,12 +184,12 @@ public class BoxChouJiangPanel : BaseUI
                 }
                 break;
             case 3:
-                var m2 = boxAnim = Instantiate<GameObject>(Resources.Load<GameObject>(modePath + "boxAnimNew"), boxCarCreatPoint.transform.parent, true);
-                m2.transform.position = boxAnimCreatPoint.transform.position;
-                var fd2 = m2.transform.Find("yanluodi");
-                if (fd2 != null)
+                boxAnim = Instantiate<GameObject>(Resources.Load<GameObject>(modePath + "boxAnimNew"), boxCarCreatPoint.transform.parent, true);
+                boxAnim.transform.position = boxAnimCreatPoint.transform.position;
+                var skinYanluodi = boxAnim.transform.Find("yanluodi");
+                if (skinYanluodi != null)
                 {
-                    yanluodi = fd2.gameObject;
+                    yanluodi = skinYanluodi.gameObject;
                 }
                 if (curCamera != null)
                 {
@@ -212,11 +212,11 @@ public class BoxChouJiangPanel : BaseUI
             yanluodi.SetActive(false);
         }
         lightBg.SetActive(true);
-        int num = 0;
+        int diamondNum = 0;
         curShowIcon.gameObject.SetActive(true);
         curShowIcon.sprite = allMoneyIconSprites[0];
-        showMoneyNumTxt.text = "x" + num;
-        PlayerPrefs.SetInt("diamondNum", AccountData.diamondNum + num);
+        showMoneyNumTxt.text = "x" + diamondNum;
+        PlayerPrefs.SetInt("diamondNum", AccountData.diamondNum + diamondNum);
     }
 
     void GetGold()
@@ -229,12 +229,12 @@ public class BoxChouJiangPanel : BaseUI
         lightBg.SetActive(true);
         // Gold is 250..350 plus 180..220 times the level from FromLevelGetDuanWeiLevel times 5.
         // For example, level 2 with rolls 300 and 200 gives 300 + 200*2*5 = 2300.
-        int num = Random.Range(250, 351) + Random.Range(180, 221) * AccountData.FromLevelGetDuanWeiLevel() * 5;
+        int goldNum = Random.Range(250, 351) + Random.Range(180, 221) * AccountData.FromLevelGetDuanWeiLevel() * 5;
         curShowIcon.gameObject.SetActive(true);
         curShowIcon.sprite = allMoneyIconSprites[1];
         showMoneyNumTxt.gameObject.SetActive(true);
-        showMoneyNumTxt.text = "x" + num;
-        AccountData.ChangeGold(num);
+        showMoneyNumTxt.text = "x" + goldNum;
+        AccountData.ChangeGold(goldNum);
     }
 
     void GetCar()
@@ -246,30 +246,30 @@ public class BoxChouJiangPanel : BaseUI
         }
         lightBg.SetActive(true);
         string carKey = "Car_";
-        var kkk = new List<int>();
+        var lockedCars = new List<int>();
         // "Car_i" is 0 for a car not yet owned, so kkk collects every locked index from 0 to
         // carNums-1.
         for (int i = 0; i < AccountData.carNums; i++)
         {
             if (PlayerPrefs.GetInt(carKey + i, 0) == 0)
             {
-                kkk.Add(i);
+                lockedCars.Add(i);
             }
         }
-        if (kkk.Count > 0)
+        if (lockedCars.Count > 0)
         {
-            int car = kkk[Random.Range(0, kkk.Count)];
+            int car = lockedCars[Random.Range(0, lockedCars.Count)];
             PlayerPrefs.SetInt(carKey + car, 1);
             Debug.Log("获取车辆：BoxCar_" + car);
             curCarMode = Instantiate<GameObject>(Resources.Load<GameObject>(modePath + "BoxCar_" + car), boxCarCreatPoint.transform.parent, true);
             curCarMode.transform.localRotation = boxCarCreatPoint.transform.localRotation;
             curCarMode.transform.localPosition = boxCarCreatPoint.transform.localPosition;
             curCarMode.name = "BoxCar_" + car;
-            Table_car.Data carModel = Table_car.data[car];
+            Table_car.Data carData = Table_car.data[car];
             titleTxt.gameObject.SetActive(true);
             titleTxt.text = "恭喜解锁新车";
             carNameTxt.gameObject.SetActive(true);
-            carNameTxt.text = carModel.car_name;
+            carNameTxt.text = carData.car_name;
 
             PlayerPrefs.SetInt("Car_" + car, 1);
             // Listeners receive the full key, e.g. "Car_3".
@@ -299,7 +299,7 @@ public class BoxChouJiangPanel : BaseUI
         }
         lightBg.SetActive(true);
         string carKey = "Car_";
-        var kkk = new List<string>();
+        var lockedSkins = new List<string>();
         for (int i = 0; i < AccountData.carNums; i++)
         {
             if (PlayerPrefs.GetInt(carKey + i, 0) != 0)
@@ -312,17 +312,16 @@ public class BoxChouJiangPanel : BaseUI
                 {
                     if (skinStr[j].ToString() == "0")
                     {
-                        string sss = i + "_" + j;
-                        kkk.Add(sss);
+                        lockedSkins.Add(i + "_" + j);
                     }
                 }
             }
         }
         // Cars whose skins are all owned add nothing. If no entry remains, gold is given instead.
-        if (kkk.Count > 0)
+        if (lockedSkins.Count > 0)
         {
-            int skin = Random.Range(0, kkk.Count);
-            string[] split = kkk[skin].Split('_');
+            int skin = Random.Range(0, lockedSkins.Count);
+            string[] split = lockedSkins[skin].Split('_');
             if (int.TryParse(split[0], out int playerCar))
             {
                 curCarMode = Instantiate<GameObject>(Resources.Load<GameObject>(modePath + "BoxCar_" + playerCar), boxCarCreatPoint.transform.parent, true);
@@ -332,9 +331,9 @@ public class BoxChouJiangPanel : BaseUI
                 titleTxt.gameObject.SetActive(true);
                 titleTxt.text = "恭喜获得新皮肤";
 
-                Table_car.Data carModel = Table_car.data[playerCar];
+                Table_car.Data carData = Table_car.data[playerCar];
                 carNameTxt.gameObject.SetActive(true);
-                carNameTxt.text = carModel.car_name;
+                carNameTxt.text = carData.car_name;
 
                 string playerCarSkin = PlayerPrefs.GetString(carKey + playerCar + "_Skin", "10000");
                 if (int.TryParse(split[1], out int carSkinIndex))
@@ -342,8 +341,7 @@ public class BoxChouJiangPanel : BaseUI
                     char[] chars = playerCarSkin.ToCharArray();
                     // Marks the skin as owned and shows it. Car 3 skin 2 uses material 3*5+2 = 17.
                     chars[carSkinIndex] = '1';
-                    var csk = chars;
-                    playerCarSkin = new string(csk);
+                    playerCarSkin = new string(chars);
                     PlayerPrefs.SetString(carKey + playerCar + "_Skin", playerCarSkin);
                     curCarMode.transform.GetComponent<MeshRenderer>().material = allCarMaterials[playerCar * 5 + carSkinIndex];
                 }

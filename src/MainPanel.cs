@@ -65,7 +65,7 @@ public class MainPanel : MonoBehaviour
     
     // 动画
     private float time = 0.1f;
-    private bool single = true;
+    private bool countingUp = true;
 
     private Vector3 bgAnimTargetPos1 = new Vector3(750, 1334, 0);
     private Vector3 bgAnimTargetPos2 = new Vector3(0, 1334, 0);
@@ -108,7 +108,7 @@ public class MainPanel : MonoBehaviour
         bgAnim[3].transform.localPosition = bgAnimInitPos4;
         SettingHallCarModeState(true, 90, 1.5f, 1.34f);
 
-        OnResigerEvents();
+        OnRegisterEvents();
 
         RefreshMain();
 
@@ -474,10 +474,10 @@ public class MainPanel : MonoBehaviour
             // The showroom car is looked up under the fixed name HallCar_0, while
             // SettingHallCarModeState looks for HallCar_ plus the current car index. The two agree
             // only when that index is 0, until UpdateCarMode renames the model.
-            Transform modeCarCar = GameObject.Find("ModelGroup").transform.Find("HallCar_0");
-            if (modeCarCar != null)
+            Transform hallCar = GameObject.Find("ModelGroup").transform.Find("HallCar_0");
+            if (hallCar != null)
             {
-                carMode = modeCarCar.gameObject;
+                carMode = hallCar.gameObject;
                 curCarMeshRenderer = carMode.transform.GetComponent<MeshRenderer>();
                 curCarMeshRenderer.material = allCarMaterials[AccountData.curCarMaterialIndex];
                 carMode.name = "HallCar_0";
@@ -531,13 +531,13 @@ public class MainPanel : MonoBehaviour
         if (time <= 0)
         {
             SeaImg.sprite = sprites[index];
-            if (single)
+            if (countingUp)
             {
                 index++;
                 if (index >= sprites.Length - 1)
                 {
                     index = sprites.Length - 1;
-                    single = !single;
+                    countingUp = !countingUp;
                 }
             }
             else
@@ -546,7 +546,7 @@ public class MainPanel : MonoBehaviour
                 if (index <= 0)
                 {
                     index = 0;
-                    single = !single;
+                    countingUp = !countingUp;
                 }
             }
 
@@ -591,7 +591,7 @@ public class MainPanel : MonoBehaviour
     /// calls from stacking duplicate handlers, but it also means nothing is added if any other
     /// listener is already attached to that delegate.
     /// </summary>
-    private void OnResigerEvents()
+    private void OnRegisterEvents()
     {
         if (Singleton<DelegateMgr>.Instance.refreshMainPanel == null)
         {
@@ -804,8 +804,7 @@ public class MainPanel : MonoBehaviour
             string[] indexs = boxIndex.Split('_');
             foreach (var index in indexs)
             {
-                int i;
-                if (int.TryParse(index, out i))
+                if (int.TryParse(index, out int i))
                 {
                     GameData.allBoxIndex.Add(i);
                 }
@@ -815,15 +814,14 @@ public class MainPanel : MonoBehaviour
             {
                 if (GameData.allBoxIndex[0] == 1) //金色宝箱
                 {
-                    long daoJiShiTime;
                     // Get_LeadTime is treated as seconds elapsed since unlocking began, with -1
                     // meaning unknown, in which case the timer fields are left unchanged.
-                    daoJiShiTime = AccountData.Get_LeadTime();
-                    if (daoJiShiTime != -1)
+                    long passedTime = AccountData.Get_LeadTime();
+                    if (passedTime != -1)
                     {
                         // If the elapsed time already covers the unlock duration, only boxTime is
                         // set to "0_0" and GameData.boxTimeM and boxTimeS are left as they were.
-                        if (GameConst.unlock_gold_time <= daoJiShiTime)
+                        if (GameConst.unlock_gold_time <= passedTime)
                         {
                             AccountData.boxTime = "0_0";
                         }
@@ -831,7 +829,7 @@ public class MainPanel : MonoBehaviour
                         {
                             // For example, 1800 total minus 125 elapsed gives 1675 seconds, which
                             // is 27 minutes and 55 seconds and is saved as "27_55".
-                            long decreaseTime = GameConst.unlock_gold_time - daoJiShiTime;
+                            long decreaseTime = GameConst.unlock_gold_time - passedTime;
                             //剩余时间 = 解锁总时长 - 已经过去的时间
                             long min = decreaseTime / 60;
                             long s = decreaseTime % 60;
@@ -843,17 +841,16 @@ public class MainPanel : MonoBehaviour
                 }
                 else if (GameData.allBoxIndex[0] == 2) //银色宝箱
                 {
-                    long daoJiShiTime;
-                    daoJiShiTime = AccountData.Get_LeadTime();
-                    if (daoJiShiTime != -1)
+                    long passedTime = AccountData.Get_LeadTime();
+                    if (passedTime != -1)
                     {
-                        if (GameConst.unlock_silver_time <= daoJiShiTime)
+                        if (GameConst.unlock_silver_time <= passedTime)
                         {
                             AccountData.boxTime = "0_0";
                         }
                         else
                         {
-                            long decreaseTime = GameConst.unlock_silver_time - daoJiShiTime;
+                            long decreaseTime = GameConst.unlock_silver_time - passedTime;
                             long min = decreaseTime / 60;
                             long s = decreaseTime % 60;
                             AccountData.boxTime = min + "_" + s;
@@ -1147,9 +1144,7 @@ public class MainPanel : MonoBehaviour
                     // Random names are assumed to have consecutive keys starting at 100001. For
                     // example, a table of 50 names gives keys 100001 through 100050.
                     int index = Random.Range(0, Table_random_name.data.Count) + 100001;
-                    Table_random_name.Data nameTxt;
-                    nameTxt = new Table_random_name.Data();
-                    Table_random_name.data.TryGetValue(index, out nameTxt);
+                    Table_random_name.data.TryGetValue(index, out Table_random_name.Data nameTxt);
                     Singleton<GameData>.Instance.SaveAllPlayerName.Add(nameTxt.content);
                 }
             }

@@ -67,15 +67,15 @@ public class MatchPanel : BaseUI
         timer += Time.deltaTime;
         // Invariant culture keeps '.' as the separator so Split('.') always yields two parts;
         // "0.00" keeps two decimals, e.g. 7.3 gives "07:30".
-        var ssssss = timer.ToString("0.00", CultureInfo.InvariantCulture).Split('.');
-        var miao = int.Parse(ssssss[0]);
+        var timerParts = timer.ToString("0.00", CultureInfo.InvariantCulture).Split('.');
+        var miao = int.Parse(timerParts[0]);
         if (miao < 10)
         {
-            timeTxt.text = "0" + miao + ":" + ssssss[1].Substring(0, 2);
+            timeTxt.text = "0" + miao + ":" + timerParts[1].Substring(0, 2);
         }
         else
         {
-            timeTxt.text = miao + ":" + ssssss[1].Substring(0, 2);
+            timeTxt.text = miao + ":" + timerParts[1].Substring(0, 2);
         }
     }
 
@@ -93,8 +93,7 @@ public class MatchPanel : BaseUI
     {
         for (int i = 0; i < allPlayerHead.Length; i++)
         {
-            var sIndex = 0;
-            allPlayerHead[i].sprite = playerHead_AllSprires[sIndex];
+            allPlayerHead[i].sprite = playerHead_AllSprires[0];
         }
 
         for (int i = 0; i < allPlayerNameTxt.Length; i++)
@@ -152,8 +151,7 @@ public class MatchPanel : BaseUI
                 // Name table keys are assumed to start at 100001 and be contiguous; a missing key
                 // leaves curData null.
                 var curNameIndex = Random.Range(0, Table_random_name.data.Count) + 100001;
-                Table_random_name.Data curData = new Table_random_name.Data();
-                Table_random_name.data.TryGetValue(curNameIndex, out curData);
+                Table_random_name.data.TryGetValue(curNameIndex, out Table_random_name.Data curData);
                 allPlayerNameTxt[curShowInfoIndex].text = curData.content;
             }
             // Names are appended on every open; nothing here clears SaveAllPlayerName first.

@@ -34,8 +34,6 @@ public class RewardPanelNew : BaseUI
         {
             onlineRewardFlyCoinInstance = transform.GetComponent<FlyCoinAni>();
         }
-        getGoldNum = 0;
-
         Singleton<GameData>.Instance.b++;
         // 250–350 base plus 180–220 per claim, e.g. third claim with 300 and 200 gives 900.
         getGoldNum = Random.Range(250,351) + Random.Range(180,221) * Singleton<GameData>.Instance.b;

@@ -48,7 +48,7 @@ public class SkinPanel : BaseUI
     private Quaternion originRotation;
     private Vector3 originPos;
 
-    private int curMaterials = 0;
+    private int curSkinIndex = 0;
 
     private GameObject carDiZuo;
 
@@ -63,12 +63,11 @@ public class SkinPanel : BaseUI
     private Text lockGoldTxt;
     #endregion
 
-    private bool carState;
+    private bool carLocked;
     private string skinState;
 
     private string skinCarModePath = "Prefabs/SkinPanel/";
 
-    private string curLookCarName = "";
     #region BaseFunc
     protected override void OnEnable()
     {
@@ -77,9 +76,9 @@ public class SkinPanel : BaseUI
             allNewTipKuang[i].SetActive(false);
         }
 
-        // A stored value of 0 means the car has not been bought, so carState is true while the car
+        // A stored value of 0 means the car has not been bought, so carLocked is true while the car
         // is locked.
-        carState = PlayerPrefs.GetInt(AccountData.curLookupCarName, 0) == 0;
+        carLocked = PlayerPrefs.GetInt(AccountData.curLookupCarName, 0) == 0;
 
         // The first time this runs, the scene model Car_0 is found and its pose recorded. Later
         // openings reuse the model kept from the last visit.
@@ -99,8 +98,6 @@ public class SkinPanel : BaseUI
                 model.transform.localPosition = originPos;
                 model.name = AccountData.curLookupCarName;
                 model.layer = skinCarModel.layer;
-
-                materialIndex = 0;
 
                 GameObject.Destroy(skinCarModel);
                 skinCarModel = model;
@@ -202,7 +199,7 @@ public class SkinPanel : BaseUI
 
             // While the car is locked, the button opens the purchase confirmation. Once it is
             // unlocked, the same button selects the car and leaves the panel.
-            if (carState)
+            if (carLocked)
             {
                 CloseAllTipPanel(1);
 
@@ -220,7 +217,7 @@ public class SkinPanel : BaseUI
                 // Only the car id and skin slot are stored here. The hall model is rebuilt from
                 // the model's name.
                 AccountData.playerCurCarIndex = carIDIndex;
-                AccountData.ChangeCurCarMaterialIndex(curMaterials);
+                AccountData.ChangeCurCarMaterialIndex(curSkinIndex);
                 Singleton<DelegateMgr>.Instance.updateHallCarMode(skinCarModel.name, false);
                 PlayerPrefs.SetInt("curCarID", AccountData.playerCurCarIndex);
                 Debug.Log("车的ID：" + AccountData.playerCurCarIndex);
@@ -245,14 +242,14 @@ public class SkinPanel : BaseUI
                 {
                     Tracking.Instance.setEvent("event_10");
                     PlayerPrefs.SetInt(AccountData.curLookupCarName, 1);
-                    carState = false;
-                    UpdateUnLockBtnState(carState); ;
+                    carLocked = false;
+                    UpdateUnLockBtnState(carLocked);
 
                     AccountData.ChangeGold(-moneyNum);
-                    curMaterials = 0;
+                    curSkinIndex = 0;
                     AccountData.playerCurCarIndex = carIDIndex;
                     PlayerPrefs.SetInt("curCarID", AccountData.playerCurCarIndex);
-                    AccountData.ChangeCurCarMaterialIndex(curMaterials);
+                    AccountData.ChangeCurCarMaterialIndex(curSkinIndex);
 
                     PlayerPrefs.SetInt(AccountData.curLookupCarName, 1);
 
@@ -273,14 +270,14 @@ public class SkinPanel : BaseUI
                 {
                     Tracking.Instance.setEvent("event_10");
                     PlayerPrefs.SetInt(AccountData.curLookupCarName, 1);
-                    carState = false;
-                    UpdateUnLockBtnState(carState); ;
+                    carLocked = false;
+                    UpdateUnLockBtnState(carLocked);
 
                     AccountData.ChangeDiamond(-moneyNum);
-                    curMaterials = 0;
+                    curSkinIndex = 0;
                     AccountData.playerCurCarIndex = carIDIndex;
                     PlayerPrefs.SetInt("curCarID", AccountData.playerCurCarIndex);
-                    AccountData.ChangeCurCarMaterialIndex(curMaterials);
+                    AccountData.ChangeCurCarMaterialIndex(curSkinIndex);
 
                     PlayerPrefs.SetInt(AccountData.curLookupCarName, 1);
 
@@ -355,7 +352,7 @@ public class SkinPanel : BaseUI
     {
         // Passing false keeps a locked-state refresh from overwriting the player's chosen car just
         // because the panel opened.
-        UpdateUnLockBtnState(carState, false);
+        UpdateUnLockBtnState(carLocked, false);
 
         Table_car.Data table_Car = Table_car.data[carIDIndex];
 
@@ -363,7 +360,7 @@ public class SkinPanel : BaseUI
         carNameTxt.text = table_Car.car_name;
         // This must come after UpdateUnLockBtnState, which writes a fixed label into the same
         // text. The table price then replaces it.
-        lockGoldTxt.text = (table_Car.car_money_number).ToString();
+        lockGoldTxt.text = table_Car.car_money_number.ToString();
 
         List<int> moneyList = table_Car.carSkin_moneyNum_list;
         for (int i = 0; i < allSkinGoldTxt.Length; i++)
@@ -378,8 +375,7 @@ public class SkinPanel : BaseUI
     {
         if (Input.GetKeyDown(KeyCode.M))
         {
-            string temp = "恭喜当前任务完成";
-            Singleton<TipsMgr>.Instance.OpenTips(temp, 1);
+            Singleton<TipsMgr>.Instance.OpenTips("恭喜当前任务完成", 1);
         }
     }
 
@@ -410,13 +406,13 @@ public class SkinPanel : BaseUI
     }
 
     /// <summary>
-    /// carState is true when the car is locked. In that case the price and lock icon show and the
+    /// carLocked is true when the car is locked. In that case the price and lock icon show and the
     /// badge snaps down. When the car is unlocked, the select label shows and the badge snaps to
     /// the target.
     /// </summary>
-    private void UpdateUnLockBtnState(bool carState = true, bool updateCarMode = true)
+    private void UpdateUnLockBtnState(bool carLocked = true, bool updateCarMode = true)
     {
-        if (carState)
+        if (carLocked)
         {
             lockIcon.SetActive(true);
             Table_car.Data table_Car = Table_car.data[carIDIndex];
@@ -436,7 +432,7 @@ public class SkinPanel : BaseUI
             unLockGoldTxt.gameObject.SetActive(true);
             lockGoldTxt.text = "500";
             lockGoldTxt.gameObject.SetActive(false);
-            curMaterials = materialIndex % 5;
+            curSkinIndex = materialIndex % 5;
 
             // When updateCarMode is true, the viewed car becomes the player's current car with
             // skin 0.
@@ -444,7 +440,7 @@ public class SkinPanel : BaseUI
             {
                 AccountData.playerCurCarIndex = carIDIndex;
                 PlayerPrefs.SetInt("curCarID", AccountData.playerCurCarIndex);
-                AccountData.ChangeCurCarMaterialIndex(curMaterials);
+                AccountData.ChangeCurCarMaterialIndex(curSkinIndex);
                 Singleton<DelegateMgr>.Instance.updateHallCarMode(skinCarModel.name, false);
             }
 
@@ -505,7 +501,7 @@ public class SkinPanel : BaseUI
         int openindex = carIDIndex * 5 + index;
         curCarMeshRenderer.material = Car_02_Materials[openindex];
 
-        if (!carState)
+        if (!carLocked)
         {
             if (skinState[index].ToString() == "1")
             {
@@ -518,7 +514,7 @@ public class SkinPanel : BaseUI
                     AccountData.ChangeCurCarMaterialIndex(index);
                     Singleton<DelegateMgr>.Instance.updateHallCarMode(skinCarModel.name, false);
                 }
-                curMaterials = index;
+                curSkinIndex = index;
                 materialIndex = openindex;
                 UpdateSkinState();
             }
@@ -532,7 +528,7 @@ public class SkinPanel : BaseUI
     /// </summary>
     private void BuySkin(int index = 0)
     {
-        if (!carState)
+        if (!carLocked)
         {
             if (skinState[index].ToString() == "0")
             {
@@ -550,7 +546,7 @@ public class SkinPanel : BaseUI
                         materialIndex = openindex;
 
                         curCarMeshRenderer.material = Car_02_Materials[materialIndex];
-                        curMaterials = index;
+                        curSkinIndex = index;
                         AccountData.ChangeGold(-moneyNum);
                         // Strings are immutable, so the owned flag is set through a char array and
                         // then saved back under the car's "_Skin" key.
@@ -561,7 +557,7 @@ public class SkinPanel : BaseUI
                         UpdateSkinState();
                         if (AccountData.playerCurCarIndex == carIDIndex)
                         {
-                            AccountData.ChangeCurCarMaterialIndex(curMaterials);
+                            AccountData.ChangeCurCarMaterialIndex(curSkinIndex);
                             Singleton<DelegateMgr>.Instance.updateHallCarMode(skinCarModel.name, false);
                         }
                     }
@@ -579,7 +575,7 @@ public class SkinPanel : BaseUI
                         materialIndex = openindex;
 
                         curCarMeshRenderer.material = Car_02_Materials[materialIndex];
-                        curMaterials = index;
+                        curSkinIndex = index;
                         AccountData.ChangeDiamond(-moneyNum);
                         char[] tempSkinStr = skinState.ToCharArray();
                         tempSkinStr[index] = '1';
@@ -588,7 +584,7 @@ public class SkinPanel : BaseUI
                         UpdateSkinState();
                         if (AccountData.playerCurCarIndex == carIDIndex)
                         {
-                            AccountData.ChangeCurCarMaterialIndex(curMaterials);
+                            AccountData.ChangeCurCarMaterialIndex(curSkinIndex);
                             Singleton<DelegateMgr>.Instance.updateHallCarMode(skinCarModel.name, false);
                         }
                     }
@@ -614,11 +610,11 @@ public class SkinPanel : BaseUI
                     curCarMeshRenderer.material = Car_02_Materials[materialIndex];
                 }
 
-                curMaterials = index;
+                curSkinIndex = index;
                 UpdateSkinState();
                 if (AccountData.playerCurCarIndex == carIDIndex)
                 {
-                    AccountData.ChangeCurCarMaterialIndex(curMaterials);
+                    AccountData.ChangeCurCarMaterialIndex(curSkinIndex);
                     Singleton<DelegateMgr>.Instance.updateHallCarMode(skinCarModel.name, false);
                 }
             }

@@ -21,7 +21,7 @@ public class StartUpPanel : MonoBehaviour
     [SerializeField]
     private Text desc;
 
-    private UpdateMgr gameMgr;
+    private UpdateMgr updateMgr;
     /// <summary>
     /// Every sub-panel starts hidden, and only the update events below reveal them.
     /// </summary>
@@ -31,9 +31,9 @@ public class StartUpPanel : MonoBehaviour
         updateTip.SetActive(false);
         updateFail.SetActive(false);
         desc.gameObject.SetActive (false);
-        // gameMgr must be set here, because OnEnable runs right after Awake and subscribes through
+        // updateMgr must be set here, because OnEnable runs right after Awake and subscribes through
         // it.
-        gameMgr = UpdateMgr.Instance;
+        updateMgr = UpdateMgr.Instance;
         StartCoroutine(LoadDesc());
     }
 
@@ -61,20 +61,20 @@ public class StartUpPanel : MonoBehaviour
     /// </summary>
     void OnEnable()
     {
-        gameMgr.canUpdateNotify += UpdataCanUpdate;
-        gameMgr.updateFileNotify += UpdateProgress;
-        gameMgr.updateFailNotify += UpdateFail;
+        updateMgr.canUpdateNotify += UpdateCanUpdate;
+        updateMgr.updateFileNotify += UpdateProgress;
+        updateMgr.updateFailNotify += UpdateFail;
     }
     void OnDisable()
     {
-        gameMgr.canUpdateNotify -= UpdataCanUpdate;
-        gameMgr.updateFileNotify -= UpdateProgress;
-        gameMgr.updateFailNotify -= UpdateFail;
+        updateMgr.canUpdateNotify -= UpdateCanUpdate;
+        updateMgr.updateFileNotify -= UpdateProgress;
+        updateMgr.updateFailNotify -= UpdateFail;
     }
     /// <summary>
     /// Only true shows the info and tip panels; false never hides them again.
     /// </summary>
-    void UpdataCanUpdate(bool canUpdate)
+    void UpdateCanUpdate(bool canUpdate)
     {
         if(canUpdate)
         {
@@ -93,12 +93,12 @@ public class StartUpPanel : MonoBehaviour
         failText.text = "为什么失败？！@！@#\n" + reason;
     }
     /// <summary>
-    /// progrss is a 0..1 fraction: 0.456 shows as 45.6% and fills the bar to 0.456.
+    /// progress is a 0..1 fraction: 0.456 shows as 45.6% and fills the bar to 0.456.
     /// </summary>
-    void UpdateProgress(float progrss,string file)
+    void UpdateProgress(float progress,string file)
     {
-        Debug.Log(string.Format("====progrss=={0}====file=={1}==",progrss,file));
-        updateProgress.text = string.Format("正在下载:{0} {1}%", file, (progrss * 100).ToString("F1"));
-        progressImg.fillAmount = progrss;
+        Debug.Log(string.Format("====progress=={0}====file=={1}==",progress,file));
+        updateProgress.text = string.Format("正在下载:{0} {1}%", file, (progress * 100).ToString("F1"));
+        progressImg.fillAmount = progress;
     }
 }

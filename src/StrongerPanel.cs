@@ -103,9 +103,9 @@ public class StrongerPanel : BaseUI, IPointerClickHandler
         titleMTxt.text = AccountData.FromLanguageSettingTxt(titleMTxt.name);
 
         // The three bonus lines show the same fixed +50% in yellow after a white localized label.
-        speedTxt.text = $"<color=\"#FFFFFF\">{AccountData.FromLanguageSettingTxt(speedTxt.name)}</color><color=\"#FFFC00\"> +{50}%</color>";
-        impactTxt.text = $"<color=\"#FFFFFF\">{AccountData.FromLanguageSettingTxt(impactTxt.name)}</color><color=\"#FFFC00\"> +{50}%</color>";
-        stabilityTxt.text = $"<color=\"#FFFFFF\">{AccountData.FromLanguageSettingTxt(stabilityTxt.name)}</color><color=\"#FFFC00\"> +{50}%</color>";
+        speedTxt.text = $"<color=\"#FFFFFF\">{AccountData.FromLanguageSettingTxt(speedTxt.name)}</color><color=\"#FFFC00\"> +50%</color>";
+        impactTxt.text = $"<color=\"#FFFFFF\">{AccountData.FromLanguageSettingTxt(impactTxt.name)}</color><color=\"#FFFC00\"> +50%</color>";
+        stabilityTxt.text = $"<color=\"#FFFFFF\">{AccountData.FromLanguageSettingTxt(stabilityTxt.name)}</color><color=\"#FFFC00\"> +50%</color>";
 
         // Text keys come from object names, so renaming these objects changes which localized
         // string is shown.

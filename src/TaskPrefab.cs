@@ -105,15 +105,13 @@ public class TaskPrefab : MonoBehaviour
 
             if (progressImg.fillAmount < 1)
             {
-                string s = "完成任务即可获得奖励";
-                Singleton<TipsMgr>.Instance.OpenTips(s);
+                Singleton<TipsMgr>.Instance.OpenTips("完成任务即可获得奖励");
                 return;
             }
 
             if (receiveBtnBg.sprite.name == allIcon[2].name)
             {
-                string s = "当前任务已完成";
-                Singleton<TipsMgr>.Instance.OpenTips(s);
+                Singleton<TipsMgr>.Instance.OpenTips("当前任务已完成");
                 return;
             }
 

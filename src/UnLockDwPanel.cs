@@ -59,7 +59,7 @@ public class UnLockDwPanel : BaseUI      //解锁段位
     }
 
     string path = "UnLock_Dw/Icon/";
-    Dictionary<string, Tweener> allTweerLightBgs = new Dictionary<string, Tweener>();
+    Dictionary<string, Tweener> allTweenLightBgs = new Dictionary<string, Tweener>();
     List<GameObject> allTips = new List<GameObject>();
     /// <summary>
     /// Start runs after the first OnEnable. It builds allMapBtns, so click handling depends on
@@ -266,25 +266,25 @@ public class UnLockDwPanel : BaseUI      //解锁段位
                         Tweener tweener;
                         // Tweens are cached by row name so repeated refreshes resume one looping
                         // tween instead of stacking new ones.
-                        if (!allTweerLightBgs.ContainsKey(lightBg.transform.parent.name))
+                        if (!allTweenLightBgs.ContainsKey(lightBg.transform.parent.name))
                         {
                             // Yoyo loop that never ends, pulsing between scale 1 and 0.8 every
                             // second. Paused, not killed, once the reward is claimed.
                             tweener = lightBg.transform.DOScale(Vector3.one * 0.8f, 1f).SetEase(Ease.InOutCubic).SetLoops(-1, LoopType.Yoyo);
                             tweener.Play();
-                            allTweerLightBgs.Add(lightBg.transform.parent.name, tweener);
+                            allTweenLightBgs.Add(lightBg.transform.parent.name, tweener);
                         }
                         else
                         {
-                            tweener = allTweerLightBgs[lightBg.transform.parent.name];
+                            tweener = allTweenLightBgs[lightBg.transform.parent.name];
                             if (tweener.IsPlaying() == false) tweener.Play();
                         }
                     }
                     else
                     {
-                        if (allTweerLightBgs.ContainsKey(lightBg.transform.parent.name))
+                        if (allTweenLightBgs.ContainsKey(lightBg.transform.parent.name))
                         {
-                            Tweener tweener = allTweerLightBgs[lightBg.transform.parent.name];
+                            Tweener tweener = allTweenLightBgs[lightBg.transform.parent.name];
                             if (tweener.IsPlaying())
                             {
                                 tweener.Pause();
@@ -380,9 +380,9 @@ public class UnLockDwPanel : BaseUI      //解锁段位
                 lockIcon.sprite = this.unLockType[1];
                 lockIcon.gameObject.SetActive(true);
                 //解锁进度背景停止闪烁
-                if (allTweerLightBgs.ContainsKey(item.transform.parent.name))
+                if (allTweenLightBgs.ContainsKey(item.transform.parent.name))
                 {
-                    Tweener tweener = allTweerLightBgs[item.transform.parent.name];
+                    Tweener tweener = allTweenLightBgs[item.transform.parent.name];
                     if (tweener.IsPlaying())
                     {
                         tweener.Pause();
@@ -397,8 +397,7 @@ public class UnLockDwPanel : BaseUI      //解锁段位
                 int state = PlayerPrefs.GetInt("UnLockIcon_" + index, 0);
                 if (state == 0)
                 {
-                    string tips = "获得更高段位解锁该奖励";
-                    TipsMgr.Instance.OpenTips(tips, 0);
+                    TipsMgr.Instance.OpenTips("获得更高段位解锁该奖励", 0);
                 }
             }
         }
@@ -410,7 +409,7 @@ public class UnLockDwPanel : BaseUI      //解锁段位
             OpenTip(allMapBtns[index].transform.parent.parent, unLockType);
         }
         //段位界面通知opendwUI
-        DelegateMgr.Instance.dwTipAnim(GetUpLevelState() == 1 ? true : false);
+        DelegateMgr.Instance.dwTipAnim(GetUpLevelState() == 1);
     }
 
     //设置按钮点击事件
@@ -590,8 +589,7 @@ public class UnLockDwPanel : BaseUI      //解锁段位
         if (!AccountData.GetUnlockMapIndex().Contains(type_id))
         {
             AccountData.SaveUnlockMapIndex(type_id);
-            string tips = "恭喜解锁新地图 " + type_id;
-            TipsMgr.Instance.OpenTips(tips, 0);
+            TipsMgr.Instance.OpenTips("恭喜解锁新地图 " + type_id, 0);
             // A newly unlocked map becomes the selected map. A map that was already unlocked only
             // updates the panel's display index.
             AccountData.curMapIndex = type_id;
@@ -612,7 +610,7 @@ public class UnLockDwPanel : BaseUI      //解锁段位
     private void GetMoney(int index)
     {
         int type_id = Table_level.data[index].reward_id;
-        int type_num = (int)Table_level.data[index].reward_num;
+        int type_num = Table_level.data[index].reward_num;
         //金币
         if (type_id == 0)
         {
@@ -656,10 +654,9 @@ public class UnLockDwPanel : BaseUI      //解锁段位
         {
             if (parent != null)
             {
-                int index;
                 // Row names must take the form "<prefix>_<n>". A name without "_" throws, and n
                 // indexes allTips in top-down order.
-                if (int.TryParse(parent.name.Split('_')[1], out index))
+                if (int.TryParse(parent.name.Split('_')[1], out int index))
                 {
                     allTips[index].SetActive(!allTips[index].activeSelf);
                 }
@@ -686,7 +683,7 @@ public class UnLockDwPanel : BaseUI      //解锁段位
         return isActive;
     }
 
-    //得到是否可以躲猫猫升级
+    //得到是否可以升级
     private int GetUpLevelState()
     {
         // Returns 1 when any row still has its glow on, meaning a reward is waiting to be claimed.
