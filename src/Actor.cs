@@ -46,7 +46,7 @@ public class Actor : Entity
     private int wallLayer;
 
     //检测碰撞辅助参数
-    private float chechEdgeSize = 1f;
+    private float checkEdgeSize = 1f;
 
     [HideInInspector] private float checkHitAngle = 0f;
     private List<Vector3> checkPos = new List<Vector3>(8);
@@ -119,8 +119,7 @@ public class Actor : Entity
             // Skill 3 also needs track 7 units ahead, so the dash does not run off the edge.
             if(curKillIndex == 2 || curKillIndex == 3 || curKillIndex == 4) {
                 if(transform.CompareTag(GameConst.CarTag) && transform.name != AccountData.gamePlayerCarName + AccountData.playerCurCarIndex) {
-                    RaycastHit hitInfo;
-                    Physics.Raycast(hitInfoPoint_1.position,transform.forward,out hitInfo,10f);
+                    Physics.Raycast(hitInfoPoint_1.position,transform.forward,out RaycastHit hitInfo,10f);
 
                     if(hitInfo.collider != null) {
                         if(curKillIndex == 2 || curKillIndex == 4) {
@@ -130,8 +129,7 @@ public class Actor : Entity
                                 killIsProp = false;
                             }
                         } else {
-                            RaycastHit hInfo;
-                            Physics.Raycast(hitInfoPoint_1.position + transform.forward * 7f,Vector3.down,out hInfo,5f,wallLayer);
+                            Physics.Raycast(hitInfoPoint_1.position + transform.forward * 7f,Vector3.down,out RaycastHit hInfo,5f,wallLayer);
                              //当前胡车道具
                             if(hInfo.collider != null && killIsProp) {
                                 CreatKillEffect(curKillIndex);
@@ -145,8 +143,7 @@ public class Actor : Entity
 
 
         if(hitInfoPoint_0 != null) {
-            RaycastHit hitInfo2;
-            Physics.Raycast(hitInfoPoint_0.position,Vector3.down,out hitInfo2,5f,wallLayer);
+            Physics.Raycast(hitInfoPoint_0.position,Vector3.down,out RaycastHit hitInfo2,5f,wallLayer);
             // Skills 5 and 6 fire only after the 3 second wait in WaitReleaseSkill sets
             // canRelease, and only while track lies below the check point.
             if(transform.CompareTag(GameConst.CarTag) && transform.name != AccountData.gamePlayerCarName + AccountData.playerCurCarIndex && (curKillIndex > 4 && curKillIndex < 7)&& killIsProp && canRelease && hitInfo2.collider != null) {
@@ -157,8 +154,7 @@ public class Actor : Entity
         }
 
         if(hitInfoPointDL != null) {
-            RaycastHit hitInfoDL;
-            Physics.Raycast(hitInfoPointDL.position,Vector3.down,out hitInfoDL,5f,wallLayer);
+            Physics.Raycast(hitInfoPointDL.position,Vector3.down,out RaycastHit hitInfoDL,5f,wallLayer);
             // Skill 1 follows the same rule, checked from its own ray point.
             if(transform.CompareTag(GameConst.CarTag) && transform.name != AccountData.gamePlayerCarName + AccountData.playerCurCarIndex && curKillIndex == 1 && killIsProp && canRelease && hitInfoDL.collider != null) {
                 CreatKillEffect(curKillIndex);
@@ -183,31 +179,31 @@ public class Actor : Entity
 
         Vector3 center = bounds.center + offset;
 
-        // This returns eight points, each padded outward by chechEdgeSize: three on the right
+        // This returns eight points, each padded outward by checkEdgeSize: three on the right
         // side, three on the left side, then the front and back centres. The same list is reused
         // on every call, so callers must copy the result if they keep it.
-        Vector3 ver0 = center + (width + chechEdgeSize) * Vector3.right;
+        Vector3 ver0 = center + (width + checkEdgeSize) * Vector3.right;
         checkPos.Add(ver0);
 
-        ver0 = checkPos[0] + (length + chechEdgeSize) * Vector3.forward;
+        ver0 = checkPos[0] + (length + checkEdgeSize) * Vector3.forward;
         checkPos.Add(ver0);
 
-        ver0 = checkPos[0] + (-length - chechEdgeSize) * Vector3.forward;
+        ver0 = checkPos[0] + (-length - checkEdgeSize) * Vector3.forward;
         checkPos.Add(ver0);
 
-        ver0 = center + (-width - chechEdgeSize) * Vector3.right;
+        ver0 = center + (-width - checkEdgeSize) * Vector3.right;
         checkPos.Add(ver0);
 
-        ver0 = checkPos[3] + (length + chechEdgeSize) * Vector3.forward;
+        ver0 = checkPos[3] + (length + checkEdgeSize) * Vector3.forward;
         checkPos.Add(ver0);
 
-        ver0 = checkPos[3] + (-length - chechEdgeSize) * Vector3.forward;
+        ver0 = checkPos[3] + (-length - checkEdgeSize) * Vector3.forward;
         checkPos.Add(ver0);
 
-        ver0 = center + (length + chechEdgeSize) * Vector3.forward;
+        ver0 = center + (length + checkEdgeSize) * Vector3.forward;
         checkPos.Add(ver0);
 
-        ver0 = center + (-length - chechEdgeSize) * Vector3.forward;
+        ver0 = center + (-length - checkEdgeSize) * Vector3.forward;
         checkPos.Add(ver0);
 
         return checkPos;
@@ -317,23 +313,22 @@ public class Actor : Entity
     {
         if (InHitTime) return;
 
-        RaycastHit rayHit;
-        Physics.Raycast(transform.localPosition + Vector3.up * 0.5f, Vector3.down, out rayHit, 3f,wallLayer);
+        Physics.Raycast(transform.localPosition + Vector3.up * 0.5f, Vector3.down, out RaycastHit rayHit, 3f,wallLayer);
 
-        Vector3 _pos = Vector3.zero;
+        Vector3 move = Vector3.zero;
 
         // If the car sits 0.7 or more below its starting height it is falling, and forward
         // movement becomes zero.
         if (posY >= transform.position.y && posY - transform.position.y >= 0.7f)
         {
-            _pos = transform.forward.normalized * 0.0f * Time.deltaTime * speedPercent;
+            move = transform.forward.normalized * 0.0f * Time.deltaTime * speedPercent;
         }
         else
         {
-            _pos = transform.forward.normalized * data.Speed * Time.deltaTime * speedPercent;
+            move = transform.forward.normalized * data.Speed * Time.deltaTime * speedPercent;
         }
 
-        Vector3 pos = transform.localPosition + _pos;
+        Vector3 pos = transform.localPosition + move;
         if (rayHit.collider != null) 
         {
             // Only the player's car switches rotation locking. It is frozen while over the track
@@ -685,8 +680,8 @@ public class Actor : Entity
                 if(defend != null  && defend.gameObject.activeSelf) {
                     PoolMgr.Instance.ReuseGameObject(defend.gameObject);
                 }
-                Vector3 hehe=Vector3.right  * 0f + Vector3.up * 0.5f + Vector3.forward *0f;
-                 obj = PoolMgr.Instance.GetGameObject(allKillEffect[effIndex],hehe , transform);
+                Vector3 huDunLocalPos=Vector3.right  * 0f + Vector3.up * 0.5f + Vector3.forward *0f;
+                 obj = PoolMgr.Instance.GetGameObject(allKillEffect[effIndex],huDunLocalPos , transform);
                  obj.name = allKillEffect[effIndex].name;
                 killIsCreat = true;
                 obj.SetActive(true);
@@ -718,8 +713,8 @@ public class Actor : Entity
              break;
             case 2:
                 if(transform.CompareTag(GameConst.CarTag)) {
-                    Vector3 hehe2=Vector3.right  * 0f + Vector3.up * 0.7f + Vector3.forward *3f;
-                     obj = PoolMgr.Instance.GetGameObject(allKillEffect[effIndex],hehe2 , transform);
+                    Vector3 daoDanLocalPos=Vector3.right  * 0f + Vector3.up * 0.7f + Vector3.forward *3f;
+                     obj = PoolMgr.Instance.GetGameObject(allKillEffect[effIndex],daoDanLocalPos , transform);
                      obj.name = allKillEffect[effIndex].name;
                     obj.transform.parent = transform.parent;
                     obj.transform.forward = transform.forward;
@@ -739,13 +734,13 @@ public class Actor : Entity
                     SkillEffectManager skillEffect1;
                     // The dash effect is created once as a child and then reused. Switching it off
                     // and on again restarts it, and its scale follows the car's current size.
-                    Transform chong = transform.Find(allKillEffect[effIndex].name);
-                    if(chong != null) {
-                        chong.localScale = transform.localScale;
-                        skillEffect1 = chong.gameObject.transform.GetComponent<SkillEffectManager>();
+                    Transform chongCiEffect = transform.Find(allKillEffect[effIndex].name);
+                    if(chongCiEffect != null) {
+                        chongCiEffect.localScale = transform.localScale;
+                        skillEffect1 = chongCiEffect.gameObject.transform.GetComponent<SkillEffectManager>();
                         skillEffect1.parent = transform;
-                        chong.gameObject.SetActive(false);
-                        chong.gameObject.SetActive(true);
+                        chongCiEffect.gameObject.SetActive(false);
+                        chongCiEffect.gameObject.SetActive(true);
                     } else {
                         obj = GameObject.Instantiate(allKillEffect[effIndex],transform);
                         obj.transform.localScale = Vector3.one;
@@ -812,13 +807,13 @@ public class Actor : Entity
 
 
 
-                    GameObject cz = PoolMgr.Instance.GetGameObject(skillModeShow[effIndex],default(Vector3),null);
-                    cz.transform.parent = transform.parent;
-                    cz.transform.position = skillModeShow[effIndex].transform.position;
-                    MoveCurve czCu = cz.transform.GetComponent<MoveCurve>();
-                    czCu.targetPosPoint = transform.Find("ZhaoZeCreatPoint").gameObject;
-                    czCu.enabled = true;
-                    StartCoroutine(CreatSkillEffectAnim(effIndex,obj,cz,0.3f));
+                    GameObject skillModel = PoolMgr.Instance.GetGameObject(skillModeShow[effIndex],default(Vector3),null);
+                    skillModel.transform.parent = transform.parent;
+                    skillModel.transform.position = skillModeShow[effIndex].transform.position;
+                    MoveCurve skillModelCurve = skillModel.transform.GetComponent<MoveCurve>();
+                    skillModelCurve.targetPosPoint = transform.Find("ZhaoZeCreatPoint").gameObject;
+                    skillModelCurve.enabled = true;
+                    StartCoroutine(CreatSkillEffectAnim(effIndex,obj,skillModel,0.3f));
                 }
              break;
              case 6:
@@ -840,14 +835,14 @@ public class Actor : Entity
                     HideSkillIcon();
 
 
-                    GameObject cz = PoolMgr.Instance.GetGameObject(skillModeShow[effIndex],default(Vector3),null);
-                    cz.SetActive(true);
-                    cz.transform.parent = transform.parent;
-                    cz.transform.position = skillModeShow[effIndex].transform.position;
-                    MoveCurve czCu = cz.transform.GetComponent<MoveCurve>();
-                    czCu.targetPosPoint = transform.Find("ZhaoZeCreatPoint").gameObject;
-                    czCu.enabled = true;
-                    StartCoroutine(CreatSkillEffectAnim(effIndex,obj,cz,0.3f));
+                    GameObject skillModel = PoolMgr.Instance.GetGameObject(skillModeShow[effIndex],default(Vector3),null);
+                    skillModel.SetActive(true);
+                    skillModel.transform.parent = transform.parent;
+                    skillModel.transform.position = skillModeShow[effIndex].transform.position;
+                    MoveCurve skillModelCurve = skillModel.transform.GetComponent<MoveCurve>();
+                    skillModelCurve.targetPosPoint = transform.Find("ZhaoZeCreatPoint").gameObject;
+                    skillModelCurve.enabled = true;
+                    StartCoroutine(CreatSkillEffectAnim(effIndex,obj,skillModel,0.3f));
                 }
              break;
         }

@@ -98,7 +98,7 @@ public class BattlePanel : BaseUI
     /// </summary>
     protected override void OnEnable()
     {
-        OnResigerEvents();
+        OnRegisterEvents();
         InitRankList();
         // Exposes the row count statically for other scripts. It is read after InitRankList so it
         // includes the cloned rows.
@@ -273,7 +273,7 @@ public class BattlePanel : BaseUI
 
     }
 
-    private void OnResigerEvents()
+    private void OnRegisterEvents()
     {
         Singleton<DelegateMgr>.Instance.showAttribute += UpdateMyCarAttribute;
         Singleton<DelegateMgr>.Instance.giveTip += GiveTips;
@@ -479,8 +479,8 @@ public class BattlePanel : BaseUI
         {
             dicIcon.SetActive(true);
             dicIcon.transform.position = player.transform.position;
-            Vector3 vec0 = Singleton<MapMgr>.Instance.FleePoints[Mathf.Abs(mapIndex - 3)];
-            dicIcon.transform.LookAt(vec0);
+            Vector3 fleePoint = Singleton<MapMgr>.Instance.FleePoints[Mathf.Abs(mapIndex - 3)];
+            dicIcon.transform.LookAt(fleePoint);
         }
         else
         {
@@ -524,10 +524,10 @@ public class BattlePanel : BaseUI
             place.gameObject.SetActive(i != 0);
             if (i == 0)
             {
-                GameObject myTf = allPlayerInfoParent.transform.Find("player_" + i).gameObject;
+                GameObject myRankItem = allPlayerInfoParent.transform.Find("player_" + i).gameObject;
                 // The local player needs the separate playerInfo row when their row sits below
                 // third place or is hidden.
-                if (myTf.transform.GetSiblingIndex() > 2 || !myTf.activeSelf)
+                if (myRankItem.transform.GetSiblingIndex() > 2 || !myRankItem.activeSelf)
                 {
                     if (!playerInfo.activeSelf)
                     {
@@ -622,14 +622,14 @@ public class BattlePanel : BaseUI
             {
                 AccountData.allPlayerPaiMing[v] = i;
             }
-            GameObject playerT = rankList[v];
-            if (playerT != null)
+            GameObject rankItem = rankList[v];
+            if (rankItem != null)
             {
-                Text playerNameTxt = playerT.transform.Find("Text").GetComponent<Text>();
-                Text playerQualityTxt = playerT.transform.Find("qualityTxt").GetComponent<Text>();
-                if (!playerT.activeSelf)
+                Text playerNameTxt = rankItem.transform.Find("Text").GetComponent<Text>();
+                Text playerQualityTxt = rankItem.transform.Find("qualityTxt").GetComponent<Text>();
+                if (!rankItem.activeSelf)
                 {
-                    playerT.SetActive(true);
+                    rankItem.SetActive(true);
                 }
                 if (v < Singleton<GameData>.Instance.SaveAllPlayerName.Count)
                 {
@@ -639,21 +639,21 @@ public class BattlePanel : BaseUI
                 // Slot 0 is the local player's row. When its rank changes it gets an animated
                 // swap: the BG squeezes to zero width over 0.15s, the row moves, then the BG
                 // widens back. Every other row jumps at once.
-                if (v == 0 && playerT.transform.GetSiblingIndex() != i)
+                if (v == 0 && rankItem.transform.GetSiblingIndex() != i)
                 {
                     // playerIndex is captured by the closure. The sibling move only runs when the
                     // 0.15s tween completes, by which point the loop has finished.
                     playerIndex = i;
-                    GameObject playerBg = playerT.transform.Find("BG").gameObject;
+                    GameObject playerBg = rankItem.transform.Find("BG").gameObject;
                     playerBg.transform.DOScaleX(0, 0.15f).onComplete = () =>
                     {
-                        playerT.transform.SetSiblingIndex(playerIndex);
+                        rankItem.transform.SetSiblingIndex(playerIndex);
                         playerBg.transform.DOScaleX(1, 0.15f);
                     };
                 }
                 else
                 {
-                    playerT.transform.SetSiblingIndex(i);
+                    rankItem.transform.SetSiblingIndex(i);
                 }
             }
 
@@ -840,27 +840,27 @@ public class BattlePanel : BaseUI
     }
 
     //击倒信息
-    private void ShowKillInfo(Actor obj1, Actor obj2)
+    private void ShowKillInfo(Actor killer, Actor victim)
     {
         // Each knockout message is a new instance. Its height slot comes from the current list
         // count, so every extra live message sits two row-heights lower.
         Text kill = Instantiate(killInfo, transform).GetComponentInChildren<Text>();
         killInfoList.Add(kill);
-        Transform t = kill.transform.parent.transform;
-        RectTransform rect = (t as RectTransform);
+        Transform t = kill.transform.parent;
+        RectTransform rect = t as RectTransform;
         //击倒自己，所以是自杀
-        if (obj1 == null)
+        if (killer == null)
         {
-            kill.text = "<color=\"#FFF962\">" + obj2.data.Name + "</color><color=\"#FFFFFF\">自杀了</color>";
+            kill.text = "<color=\"#FFF962\">" + victim.data.Name + "</color><color=\"#FFFFFF\">自杀了</color>";
         }
-        else if (obj1.data.Name == AccountData.nickName)
+        else if (killer.data.Name == AccountData.nickName)
         {
-            kill.text = "<color=\"#FF6262\">" + obj1.data.Name + "</color><color=\"#FFFFFF\">" + AccountData.FromLanguageSettingTxt(kill.name) + "</color><color=\"#FFF962\">" + obj2.data.Name + "</color>";
+            kill.text = "<color=\"#FF6262\">" + killer.data.Name + "</color><color=\"#FFFFFF\">" + AccountData.FromLanguageSettingTxt(kill.name) + "</color><color=\"#FFF962\">" + victim.data.Name + "</color>";
         }
         else
         {
             kill.color = Color.white;
-            kill.text = obj1.data.Name + AccountData.FromLanguageSettingTxt(kill.name) + obj2.data.Name;
+            kill.text = killer.data.Name + AccountData.FromLanguageSettingTxt(kill.name) + victim.data.Name;
 
         }
         // Starts at x = 482 and y = Screen.height/3 − count·2·height. Over 10s it slides past the
@@ -919,7 +919,7 @@ public class BattlePanel : BaseUI
     private void UpdateCurPlayerNumInfo()
     {
         // Shows remaining cars over the starting count, e.g. "5/8".
-        curGameNumInfo.text = Singleton<GameData>.Instance.CarList.Count + "" + "/" + AccountData.curGamePlayerNums;
+        curGameNumInfo.text = Singleton<GameData>.Instance.CarList.Count + "/" + AccountData.curGamePlayerNums;
     }
     //根据排名顺序获取需要的玩家游戏体
     GameObject FromRankListGetPlayer(int index)
@@ -1050,7 +1050,7 @@ public class BattlePanel : BaseUI
 
         for (int i = 0; i < Singleton<GameData>.Instance.saveAllEnemy.Count; i++)
         {
-            (Singleton<GameData>.Instance.saveAllEnemy[i].transform.GetComponent<Enemy>()).enabled = true;
+            Singleton<GameData>.Instance.saveAllEnemy[i].transform.GetComponent<Enemy>().enabled = true;
             BehaviorDesigner.Runtime.BehaviorTree[] allTree = Singleton<GameData>.Instance.saveAllEnemy[i].transform.GetComponents<BehaviorDesigner.Runtime.BehaviorTree>();
             for (int j = 0; j < allTree.Length; j++)
             {

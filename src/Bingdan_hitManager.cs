@@ -17,12 +17,12 @@ public class Bingdan_hitManager : MonoBehaviour
         {
             if (actor.name != AccountData.gamePlayerCarName + AccountData.playerCurCarIndex) // AI
             {
-                var bts = actor.GetComponents<BehaviorDesigner.Runtime.BehaviorTree>();
-                for (int i = 0; i < bts.Length; i++)
+                var behaviorTrees = actor.GetComponents<BehaviorDesigner.Runtime.BehaviorTree>();
+                for (int i = 0; i < behaviorTrees.Length; i++)
                 {
-                    bts[i].EnableBehavior();
-                    bts[i].Start();
-                    bts[i].enabled = true;
+                    behaviorTrees[i].EnableBehavior();
+                    behaviorTrees[i].Start();
+                    behaviorTrees[i].enabled = true;
                 }
             }
             else

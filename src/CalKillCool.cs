@@ -57,7 +57,7 @@ public class CalKillCool : MonoBehaviour
                 // For example, 4 s into a 10 s cooldown gives fill 0.4. At 1 the icon loops
                 // between scale 1 and 0.8 every 0.35 s. A reset drops the fill, which pauses the
                 // loop and restores scale 1.
-                coolingImage.fillAmount = currentTime / unLockTime; ;
+                coolingImage.fillAmount = currentTime / unLockTime;
                 if (coolingImage.fillAmount >= 1)
                 {
                     if (!tweener.IsPlaying())

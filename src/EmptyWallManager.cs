@@ -13,8 +13,8 @@ public class EmptyWallManager : MonoBehaviour
         // car passes its last hitter to GiveQuality.
         if (other.gameObject.CompareTag(GameConst.CarTag) && (other.gameObject.name != AccountData.gamePlayerCarName + AccountData.playerCurCarIndex))
         {
-            var player = other.gameObject.GetComponent<Enemy>();
-            player.GiveQuality(player.data.LastHit);
+            var enemy = other.gameObject.GetComponent<Enemy>();
+            enemy.GiveQuality(enemy.data.LastHit);
         }
         // For the player's car, the kill notice gets a null killer when no one hit it last.
         if (other.gameObject.CompareTag(GameConst.CarTag) && (other.gameObject.name == AccountData.gamePlayerCarName + AccountData.playerCurCarIndex))

@@ -37,18 +37,18 @@ public class EndPanelAnimation : MonoBehaviour
         ///升级
         if (((AccountData.CurLevel() - 1) % 6) == 5)
         {
-            int Final_lvl = AccountData.FromLevelGetDuanWeiLevel();
+            int dwLevel = AccountData.FromLevelGetDuanWeiLevel();
             updateDwImageTime = 1;
             XingXingFlyTime = 0;
             dW_Icon.transform.DOScale(Vector3.zero, 0.2f).onComplete = ()=> {
-                // Final_lvl is used as a 1-based index. The new tier sprite and the close timer
+                // dwLevel is used as a 1-based index. The new tier sprite and the close timer
                 // are reached only inside this range check.
-                if ((Final_lvl - 1) < allDwImages.Length)
+                if ((dwLevel - 1) < allDwImages.Length)
                 {
-                    dW_Icon.sprite = allDwImages[Final_lvl - 1];
-                    ShowRibbon(Final_lvl - 1);
+                    dW_Icon.sprite = allDwImages[dwLevel - 1];
+                    ShowRibbon(dwLevel - 1);
                     dW_Icon.transform.DOScale(Vector3.one, 0.3f).onComplete =()=> {
-                        dW_Icon.transform.DOScale(Vector3.one * 1.2f * 1.0f, 0.4f).onComplete = () =>
+                        dW_Icon.transform.DOScale(Vector3.one * 1.2f, 0.4f).onComplete = () =>
                         {
                             dW_Icon.transform.DOScale(Vector3.one, 0.1f).onComplete = () =>
                             {
@@ -68,19 +68,19 @@ public class EndPanelAnimation : MonoBehaviour
             updateDwImageTime = 0;
             XingXingFlyTime = 1;
 
-            int Final_lvl = AccountData.FromLevelGetDuanWeiLevel();
-            if ((Final_lvl - 1) < allDwImages.Length)
+            int dwLevel = AccountData.FromLevelGetDuanWeiLevel();
+            if ((dwLevel - 1) < allDwImages.Length)
             {
-                dW_Icon.sprite = allDwImages[Final_lvl - 1];
-                ShowRibbon(Final_lvl - 1);
+                dW_Icon.sprite = allDwImages[dwLevel - 1];
+                ShowRibbon(dwLevel - 1);
             }
             
             // CurLevel % 6 - 1 stars are lit at once, and the next one flies in. For level 9,
             // stars 0 and 1 are shown and star 2 flies.
             if (((AccountData.CurLevel()) % 6) > 1)
             {
-                int Final_XingXingIndex = (AccountData.CurLevel()) % 6;
-                for (int i = 0; i < Final_XingXingIndex - 1; i++)
+                int xingXingIndex = (AccountData.CurLevel()) % 6;
+                for (int i = 0; i < xingXingIndex - 1; i++)
                 {
                     allXingXing[i].SetActive(true);
                 }
@@ -92,8 +92,8 @@ public class EndPanelAnimation : MonoBehaviour
             dW_Icon.transform.DOScale(Vector3.one, 0.2f).SetDelay(0.8f).onComplete = () => {
                 if (((AccountData.CurLevel()) % 6) >= 1)
                 {
-                    int Final_XingXingIndex = (AccountData.CurLevel()) % 6;
-                    allXingXingFly[Final_XingXingIndex - 1].SetActive(true);
+                    int xingXingIndex = (AccountData.CurLevel()) % 6;
+                    allXingXingFly[xingXingIndex - 1].SetActive(true);
                 }
             };
 
@@ -147,10 +147,10 @@ public class EndPanelAnimation : MonoBehaviour
             allBaoShi[i].SetActive(false);
         }
 
-        int Final_lvl = AccountData.FromLevelGetDuanWeiLevel();
-        if ((Final_lvl - 1) < allBaoShi.Length)
+        int dwLevel = AccountData.FromLevelGetDuanWeiLevel();
+        if ((dwLevel - 1) < allBaoShi.Length)
         {
-            allBaoShi[Final_lvl - 1].SetActive(needActive);
+            allBaoShi[dwLevel - 1].SetActive(needActive);
         }
     }
     void ShowChiBang()
@@ -163,13 +163,13 @@ public class EndPanelAnimation : MonoBehaviour
             allChiBang[i].SetActive(false);
         }
 
-        int Final_lvl = AccountData.FromLevelGetDuanWeiLevel();
-        if ((Final_lvl - 1) < allChiBang.Length)
+        int dwLevel = AccountData.FromLevelGetDuanWeiLevel();
+        if ((dwLevel - 1) < allChiBang.Length)
         {
-            allChiBang[Final_lvl - 1].SetActive(needActive);
-            allChiBang[Final_lvl - 1].transform.localScale = Vector3.one * 0.5f;
-            allChiBang[Final_lvl - 1].transform.DOScale(Vector3.one * 1.2f, 0.8f);
-            allChiBang[Final_lvl - 1].transform.DOScale(Vector3.one, 0.2f).SetDelay(0.8f);
+            allChiBang[dwLevel - 1].SetActive(needActive);
+            allChiBang[dwLevel - 1].transform.localScale = Vector3.one * 0.5f;
+            allChiBang[dwLevel - 1].transform.DOScale(Vector3.one * 1.2f, 0.8f);
+            allChiBang[dwLevel - 1].transform.DOScale(Vector3.one, 0.2f).SetDelay(0.8f);
         }
 
     }

@@ -118,7 +118,7 @@ public class EndPanelUpLevelAnim : MonoBehaviour
         closeBtn.enabled = true;
     }
 
-    void jb()
+    void ShowNewDwIcon()
     {
         upLevelAnimPar.transform.DORotate(new Vector3(0, 180, 0), 0.56f, RotateMode.Fast);
         dWIconNew.gameObject.SetActive(true);

@@ -70,9 +70,9 @@ public class Enemy : Actor
 
         // Parented to the receiver, then moved onto its local position taken as a world point, so
         // the effect lands where the parent's offset puts it.
-        GameObject yun = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Effect/Kill"), hitActor.transform);
-        yun.transform.position = hitActor.transform.localPosition;
-        yun.transform.localScale = Vector3.one;
+        GameObject killEffect = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Effect/Kill"), hitActor.transform);
+        killEffect.transform.position = hitActor.transform.localPosition;
+        killEffect.transform.localScale = Vector3.one;
     }
 
     public void PlaySkill(SKILLTYPE skillType)

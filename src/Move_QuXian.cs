@@ -38,21 +38,21 @@ public class Move_QuXian : MonoBehaviour
         // airborne.
         if(transform.position.y >= 2)
         {
-            Transform tran = transform.Find("Cube");
-            if(tran != null)
+            Transform cube = transform.Find("Cube");
+            if(cube != null)
             {
-                if (!tran.gameObject.activeSelf)
+                if (!cube.gameObject.activeSelf)
                 {
-                    tran.gameObject.SetActive(true);
+                    cube.gameObject.SetActive(true);
                 }
             }
         }
         
         if (targetPos != Vector3.one * -1)
         {
-            Transform aaa = transform.Find("Cube");
+            Transform cube = transform.Find("Cube");
             // Lands within 1 unit of the target, or on dropping to 0.3 after being airborne.
-            if (Vector3.Distance(transform.position, targetPos) <= 1 || (aaa != null && aaa.gameObject.activeSelf == true && transform.position.y <= 0.3f))
+            if (Vector3.Distance(transform.position, targetPos) <= 1 || (cube != null && cube.gameObject.activeSelf == true && transform.position.y <= 0.3f))
             {
                 GetToTargetPosition();
                 CancelInvoke("FlyingMove");
@@ -141,10 +141,10 @@ public class Move_QuXian : MonoBehaviour
                 }
             }
             transform.GetComponent<Rigidbody>().useGravity = true;
-            Transform tran = transform.Find("Cube");
-            if (tran != null)
+            Transform cube = transform.Find("Cube");
+            if (cube != null)
             {
-                tran.gameObject.SetActive(false);
+                cube.gameObject.SetActive(false);
             }
         }
     }

@@ -90,9 +90,8 @@ public class Obstacle : Entity
 
         // Jitter is at most 0.05 around the start position on x and z; y keeps its current value.
         Vector3 vec = firstPos + Random.insideUnitSphere * shakeAmount;
-        Transform tempTransform = transform;
-        vec.y = tempTransform.localPosition.y;
-        tempTransform.localPosition = vec;
+        vec.y = transform.localPosition.y;
+        transform.localPosition = vec;
 
         // shakeTime is never reset, so an obstacle shakes only once in its life.
         shakeTime -= Time.deltaTime;
@@ -105,11 +104,10 @@ public class Obstacle : Entity
     public void EndShake()
     {
         isShake = false;
-        Transform target = transform;
-        firstPos.y = target.localPosition.y;
-        target.localPosition = firstPos;
+        firstPos.y = transform.localPosition.y;
+        transform.localPosition = firstPos;
 
-        target.DOScale(Vector3.zero, 0.2f)
+        transform.DOScale(Vector3.zero, 0.2f)
             .onComplete = delegate
             {
                 Destroy(gameObject);

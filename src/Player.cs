@@ -53,8 +53,7 @@ public class Player : Actor
             // below hitInfoPoint_0; skill 1 checks hitInfoPointDL the same way.
             if (curKillIndex == 5 || curKillIndex == 6)
             {
-                RaycastHit hit;
-                Physics.Raycast(hitInfoPoint_0.position, Vector3.down, out hit, 5f, wallLayer);
+                Physics.Raycast(hitInfoPoint_0.position, Vector3.down, out RaycastHit hit, 5f, wallLayer);
                 if (hit.collider == null)
                 {
                     AccountData.killIsCanCreat = false;
@@ -69,8 +68,7 @@ public class Player : Actor
         {
             if (curKillIndex == 1)
             {
-                RaycastHit hit;
-                Physics.Raycast(hitInfoPointDL.position, Vector3.down, out hit, 5f, wallLayer);
+                Physics.Raycast(hitInfoPointDL.position, Vector3.down, out RaycastHit hit, 5f, wallLayer);
                 if (hit.collider == null)
                 {
                     AccountData.killIsCanCreat = false;

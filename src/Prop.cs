@@ -70,10 +70,9 @@ public class Prop : Entity
             if (!AccountData.killIsProp)
             {
                 Player actor = other.transform.GetComponent<Player>();
-                int killIndex;
                 // A name with fewer than three parts throws here; a non-number third part keeps
                 // the previous curKillIndex.
-                if (int.TryParse(transform.name.Split('_')[2], out killIndex))
+                if (int.TryParse(transform.name.Split('_')[2], out int killIndex))
                 {
                     actor.curKillIndex = killIndex;
                 }
@@ -108,8 +107,7 @@ public class Prop : Entity
             {
                 if (!aiActor.killIsProp)
                 {
-                    int killIndex;
-                    if (int.TryParse(transform.name.Split('_')[2], out killIndex))
+                        if (int.TryParse(transform.name.Split('_')[2], out int killIndex))
                     {
                         aiActor.curKillIndex = killIndex;
                     }
@@ -157,9 +155,8 @@ public class Prop : Entity
         }
 
         Vector3 vec = firstPos + Random.insideUnitSphere * shakeAmount;
-        Transform tempTransform = transform;
-        vec.y = tempTransform.localPosition.y;
-        tempTransform.localPosition = vec;
+        vec.y = transform.localPosition.y;
+        transform.localPosition = vec;
 
         shakeTime -= Time.deltaTime;
         if (shakeTime < 0)

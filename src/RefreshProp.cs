@@ -51,17 +51,17 @@ public class RefreshProp:MonoBehaviour //道具生成
             int unLockIndex = unLockKillIndex[randomUnLockIndex];
 
 
-            int indexMo = UnityEngine.Random.Range(0, 7);
-            indexMo = unLockIndex;
+            int propIndex = UnityEngine.Random.Range(0, 7);
+            propIndex = unLockIndex;
             //随机产生道具
-            var go = Instantiate(allSkillProps[indexMo]);
+            var go = Instantiate(allSkillProps[propIndex]);
             // RefreshPropState finds the slot again from the number before the first underscore,
             // so "3_x" maps back to slot 3.
-            go.name = i.ToString() + "_" + allSkillProps[indexMo].name;
+            go.name = i.ToString() + "_" + allSkillProps[propIndex].name;
             go.transform.SetParent(transform, false);
-            go.transform.localScale = allSkillProps[indexMo].transform.localScale;
+            go.transform.localScale = allSkillProps[propIndex].transform.localScale;
             go.transform.position = postion[i];
-            Vector3 scale = allSkillProps[indexMo].transform.localScale;
+            Vector3 scale = allSkillProps[propIndex].transform.localScale;
             // The prop starts at zero scale and grows to the prefab's scale over 1 second.
             go.transform.localScale = Vector3.zero;
             go.transform.DOScale(scale, 1);
@@ -83,17 +83,17 @@ public class RefreshProp:MonoBehaviour //道具生成
                 #region 刷新道具
                 var pos = allProps[index];
                 var scale = allPropInitScale[index];
-                int mNodIndex=UnityEngine.Random.Range(0,7);
+                int propIndex=UnityEngine.Random.Range(0,7);
 
                 List<int> unLockKillIndex = AccountData.GetUnlockKillIndex();
                 int randomUnLockIndex = UnityEngine.Random.Range(0, unLockKillIndex.Count);
                 int unLockIndex = unLockKillIndex[randomUnLockIndex];
 
 
-                mNodIndex =unLockIndex;
+                propIndex =unLockIndex;
                 // The replacement appears 10 seconds later at the same position, with a newly
                 // drawn unlocked type.
-                StartCoroutine(SettingPropState(pos,scale,mNodIndex,10,index));
+                StartCoroutine(SettingPropState(pos,scale,propIndex,10,index));
                 #endregion
             }
         }

@@ -247,15 +247,15 @@ public class SkillEffectManager : MonoBehaviour
                 {
                     if (other.transform.name == AccountData.gamePlayerCarName + AccountData.playerCurCarIndex)
                     {
-                        Player p = other.GetComponent<Player>();
+                        Player player = other.GetComponent<Player>();
                         // Speed drops by 70% of its current value, e.g. 20 becomes 6 and downSpeed
                         // holds 14 so exit or disable can add it back.
-                        p.data.downSpeed = p.data.Speed * 0.7f;
-                        p.data.Speed = p.data.Speed - p.data.downSpeed;
+                        player.data.downSpeed = player.data.Speed * 0.7f;
+                        player.data.Speed = player.data.Speed - player.data.downSpeed;
                         // The zone tracks every car that entered it, so OnDisable can restore
                         // them; a car that has already left gets downSpeed 0 added back, which has
                         // no effect.
-                        actors.Add(p);
+                        actors.Add(player);
                     }
                     else
                     {
@@ -290,9 +290,9 @@ public class SkillEffectManager : MonoBehaviour
                 {
                     if (other.transform.name == AccountData.gamePlayerCarName + AccountData.playerCurCarIndex)
                     {
-                        Player p = other.GetComponent<Player>();
-                        p.data.Speed += p.data.downSpeed;
-                        p.data.downSpeed = 0;
+                        Player player = other.GetComponent<Player>();
+                        player.data.Speed += player.data.downSpeed;
+                        player.data.downSpeed = 0;
                     }
                     else
                     {
@@ -333,12 +333,12 @@ public class SkillEffectManager : MonoBehaviour
                 {
                     parent = transform.parent;
                 }
-                Actor guangQuan = parent.GetComponent<Actor>();
+                Actor chongCiActor = parent.GetComponent<Actor>();
                 cCPar = parent;
                 // The boost adds four times the current speed, e.g. 10 becomes 50. It is undone by
                 // HideSelf after showTime and also in OnDisable.
-                guangQuan.data.AddSpeed = guangQuan.data.Speed * 4;
-                guangQuan.data.Speed += guangQuan.data.AddSpeed;
+                chongCiActor.data.AddSpeed = chongCiActor.data.Speed * 4;
+                chongCiActor.data.Speed += chongCiActor.data.AddSpeed;
                 Invoke("HideSelf", showTime);
                 break;
             //bingDan
@@ -404,10 +404,10 @@ public class SkillEffectManager : MonoBehaviour
     {
         if (cCPar != null)
         {
-            Actor guangQuan = cCPar.GetComponent<Actor>();
-            guangQuan.data.Speed -= guangQuan.data.AddSpeed;
-            guangQuan.data.AddSpeed = 0;
-            guangQuan.killIsCreat = false;
+            Actor chongCiActor = cCPar.GetComponent<Actor>();
+            chongCiActor.data.Speed -= chongCiActor.data.AddSpeed;
+            chongCiActor.data.AddSpeed = 0;
+            chongCiActor.killIsCreat = false;
         }
         gameObject.SetActive(false);
     }
@@ -458,9 +458,9 @@ public class SkillEffectManager : MonoBehaviour
         else if (curSkillEffIndex == 3)
         {
             // Uses parent, not cCPar, so this needs parent set whenever index 3 is disabled.
-            Actor guangQuan = parent.GetComponent<Actor>();
-            guangQuan.data.Speed -= guangQuan.data.AddSpeed;
-            guangQuan.data.AddSpeed = 0;
+            Actor chongCiActor = parent.GetComponent<Actor>();
+            chongCiActor.data.Speed -= chongCiActor.data.AddSpeed;
+            chongCiActor.data.AddSpeed = 0;
         }
     }
     #endregion

@@ -38,7 +38,7 @@ public class SkillModeFly : MonoBehaviour//技能模型飞
         }
     }
     void YouQiTongModeFly() {
-        if (skillType==5)//优启通特效
+        if (skillType==5)//油气桶特效
         {
             transform.Translate(-Vector3.up*Time.deltaTime* flySpeed);
         }

@@ -32,10 +32,10 @@ public class SupprotView : MonoBehaviour
         supportView = uiCamera.transform.parent.Find("DialogRoot/NormalUI/BattlePanel/SupportView").transform as RectTransform;
         // The name tag and arrow live under the container and stay hidden until LateUpdate places
         // them.
-        carName = Object.Instantiate(Resources.Load<GameObject>("Prefabs/SceneUI/Name"), supportView) as GameObject;
+        carName = Object.Instantiate(Resources.Load<GameObject>("Prefabs/SceneUI/Name"), supportView);
         carName.SetActive(false);
         carName.transform.position = Vector3.zero;
-        arrow = Object.Instantiate(Resources.Load<GameObject>("Prefabs/SceneUI/Arrow"), supportView) as GameObject;
+        arrow = Object.Instantiate(Resources.Load<GameObject>("Prefabs/SceneUI/Arrow"), supportView);
         arrow.SetActive(false);
         arrow.transform.position = Vector3.zero;
         Text txt = carName.GetComponent<Text>();
@@ -53,9 +53,9 @@ public class SupprotView : MonoBehaviour
 
         // The absolute x and y of leftTop are the half-extents of the visible box used for
         // clamping.
-        GameObject LefttopGameObj = supportView.transform.Find("leftTop").gameObject;
-        leftTopY = LefttopGameObj.transform.localPosition.y;
-        leftTopX = LefttopGameObj.transform.localPosition.x;
+        GameObject leftTopObj = supportView.transform.Find("leftTop").gameObject;
+        leftTopY = leftTopObj.transform.localPosition.y;
+        leftTopX = leftTopObj.transform.localPosition.x;
 
         // player is looked up once; if not found, it stays null and the stored upTopZ drives the
         // edge flip.
@@ -82,10 +82,9 @@ public class SupprotView : MonoBehaviour
     void UpdateView()
     {
         
-        Vector2 pos;
         // Projects this car into the container's local space; a false return leaves both markers
         // unchanged.
-        if (RectTransformUtility.ScreenPointToLocalPointInRectangle(supportView, Camera.main.WorldToScreenPoint(transform.position), uiCamera, out pos))
+        if (RectTransformUtility.ScreenPointToLocalPointInRectangle(supportView, Camera.main.WorldToScreenPoint(transform.position), uiCamera, out Vector2 pos))
         {
             // Outside the leftTop box the tag hides; inside, it sits 50 units above the car.
             if (Mathf.Abs(pos.x) > Mathf.Abs(leftTopX) || Mathf.Abs(pos.y) > Mathf.Abs(leftTopY))
@@ -144,13 +143,12 @@ public class SupprotView : MonoBehaviour
             }
 
             arrow.transform.localPosition = pos;
-            Vector2 target_o = pos;
-            Vector2 mypos;
+            Vector2 targetPos = pos;
             // Turns the arrow from screen up toward the direction from the player's point to this
             // marker.
-            if (player != null && RectTransformUtility.ScreenPointToLocalPointInRectangle(supportView, Camera.main.WorldToScreenPoint(player.transform.position), uiCamera, out mypos))
+            if (player != null && RectTransformUtility.ScreenPointToLocalPointInRectangle(supportView, Camera.main.WorldToScreenPoint(player.transform.position), uiCamera, out Vector2 myPos))
             {
-                Vector2 targetdir = target_o - mypos;
+                Vector2 targetdir = targetPos - myPos;
                 arrow.transform.rotation = Quaternion.FromToRotation(from, targetdir);
             }
             

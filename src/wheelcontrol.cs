@@ -6,13 +6,13 @@ public class wheelcontrol : MonoBehaviour
     private float vertical;
     private MeshRenderer[] wheelMesh;
     private WheelCollider[] wheelCollider;
-    private float maxDigree; //设置小车可以偏移的最大角度
+    private float maxDegree; //设置小车可以偏移的最大角度
     private float maxMotor;//设置小车前进的马力
     private float[] wheelAngle = new float[4];
 
     private void Start()
     {
-        maxDigree = 30;
+        maxDegree = 30;
         maxMotor = 300;
         // Child 4 must hold the wheel meshes and child 5 the wheel colliders, at least four of
         // each and in matching order.
@@ -34,7 +34,7 @@ public class wheelcontrol : MonoBehaviour
             // full forward input gives 300.
             if (i < 2)//i是作为遍历四个wheelCollider的变量
             {
-                wheelCollider[i].steerAngle = -horizontal * maxDigree;//确定轮胎的偏移角度
+                wheelCollider[i].steerAngle = -horizontal * maxDegree;//确定轮胎的偏移角度
             }
             wheelCollider[i].motorTorque = maxMotor * vertical;//确定轮胎作用在刚体上的力矩，从而使小车得以前进
         }
