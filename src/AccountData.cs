@@ -208,7 +208,7 @@ public class AccountData
 
 
 
-        GameData.Instance.b = PlayerPrefs.GetInt("GetFreeAwardNum", GameData.Instance.b);
+        GameData.Instance.getFreeAwardNum = PlayerPrefs.GetInt("GetFreeAwardNum", GameData.Instance.getFreeAwardNum);
         diamondNum = PlayerPrefs.GetInt("diamondNum", 0);
 
         for (int i = 0; i < Table_achievement.data.Count; i++)

@@ -649,13 +649,13 @@ public class Actor : Entity
             };
         }
 
-        // Each full step of scaleParcent[0] gained mass grows the car by scaleParcent[1] on every
+        // Each full step of scalePercent[0] gained mass grows the car by scalePercent[1] on every
         // axis, until it reaches car_max_size.x. The loop carries any remainder to the next gain;
         // once at maximum size the extra mass keeps building up.
-        while (data.ChangeQuality >= GameConst.scaleParcent[0] && transform.localScale.x < GameConst.car_max_size.x)
+        while (data.ChangeQuality >= GameConst.scalePercent[0] && transform.localScale.x < GameConst.car_max_size.x)
         {
-            data.ChangeQuality -= GameConst.scaleParcent[0];
-            transform.localScale = new Vector3(transform.localScale.x + GameConst.scaleParcent[1], transform.localScale.y + GameConst.scaleParcent[1], transform.localScale.z + GameConst.scaleParcent[1]);
+            data.ChangeQuality -= GameConst.scalePercent[0];
+            transform.localScale = new Vector3(transform.localScale.x + GameConst.scalePercent[1], transform.localScale.y + GameConst.scalePercent[1], transform.localScale.z + GameConst.scalePercent[1]);
 
             if (isPlayer)
             {

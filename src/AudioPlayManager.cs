@@ -4,7 +4,7 @@ public class AudioPlayManager : MonoBehaviour
 {
     public AudioClip[] allAudioClip;
 
-    static AudioSource bgAudioSurce;//全局音源
+    static AudioSource bgAudioSource;//全局音源
 
     static AudioPlayManager audioPlayManagerInstance;
     public static AudioPlayManager GetAudioPlayManagerInstance
@@ -14,16 +14,16 @@ public class AudioPlayManager : MonoBehaviour
 
     public static AudioSource GetBgMusicAudio
     {
-        get { return bgAudioSurce; }
+        get { return bgAudioSource; }
     }
     void Start()
     {
         audioPlayManagerInstance = this;
         // The background source is static, so only the first instance to start looks it up by
         // child name; later instances reuse it.
-        if (bgAudioSurce == null)
+        if (bgAudioSource == null)
         {
-            bgAudioSurce = transform.Find("BgMusicPlay").GetComponent<AudioSource>();
+            bgAudioSource = transform.Find("BgMusicPlay").GetComponent<AudioSource>();
         }
         
     }

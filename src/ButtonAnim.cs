@@ -13,10 +13,10 @@ public class ButtonAnim : MonoBehaviour, IPointerUpHandler, IPointerDownHandler
     public GameObject startBtn;
     public void OnPointerDown(PointerEventData eventData)
     {
-        var _btn = transform.GetComponent<Button>();
+        var button = transform.GetComponent<Button>();
         // Only an existing, enabled Button reacts, and the same check guards both press and
         // release.
-        if (_btn != null && _btn.enabled == true)
+        if (button != null && button.enabled == true)
         {
             if (!parentIs)
             {
@@ -38,8 +38,8 @@ public class ButtonAnim : MonoBehaviour, IPointerUpHandler, IPointerDownHandler
 
     public void OnPointerUp(PointerEventData eventData)
     {
-        var _btn = transform.GetComponent<Button>();
-        if (_btn != null && _btn.enabled == true)
+        var button = transform.GetComponent<Button>();
+        if (button != null && button.enabled == true)
         {
             if (!parentIs)
             {

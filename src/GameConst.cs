@@ -9,7 +9,7 @@ public class GameConst
     /// 技能部分
     /// </summary>
     /// 视野距离
-    public const float ViewDictance = 100f;
+    public const float ViewDistance = 100f;
     /// 旋转速度
     public const float RotateSpeed = 1000f;
     /// 撤离判定时间
@@ -23,7 +23,7 @@ public class GameConst
     /// Four axis and four diagonal directions in the x-z plane. The diagonals are not normalised
     /// and have a length of about 1.414.
     /// </summary>
-    public static readonly Vector3[] EightDirector = {
+    public static readonly Vector3[] EightDirections = {
         Vector3.right,
         Vector3.left,
         Vector3.forward,
@@ -107,7 +107,7 @@ public class GameConst
     public static float[] UpdateMapTipTime = { 5f, 5f, 5f, 5f, 5f, 5f, 5f, 5f };
 
     //各个体积占比
-    public static float[] scaleParcent = { 100f, 0.1f };
+    public static float[] scalePercent = { 100f, 0.1f };
 
     /// <summary>
     /// 各地图名称
@@ -132,9 +132,9 @@ public class GameConst
     /// </summary>
     public static float danDanAddFore = 2300;
 
-    public static int BeHitAngel = 10;
+    public static int BeHitAngle = 10;
 
-    public static int BeHitAngel2 = 90;
+    public static int BeHitAngle2 = 90;
 
     /// <summary>
     /// 基础撞击力大小

@@ -42,7 +42,7 @@ public class GameData : Singleton<GameData>
         SaveAllPlayerName.Clear();
         saveAllEnemy.Clear();
     }
-    public int b = 0;//普通采球id计数器
+    public int getFreeAwardNum = 0;//免费奖励领取次数
     /// <summary>
     /// CarData pre-increments this counter, so the first AI car gets index 1. The player's car
     /// never sets index and keeps 0.

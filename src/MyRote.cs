@@ -8,7 +8,7 @@ public class MyRote : MonoBehaviour
 
     public int rotateDir = 2;
 
-    private Vector3 vector3;
+    private Vector3 startRotation;
 
 
     private void OnEnable()
@@ -17,7 +17,7 @@ public class MyRote : MonoBehaviour
         {
             transform.localRotation = Quaternion.identity;
         }
-        vector3 = new Vector3(transform.localRotation.x, transform.localRotation.y, transform.localRotation.z);
+        startRotation = new Vector3(transform.localRotation.x, transform.localRotation.y, transform.localRotation.z);
     }
 
     private void Update()

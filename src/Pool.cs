@@ -24,7 +24,6 @@ public class ListObject
     /// <returns></returns>
     public GameObject GetGameObject(string prefabName)
     {
-        GameObject game;
         // Reuses and activates the first inactive instance; any object deactivated elsewhere
         // counts as free.
         for (int i = 0; i < ObjectList.Count; i++)
@@ -37,7 +36,7 @@ public class ListObject
         }
         // When every instance is active, a new one is made and kept, so the list only grows. A
         // path with no prefab makes Instantiate throw.
-        game = GameObject.Instantiate(PrefabsManager.LoadPrefabs(prefabName));
+        GameObject game = GameObject.Instantiate(PrefabsManager.LoadPrefabs(prefabName));
         ObjectList.Add(game);
         return game;
     }

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Free gold reward; each claim grows the amount via the counter b, which is saved to PlayerPrefs.
+/// Free gold reward; each claim grows the amount via the counter getFreeAwardNum, which is saved to PlayerPrefs.
 /// </summary>
 public class RewardPanelNew : BaseUI
 {
@@ -34,10 +34,10 @@ public class RewardPanelNew : BaseUI
         {
             onlineRewardFlyCoinInstance = transform.GetComponent<FlyCoinAni>();
         }
-        Singleton<GameData>.Instance.b++;
+        Singleton<GameData>.Instance.getFreeAwardNum++;
         // 250–350 base plus 180–220 per claim, e.g. third claim with 300 and 200 gives 900.
-        getGoldNum = Random.Range(250,351) + Random.Range(180,221) * Singleton<GameData>.Instance.b;
-        PlayerPrefs.SetInt("GetFreeAwardNum", Singleton<GameData>.Instance.b);
+        getGoldNum = Random.Range(250,351) + Random.Range(180,221) * Singleton<GameData>.Instance.getFreeAwardNum;
+        PlayerPrefs.SetInt("GetFreeAwardNum", Singleton<GameData>.Instance.getFreeAwardNum);
         getGoldNumText.text = "+" + getGoldNum;
         // The first open waits 0.2 s before the coin flight; later opens start it at once.
         if (firstFly)

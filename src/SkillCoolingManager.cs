@@ -154,8 +154,8 @@ public class SkillCoolingManager : MonoBehaviour
     {
         yield return new WaitForSeconds(0.6f);
 
-        Singleton<GameData>.Instance.b++;
-        AccountData.ChangeGold(UnityEngine.Random.Range(250, 351) + UnityEngine.Random.Range(180, 221) * Singleton<GameData>.Instance.b);
+        Singleton<GameData>.Instance.getFreeAwardNum++;
+        AccountData.ChangeGold(UnityEngine.Random.Range(250, 351) + UnityEngine.Random.Range(180, 221) * Singleton<GameData>.Instance.getFreeAwardNum);
        
         StopCoroutine(InvokeUpdateGoldTxt());
     }
