@@ -287,7 +287,7 @@ public class BattlePanel : BaseUI
         Singleton<DelegateMgr>.Instance.showGuide += ShowGuide;
         Singleton<DelegateMgr>.Instance.startPlayGame += StartPlayGame;
         Singleton<DelegateMgr>.Instance.showSkillIcon += SkillCDIcon;
-        Singleton<DelegateMgr>.Instance.rEADY_Go_Anim+= PlayReady_goAnim;
+        Singleton<DelegateMgr>.Instance.readyGoAnim+= PlayReadyGoAnim;
         Singleton<DelegateMgr>.Instance.hideKillIcon += HideBuffIcon;
 
         Singleton<DelegateMgr>.Instance.dangerousTipAnim += DangerousTips;
@@ -319,7 +319,7 @@ public class BattlePanel : BaseUI
         Singleton<DelegateMgr>.Instance.showGuide -= ShowGuide;
         Singleton<DelegateMgr>.Instance.startPlayGame -= StartPlayGame;
         Singleton<DelegateMgr>.Instance.showSkillIcon -= SkillCDIcon;
-        Singleton<DelegateMgr>.Instance.rEADY_Go_Anim -= PlayReady_goAnim;
+        Singleton<DelegateMgr>.Instance.readyGoAnim -= PlayReadyGoAnim;
         Singleton<DelegateMgr>.Instance.hideKillIcon -= HideBuffIcon;
         Singleton<DelegateMgr>.Instance.dangerousTipAnim -= DangerousTips;
     }
@@ -909,7 +909,7 @@ public class BattlePanel : BaseUI
     #endregion
 
     #region 准备动画
-    void PlayReady_goAnim()
+    void PlayReadyGoAnim()
     {
         GameTipAnim();
     }

@@ -129,7 +129,7 @@ public class Follow : MonoBehaviour {
         {
 
             AccountData.startCreatObstacle = true;
-            Singleton<DelegateMgr>.Instance.rEADY_Go_Anim?.Invoke();
+            Singleton<DelegateMgr>.Instance.readyGoAnim?.Invoke();
 
             cameraAnimIsOver = true;
             

@@ -32,7 +32,7 @@ namespace FrameWork
         public Action loadPanelAnim;
         public Action loadStrongPanelAD;
         public Action openSkinPanel;
-        public Action rEADY_Go_Anim;
+        public Action readyGoAnim;
         public Action<int, byte[]> receiveNetMessage;
         public Action refreshMainPanel;
         public Action resetKillCoolTime;

@@ -20,7 +20,7 @@ namespace FrameWork
         public LuaMgr()
         {
             mLuaEnv = new LuaEnv();
-            mLuaEnv.AddLoader(MyLoad);
+            mLuaEnv.AddLoader(LuaLoader);
             mScriptEnv = mLuaEnv.NewTable();
         }
         /// <summary>
@@ -36,11 +36,11 @@ namespace FrameWork
                 foreach (var item in ab.GetAllAssetNames())
                 {
                     //处理文件路径，从而读取文件
-                    string path1 = item.Replace(string.Format("Assets/{0}/", "TempLua").ToLower(), "");
+                    string luaPath = item.Replace(string.Format("Assets/{0}/", "TempLua").ToLower(), "");
 
-                    if (!luaAb.ContainsKey(path1))
+                    if (!luaAb.ContainsKey(luaPath))
                     {
-                        luaAb.Add(path1, ab);
+                        luaAb.Add(luaPath, ab);
                     }
 
                 }
@@ -56,11 +56,10 @@ namespace FrameWork
         /// </summary>
         /// <param name="file"></param>
         /// <returns></returns>
-        private byte[] MyLoad(ref string file)
+        private byte[] LuaLoader(ref string file)
         {
             string path = file.Replace('_', '/') + ".lua.bytes";
-            AssetBundle ab;
-            luaAb.TryGetValue(path.ToLower(), out ab);
+            luaAb.TryGetValue(path.ToLower(), out AssetBundle ab);
             if (ab == null)
             {
                 return null;
@@ -82,8 +81,8 @@ namespace FrameWork
         public LuaTable GetLuaTable(string filePath)
         {
             mLuaEnv.DoString(string.Format("require '{0}'", filePath));
-            string[] p = filePath.Split('/');
-            return mLuaEnv.Global.Get<LuaTable>(p[p.Length - 1]);
+            string[] pathParts = filePath.Split('/');
+            return mLuaEnv.Global.Get<LuaTable>(pathParts[pathParts.Length - 1]);
         }
 
         /// <summary>

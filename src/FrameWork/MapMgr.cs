@@ -49,8 +49,7 @@ namespace FrameWork
         public void CreatPixel(Vector3 pos, GameObject obstacle)
         {
             int number = 1;
-            Table_obstacle.Data row;
-            if (int.TryParse(obstacle.name.Substring(obstacle.name.LastIndexOf('_') + 1), out int id) && Table_obstacle.data.TryGetValue(id, out row))
+            if (int.TryParse(obstacle.name.Substring(obstacle.name.LastIndexOf('_') + 1), out int id) && Table_obstacle.data.TryGetValue(id, out Table_obstacle.Data row))
             {
                 number = row.obstacle_number;
             }

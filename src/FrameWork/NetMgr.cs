@@ -35,14 +35,14 @@ namespace FrameWork
                 {
                     while (mReceiveMsg.Count > 0)
                     {
-                        KeyValuePair<int, byte[]> _event = mReceiveMsg.Dequeue();
-                        Notity(_event.Key, _event.Value);
+                        KeyValuePair<int, byte[]> message = mReceiveMsg.Dequeue();
+                        Notify(message.Key, message.Value);
                     }
                 }
             }
         }
 
-        void Notity(int commandId, byte[] buff)
+        void Notify(int commandId, byte[] buff)
         {
             Singleton<DelegateMgr>.Instance.receiveNetMessage?.Invoke(commandId, buff);
         }

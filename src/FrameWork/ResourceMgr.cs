@@ -35,15 +35,13 @@ namespace FrameWork
         {
             internalManifest = AssetBundle.LoadFromFile(string.Format("{0}/StreamingAssets", resPath)).LoadAsset<AssetBundleManifest>("AssetBundleManifest");
             bundles = new Dictionary<string, AssetBundle>(100);
-            string filePath = string.Empty;     
-            filePath = string.Format("{0}/{1}/{2}", Utils.DataPath, "AndroidRes", "AndroidRes");
+            string filePath = string.Format("{0}/{1}/{2}", Utils.DataPath, "AndroidRes", "AndroidRes");
 
             if (!File.Exists(filePath))
             {
                 return;
             }
-            byte[] stream = null;
-            stream = File.ReadAllBytes(filePath);
+            byte[] stream = File.ReadAllBytes(filePath);
             assetBundle = AssetBundle.LoadFromMemory(stream);
             manifest = assetBundle.LoadAsset<AssetBundleManifest>("AssetBundleManifest");
             string[] fileLines = File.ReadAllText(string.Format("{0}/{1}", Utils.DataPath, "files.txt")).Split('\n');
@@ -54,10 +52,10 @@ namespace FrameWork
                 string[] keyValue = fileLines[i].Split('|');
                 if (keyValue.Length > 1)
                 {
-                    string[] tmp = keyValue[0].Split('/');
-                    if (tmp.Length > 1)
+                    string[] pathParts = keyValue[0].Split('/');
+                    if (pathParts.Length > 1)
                     {
-                        downFiles.Add(tmp[tmp.Length - 1], true);
+                        downFiles.Add(pathParts[pathParts.Length - 1], true);
                     }
                 }
             }
@@ -86,13 +84,12 @@ namespace FrameWork
             string abName = path.Substring(index + 1);
             path = path.Substring(0, index);
 
-            AssetBundle bundle;
             // A bundle already being loaded for another request is waited for, not loaded twice.
             while (loading.Contains(path))
             {
                 yield return null;
             }
-            if (!(bundles.TryGetValue(path, out bundle)))
+            if (!bundles.TryGetValue(path, out AssetBundle bundle))
             {
                 loading.Add(path);
                 string fileName = string.Format("{0}/{1}.asset", resPath, path);

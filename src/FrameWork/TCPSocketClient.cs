@@ -15,7 +15,7 @@ namespace FrameWork
         private byte[] byteBuffer = new byte[MAX_READ];
         MemoryStream memStream;
         BinaryReader reader;
-        private int protocalLen = 2;
+        private int protocolLen = 2;
         private MessageParser mResponseParser;
 
         public TCPSocketClient()
@@ -113,14 +113,14 @@ namespace FrameWork
             memStream.Write(bytes, 0, length);
             //Reset to beginning
             memStream.Seek(0, SeekOrigin.Begin);
-            while (RemainingBytes() > protocalLen)
+            while (RemainingBytes() > protocolLen)
             {
                 ushort messageLen = reader.ReadUInt16();
                 if (RemainingBytes() >= messageLen)
                 {
                     MemoryStream ms = new MemoryStream();
                     BinaryWriter writer = new BinaryWriter(ms);
-                    writer.Write(reader.ReadBytes((int)messageLen));
+                    writer.Write(reader.ReadBytes(messageLen));
                     ms.Seek(0, SeekOrigin.Begin);
                     OnReceivedMessage(ms);
 
@@ -128,7 +128,7 @@ namespace FrameWork
                 else
                 {
                     //Back up the position two bytes
-                    memStream.Position = memStream.Position - protocalLen;
+                    memStream.Position = memStream.Position - protocolLen;
                     break;
                 }
             }
@@ -143,10 +143,9 @@ namespace FrameWork
         /// <param name="ms"></param>
         void OnReceivedMessage(MemoryStream ms)
         {
-            short commandID;
-            BinaryReader r = new BinaryReader(ms);
-            byte[] message = r.ReadBytes((int)(ms.Length - ms.Position));
-            var buffer = Decode(message, out commandID);
+            BinaryReader messageReader = new BinaryReader(ms);
+            byte[] message = messageReader.ReadBytes((int)(ms.Length - ms.Position));
+            var buffer = Decode(message, out short commandID);
             NetMgr.Instance.AddEvent(commandID, buffer);
         }
 
@@ -163,8 +162,7 @@ namespace FrameWork
             writer.Write(commandID);//CommandId
             writer.Write(data.Length);
             writer.Write(data);
-            byte[] message = stream.ToArray();
-            return message;
+            return stream.ToArray();
         }
         byte[] Decode(byte[] data, out short commandID)
         {

@@ -25,8 +25,7 @@ namespace FrameWork
         /// </summary>
         public GameObject OpenUI(string name, bool isAnim = true)
         {
-            GameObject panel;
-            if (!panels.TryGetValue(name, out panel) || panel == null)
+            if (!panels.TryGetValue(name, out GameObject panel) || panel == null)
             {
                 panel = GameObject.Instantiate(Resources.Load<GameObject>(UIPath.Path[name]), NormalUI, false);
                 panel.name = name;

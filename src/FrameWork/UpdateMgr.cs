@@ -238,8 +238,8 @@ namespace FrameWork
             }
             File.WriteAllBytes(dataPath + "files.txt", downloadWWW.bytes);
 
-            string filecatlog = downloadWWW.text;
-            string[] files = filecatlog.Split('\n');
+            string fileCatalog = downloadWWW.text;
+            string[] files = fileCatalog.Split('\n');
             for (int i = 0; i < files.Length; i++)
             {
                 if (string.IsNullOrEmpty(files[i])) continue;
@@ -271,8 +271,8 @@ namespace FrameWork
                 if (canUpdate)
                 {
                     Debug.Log(fileUrl);
-                    string[] fname = filePath.Split('/');
-                    curDownFile = fname[fname.Length-1];
+                    string[] pathParts = filePath.Split('/');
+                    curDownFile = pathParts[pathParts.Length-1];
                     downloadWWW = new WWW(fileUrl);
                     yield return downloadWWW;
                     if (downloadWWW.error != null)
@@ -339,7 +339,7 @@ namespace FrameWork
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            Debug.Log("GameManager was destroyed");
+            Debug.Log("UpdateMgr was destroyed");
         }
     }
 }

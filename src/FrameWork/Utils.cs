@@ -101,11 +101,11 @@ namespace FrameWork
         /// </summary>
         /// <param name="isSecend">是否为秒级</param>
         /// <returns></returns>
-        public static long GetTimeStamp(bool isSecend = true)
+        public static long GetTimeStamp(bool isSecond = true)
         {
             TimeSpan ts = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0);
             long times;
-            if (isSecend)
+            if (isSecond)
             {
                 times = Convert.ToInt64(ts.TotalSeconds);
             }
