@@ -8,9 +8,9 @@ using FrameWork;
 /// </summary>
 public class MyAD : MonoBehaviour
 {
-    UnionSDK sdkA;
-    UnionSDK sdkB;
-    UnionSDK sdkC;
+    UnionSDK hallAdSdk;
+    UnionSDK strongPanelAdSdk;
+    UnionSDK endPanelAdSdk;
     public static MyAD myAD;
 
     /// <summary>
@@ -34,13 +34,13 @@ public class MyAD : MonoBehaviour
     {
         Tracking.Instance.init("YOUR_TRACKING_APP_KEY", "_chuanshanjia_");
         Tracking.Instance.setPrintLog(true);
-        sdkA = new UnionSDK();
-        sdkB = new UnionSDK();
-        sdkC = new UnionSDK();
+        hallAdSdk = new UnionSDK();
+        strongPanelAdSdk = new UnionSDK();
+        endPanelAdSdk = new UnionSDK();
         myAD = this;
         // Clears slot A before its first load.
-        sdkA.DisposeAds();
-        sdkA.LoadAd(AdType.Reward, "YOUR_REWARD_AD_SLOT_A", new UnionFullScreenAdHandle());
+        hallAdSdk.DisposeAds();
+        hallAdSdk.LoadAd(AdType.Reward, "YOUR_REWARD_AD_SLOT_A", new UnionFullScreenAdHandle());
         // Other screens trigger ads through these DelegateMgr events.
         Singleton<DelegateMgr>.Instance.strongPanelPlayAD += ShowRewardAdStrongPanel;
         Singleton<DelegateMgr>.Instance.endPanelPlayAD += ShowRewardAdEndPanel;
@@ -55,21 +55,21 @@ public class MyAD : MonoBehaviour
 
     private void LoadingAD()
     {
-        sdkA.LoadAd(AdType.Reward, "YOUR_REWARD_AD_SLOT_A", new UnionFullScreenAdHandle());
-        sdkB.LoadAd(AdType.Reward, "YOUR_REWARD_AD_SLOT_B", new UnionFullScreenAdHandle());
-        sdkC.LoadAd(AdType.Reward, "YOUR_REWARD_AD_SLOT_C", new UnionFullScreenAdHandle());
+        hallAdSdk.LoadAd(AdType.Reward, "YOUR_REWARD_AD_SLOT_A", new UnionFullScreenAdHandle());
+        strongPanelAdSdk.LoadAd(AdType.Reward, "YOUR_REWARD_AD_SLOT_B", new UnionFullScreenAdHandle());
+        endPanelAdSdk.LoadAd(AdType.Reward, "YOUR_REWARD_AD_SLOT_C", new UnionFullScreenAdHandle());
     }
 
     private void DisposeAds()
     {
-        sdkA.DisposeAds();
+        hallAdSdk.DisposeAds();
 
     }
 
     private void ShowFullScreenAd()
     {
         AccountData.adType = AdType.FullScreen;
-        sdkA.ShowAd(AdType.FullScreen);
+        hallAdSdk.ShowAd(AdType.FullScreen);
     }
 
     private void LoadFullScreenAd()
@@ -80,19 +80,19 @@ public class MyAD : MonoBehaviour
     private void ShowRewardAd()
     {
         AccountData.adType = AdType.Reward;
-        sdkA.ShowAd(AdType.Reward);
+        hallAdSdk.ShowAd(AdType.Reward);
     }
 
     private void ShowRewardAdStrongPanel()
     {
         AccountData.adType = AdType.Reward;
-        sdkB.ShowAd(AdType.Reward);
+        strongPanelAdSdk.ShowAd(AdType.Reward);
     }
 
     private void ShowRewardAdEndPanel()
     {
         AccountData.adType = AdType.Reward;
-        sdkC.ShowAd(AdType.Reward);
+        endPanelAdSdk.ShowAd(AdType.Reward);
     }
 
     private void LoadRewardAd()
