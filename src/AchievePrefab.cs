@@ -54,23 +54,23 @@ public class AchievePrefab : MonoBehaviour
 
         // The tier picks both the target from ach_number and the reward from ach_money_number, so
         // it must be a valid position in both lists.
-        int overIndex = AccountData.allAchieveCurIndex[index];
+        int stageIndex = AccountData.allAchieveCurIndex[index];
 
-        moneyNumTxt.text = achieveData.ach_money_number[overIndex].ToString();
+        moneyNumTxt.text = achieveData.ach_money_number[stageIndex].ToString();
 
         // The title text must contain at least one '|' or titles[1] throws. The target goes
         // between the two parts: "Win |games" with target 10 gives "Win 10games".
         string[] titles = AccountData.language == 0 ? achieveData.ach_msg_cn.Split('|') : achieveData.ach_msg_en.Split('|');
 
-        titleName.text = titles[0] + achieveData.ach_number[overIndex] + titles[1];
+        titleName.text = titles[0] + achieveData.ach_number[stageIndex] + titles[1];
 
-        progressTxt.text = AccountData.GetAchieve(index) + "/" + achieveData.ach_number[overIndex];
+        progressTxt.text = AccountData.GetAchieve(index) + "/" + achieveData.ach_number[stageIndex];
         receiveTxt.text = AccountData.language == 0 ? "领取" : "receive";
 
         // The float cast is needed because integer division would show 0 until the target is
         // reached; 3/10 gives 0.3. fillAmount is clamped to 0..1, so progress past the target
         // still reads as full.
-        progressImg.fillAmount = (float)AccountData.GetAchieve(index) / achieveData.ach_number[overIndex];
+        progressImg.fillAmount = (float)AccountData.GetAchieve(index) / achieveData.ach_number[stageIndex];
         if (progressImg.fillAmount < 1)
         {
             receiveBtnBg.sprite = allIcon[1];
@@ -115,7 +115,7 @@ public class AchievePrefab : MonoBehaviour
 
         Table_achievement.Data achieveData = Table_achievement.data[index];
         // The click handler below captures this and updates it after each claim.
-        int indexMoneyNum = AccountData.allAchieveCurIndex[index];
+        int stageIndex = AccountData.allAchieveCurIndex[index];
 
         receiveBtn.onClick.AddListener(() =>
        {
@@ -136,18 +136,18 @@ public class AchievePrefab : MonoBehaviour
            }
 
            //  重新刷新达成目标数量   如果成就累计量已经达到最大 标记为已拿取成就
-           if (indexMoneyNum >= achieveData.ach_money_number.Count - 1)
+           if (stageIndex >= achieveData.ach_money_number.Count - 1)
            {
                PlayerPrefs.SetInt("achieve_" + index, 1);
            }
 
            //  累加成就
-           int shownIndex = indexMoneyNum;
+           int shownIndex = stageIndex;
            AccountData.ChangeAchieve(index, true);
            // The progress text reads the updated tier; the reward paid below is the tier that was shown.
-           indexMoneyNum = AccountData.allAchieveCurIndex[index];
-           progressTxt.text = AccountData.GetAchieve(index) + "/" + achieveData.ach_number[indexMoneyNum];
-           progressImg.fillAmount = (float)AccountData.GetAchieve(index) / achieveData.ach_number[indexMoneyNum];
+           stageIndex = AccountData.allAchieveCurIndex[index];
+           progressTxt.text = AccountData.GetAchieve(index) + "/" + achieveData.ach_number[stageIndex];
+           progressImg.fillAmount = (float)AccountData.GetAchieve(index) / achieveData.ach_number[stageIndex];
 
            receiveBtnBg.sprite = allIcon[2];
            numberTxt.SetActive(false);
@@ -189,16 +189,16 @@ public class AchievePrefab : MonoBehaviour
 
         moneyTypeImg.sprite = achieveData.ach_money_type == 0 ? moneySprites[0] : moneySprites[1];
 
-        moneyNumTxt.text = achieveData.ach_money_number[indexMoneyNum].ToString();
+        moneyNumTxt.text = achieveData.ach_money_number[stageIndex].ToString();
 
         string[] titles = AccountData.language == 0 ? achieveData.ach_msg_cn.Split('|') : achieveData.ach_msg_en.Split('|');
 
-        titleName.text = titles[0] + achieveData.ach_number[indexMoneyNum] + titles[1];
+        titleName.text = titles[0] + achieveData.ach_number[stageIndex] + titles[1];
 
-        progressTxt.text = AccountData.GetAchieve(index) + "/" + achieveData.ach_number[indexMoneyNum];
+        progressTxt.text = AccountData.GetAchieve(index) + "/" + achieveData.ach_number[stageIndex];
         receiveTxt.text = AccountData.language == 0 ? "领取" : "receive";
 
-        progressImg.fillAmount = (float)AccountData.GetAchieve(index) / achieveData.ach_number[indexMoneyNum];
+        progressImg.fillAmount = (float)AccountData.GetAchieve(index) / achieveData.ach_number[stageIndex];
         if (progressImg.fillAmount < 1)
         {
             receiveBtnBg.sprite = allIcon[1];

@@ -103,15 +103,15 @@ public class GaragePanel : BaseUI
     {
         for (int i = 0; i < allCars.Length; i++)
         {
-            // The flag is inverted: a stored nonzero value means owned, so unLock == false marks
-            // an owned car and true a locked one.
-            bool unLock = PlayerPrefs.GetInt(allCars[i].name, 0) != 0 ? false : true;
+            // A stored nonzero value means owned, so locked is false for an owned car and true for
+            // a locked one.
+            bool locked = PlayerPrefs.GetInt(allCars[i].name, 0) == 0;
             // The first car is always treated as owned, whatever its saved value.
-            if (i == 0) unLock = false;
-            if (!unLock)
+            if (i == 0) locked = false;
+            if (!locked)
                 UpdateCarNumTxt(1);
 
-            ReFreshCar(allCars[i], unLock);
+            ReFreshCar(allCars[i], locked);
         }
     }
 
@@ -129,14 +129,14 @@ public class GaragePanel : BaseUI
         {
             if(carName == allCars[i].name)
             {
-                bool unLock = PlayerPrefs.GetInt(allCars[i].name, 0) != 0 ? false : true;
+                bool locked = PlayerPrefs.GetInt(allCars[i].name, 0) == 0;
 
                 // Each call adds one to the count; calling it twice for the same owned car would
                 // count that car twice.
-                if (!unLock)
+                if (!locked)
                     UpdateCarNumTxt(1);
 
-                ReFreshCar(allCars[i], unLock);
+                ReFreshCar(allCars[i], locked);
                 break;
             }
         }
@@ -154,12 +154,12 @@ public class GaragePanel : BaseUI
 
 
     //刷新某一车辆锁定状态
-    void ReFreshCar(GameObject carObj, bool unLock = false)
+    void ReFreshCar(GameObject carObj, bool locked = false)
     {
         GameObject kuang = carObj.transform.Find("kuang").gameObject;
         GameObject bg = carObj.transform.Find("bg").gameObject;
         GameObject lockIcon = carObj.transform.Find("lockIcon").gameObject;
-        if (!unLock)
+        if (!locked)
         {
             // Writing 1 here records ownership, so an owned car stays owned on the next UpdateCar
             // pass.

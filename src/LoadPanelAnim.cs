@@ -19,17 +19,17 @@ public class LoadPanelAnim : MonoBehaviour
     {
         AccountData.loadingIsOver = false;
         curImage.fillAmount = startFillAmount;
-        // Random.Range on ints excludes the upper bound, so r is 4 to 10 and keys run gameMsg_04
+        // Random.Range on ints excludes the upper bound, so tipIndex is 4 to 10 and keys run gameMsg_04
         // to gameMsg_10.
-        int r = Random.Range(4, 11);
+        int tipIndex = Random.Range(4, 11);
         string key = "";
-        if (r < 10)
+        if (tipIndex < 10)
         {
-            key = "gameMsg_0" + r;
+            key = "gameMsg_0" + tipIndex;
         }
         else
         {
-            key = "gameMsg_" + r;
+            key = "gameMsg_" + tipIndex;
         }
 
         if (Table_text_language.data.TryGetValue(key, out Table_text_language.Data row))

@@ -109,8 +109,8 @@ public class SkinPanel : BaseUI
 
             // The car name must have the form "Car_N". The part after the first underscore is
             // parsed as the car id, and int.Parse throws if it is missing or not a number.
-            string[] _carIndex = AccountData.curLookupCarName.Split('_');
-            carIDIndex = int.Parse(_carIndex[1]);
+            string[] carNameParts = AccountData.curLookupCarName.Split('_');
+            carIDIndex = int.Parse(carNameParts[1]);
             // Each car owns five consecutive materials, so the flat index is carId * 5 + skin
             // slot. For example, car 3 with skin slot 0 gives 15, and skin slot 2 gives 17.
             materialIndex = carIDIndex * 5 + materialIndex;
@@ -119,8 +119,8 @@ public class SkinPanel : BaseUI
         }
         else
         {
-            string[] _carIndex = AccountData.curLookupCarName.Split('_');
-            carIDIndex = int.Parse(_carIndex[1]);
+            string[] carNameParts = AccountData.curLookupCarName.Split('_');
+            carIDIndex = int.Parse(carNameParts[1]);
 
             // The model is rebuilt only when the player is looking at a different car than the one
             // left from the last visit. Otherwise the current material is kept.
@@ -327,9 +327,9 @@ public class SkinPanel : BaseUI
 
             curCarMeshRenderer = skinCarModel.transform.GetComponent<MeshRenderer>();
 
-            string[] _carIndex = AccountData.curLookupCarName.Split('_');
+            string[] carNameParts = AccountData.curLookupCarName.Split('_');
             materialIndex = 0;
-            carIDIndex = int.Parse(_carIndex[1]);
+            carIDIndex = int.Parse(carNameParts[1]);
 
             materialIndex = carIDIndex * 5 + materialIndex;
 
