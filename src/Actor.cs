@@ -254,7 +254,7 @@ public class Actor : Entity
     }
 
 
-    public void UpdateRotate(float rotateSpeed = 1000f)
+    public void UpdateRotate(float rotateSpeed = GameConst.RotateSpeed)
     {
         if (InHitTime) return;
         // Heavier turning penalties lower the degrees per second; the default of 1000 minus

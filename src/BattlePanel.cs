@@ -251,9 +251,9 @@ public class BattlePanel : BaseUI
             // Find.
             for (int i = curPlayer; i < curGamePlayerNums; i++)
             {
-                GameObject p = Instantiate(playerPre, playerParent, false);
-                p.name = "player_"+i;
-                rankList.Add(p);
+                GameObject rankItem = Instantiate(playerPre, playerParent, false);
+                rankItem.name = "player_"+i;
+                rankList.Add(rankItem);
             }
         }
 
@@ -535,13 +535,13 @@ public class BattlePanel : BaseUI
                     }
                     for (int j = 0; j < Singleton<GameData>.Instance.CarList.Count; j++)
                     {
-                        int v = Singleton<GameData>.Instance.CarList[j].data.index;
-                        if (v == 0)
+                        int carIndex = Singleton<GameData>.Instance.CarList[j].data.index;
+                        if (carIndex == 0)
                         {
                             Text playerNameTxt2 = playerInfo.transform.Find("Text").GetComponent<Text>();
                             if (playerNameTxt2 != null)
                             {
-                                playerNameTxt2.text = Singleton<GameData>.Instance.SaveAllPlayerName[v] + " " + Singleton<GameData>.Instance.CarList[j].data.Quality;
+                                playerNameTxt2.text = Singleton<GameData>.Instance.SaveAllPlayerName[carIndex] + " " + Singleton<GameData>.Instance.CarList[j].data.Quality;
                             }
 
                             Text paimingTxt2 = playerInfo.transform.Find("paimingTxt").GetComponent<Text>();
@@ -615,14 +615,14 @@ public class BattlePanel : BaseUI
         for (int i = 0; i < Singleton<GameData>.Instance.CarList.Count; i++)
         {
             // data.index is the player slot and also indexes rankList, allPlayerPaiMing and
-            // SaveAllPlayerName. It must stay below rankList.Count, because rankList[v] has no
+            // SaveAllPlayerName. It must stay below rankList.Count, because rankList[carIndex] has no
             // bounds check.
-            int v = Singleton<GameData>.Instance.CarList[i].data.index;
-            if (v < AccountData.allPlayerPaiMing.Count)
+            int carIndex = Singleton<GameData>.Instance.CarList[i].data.index;
+            if (carIndex < AccountData.allPlayerPaiMing.Count)
             {
-                AccountData.allPlayerPaiMing[v] = i;
+                AccountData.allPlayerPaiMing[carIndex] = i;
             }
-            GameObject rankItem = rankList[v];
+            GameObject rankItem = rankList[carIndex];
             if (rankItem != null)
             {
                 Text playerNameTxt = rankItem.transform.Find("Text").GetComponent<Text>();
@@ -631,15 +631,15 @@ public class BattlePanel : BaseUI
                 {
                     rankItem.SetActive(true);
                 }
-                if (v < Singleton<GameData>.Instance.SaveAllPlayerName.Count)
+                if (carIndex < Singleton<GameData>.Instance.SaveAllPlayerName.Count)
                 {
-                    playerNameTxt.text = Singleton<GameData>.Instance.SaveAllPlayerName[v]+"";
+                    playerNameTxt.text = Singleton<GameData>.Instance.SaveAllPlayerName[carIndex]+"";
                     playerQualityTxt.text = Singleton<GameData>.Instance.CarList[i].data.Quality + "";
                 }
                 // Slot 0 is the local player's row. When its rank changes it gets an animated
                 // swap: the BG squeezes to zero width over 0.15s, the row moves, then the BG
                 // widens back. Every other row jumps at once.
-                if (v == 0 && rankItem.transform.GetSiblingIndex() != i)
+                if (carIndex == 0 && rankItem.transform.GetSiblingIndex() != i)
                 {
                     // playerIndex is captured by the closure. The sibling move only runs when the
                     // 0.15s tween completes, by which point the loop has finished.
@@ -672,23 +672,23 @@ public class BattlePanel : BaseUI
                     // The sibling index under playerParent is the displayed rank. Indices 0..2 use
                     // the medal sprites in qianSanMingSprites, so that array needs at least three
                     // entries. Later ranks show a number, e.g. index 4 shows "5".
-                    int k = rankList[j].transform.GetSiblingIndex();
-                    if (k > 2)
+                    int siblingIndex = rankList[j].transform.GetSiblingIndex();
+                    if (siblingIndex > 2)
                     {
 
-                        paiming.text = (k + 1) + "";
+                        paiming.text = (siblingIndex + 1) + "";
                         paiming.gameObject.SetActive(true);
                         myPlace.gameObject.SetActive(false);
                     }
                     else
                     {
                         paiming.gameObject.SetActive(false);
-                        myPlace.sprite = qianSanMingSprites[k];
+                        myPlace.sprite = qianSanMingSprites[siblingIndex];
 
                         // The local row (j == 0) hides its medal while its delayed sibling move is
                         // still pending. This stops it briefly showing a top-three medal for the
                         // wrong rank.
-                        if (j == 0 && k != 0)
+                        if (j == 0 && siblingIndex != 0)
                         {
                             myPlace.gameObject.SetActive(false);
                         }
@@ -713,12 +713,12 @@ public class BattlePanel : BaseUI
             {
                 if (rankList[i].activeSelf)
                 {
-                    int v = rankList[i].transform.GetSiblingIndex();
+                    int siblingIndex = rankList[i].transform.GetSiblingIndex();
                     Text paimingTxtN = rankList[i].transform.Find("paimingTxt").GetComponent<Text>();
 
                     // The first-place row hides its number text and shows only the medal.
-                    paimingTxtN.gameObject.SetActive(v != 0);
-                    paimingTxtN.text = (v + 1).ToString(); 
+                    paimingTxtN.gameObject.SetActive(siblingIndex != 0);
+                    paimingTxtN.text = (siblingIndex + 1).ToString(); 
                 }
             }
         }
@@ -726,10 +726,10 @@ public class BattlePanel : BaseUI
         // third, the separate playerInfo row shows their rank, name and mass instead.
         for (int i = 0; i < rankList.Count; i++)
         {
-            int v = rankList[i].transform.GetSiblingIndex();
+            int siblingIndex = rankList[i].transform.GetSiblingIndex();
             if (i == 0)
             {
-                if (v > 2)
+                if (siblingIndex > 2)
                 {
                     // While the ranking panel is still hidden (before GO), the playerInfo row is
                     // not shown directly. playerState = false records that it should appear once
@@ -748,7 +748,7 @@ public class BattlePanel : BaseUI
                         if (index == 0)
                         {
                             Text paimingTxt = playerInfo.transform.Find("paimingTxt").GetComponent<Text>();
-                            paimingTxt.text = (v + 1).ToString();
+                            paimingTxt.text = (siblingIndex + 1).ToString();
                             paimingTxt.gameObject.SetActive(true);
                             Text playerNameTxt = playerInfo.transform.Find("Text").GetComponent<Text>();
                             playerNameTxt.text = Singleton<GameData>.Instance.SaveAllPlayerName[index]+"";
@@ -767,7 +767,7 @@ public class BattlePanel : BaseUI
             }
             // Rows ranked fourth or lower are hidden and pushed to the end. This keeps the visible
             // top three at sibling indices 0..2.
-            if (v > 2)
+            if (siblingIndex > 2)
             {
                 rankList[i].SetActive(false);
                 rankList[i].transform.SetAsLastSibling();
@@ -942,11 +942,11 @@ public class BattlePanel : BaseUI
 
         for (int i = 0; i < rankList.Count; i++)
         {
-            int v = rankList[i].transform.GetSiblingIndex();
-            if (v > curIndex)
+            int siblingIndex = rankList[i].transform.GetSiblingIndex();
+            if (siblingIndex > curIndex)
             {
-                rankList[i].transform.Find("paimingTxt").GetComponent<Text>().text = v + "";
-                rankList[i].transform.SetSiblingIndex(v - 1);
+                rankList[i].transform.Find("paimingTxt").GetComponent<Text>().text = siblingIndex + "";
+                rankList[i].transform.SetSiblingIndex(siblingIndex - 1);
             }
         }
     }

@@ -25,7 +25,7 @@ public class Enemy : Actor
         base.Awake();
         nav = GetComponent<NavMeshAgent>();
         nav.speed = data.Speed;
-        nav.angularSpeed = 1000f;
+        nav.angularSpeed = GameConst.RotateSpeed;
         // The agent starts disabled, so pathing only begins once other code turns it on.
         nav.enabled = false;
     }
@@ -109,10 +109,10 @@ public class Enemy : Actor
             // turns kinematic so the hit cannot push it; OnCollisionExit restores it.
             if (killIsCreat && curKillIndex == 0)
             {
-                Transform t = other.transform.Find("myHuDun");
-                if (t != null)
+                Transform huDun = other.transform.Find("myHuDun");
+                if (huDun != null)
                 {
-                    if (!t.gameObject.activeSelf)
+                    if (!huDun.gameObject.activeSelf)
                     {
                         transform.GetComponent<Rigidbody>().isKinematic = true;
                     }

@@ -36,11 +36,11 @@ public class MoveCurve : MonoBehaviour
     {
         if(animType == 0)
         {
-            Anim_1();
+            FlyToTarget();
         }
     }
 
-    private void Anim_1()
+    private void FlyToTarget()
     {
         if (startPosPont != null && targetPosPoint != null)
         {

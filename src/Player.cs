@@ -109,10 +109,10 @@ public class Player : Actor
         {
             if (killIsCreat && curKillIndex == 0)
             {
-                Transform t = other.transform.Find("myHuDun");
-                if (t != null)
+                Transform huDun = other.transform.Find("myHuDun");
+                if (huDun != null)
                 {
-                    if (!t.gameObject.activeSelf)
+                    if (!huDun.gameObject.activeSelf)
                     {
                         transform.GetComponent<Rigidbody>().isKinematic = true;
                     }

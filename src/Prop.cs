@@ -99,8 +99,8 @@ public class Prop : Entity
         {
             GetComponent<Collider>().isTrigger = true;
             Vector3 pos = transform.position;
-            GameObject g = GameObject.Instantiate(effect);
-            g.transform.localPosition = pos;
+            GameObject effectObj = GameObject.Instantiate(effect);
+            effectObj.transform.localPosition = pos;
 
             Enemy aiActor = other.transform.GetComponent<Enemy>();
             if (aiActor != null)
