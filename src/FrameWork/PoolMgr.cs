@@ -144,18 +144,18 @@ namespace FrameWork
             GameObject.Destroy(poolGo);
         }
 
-        public void ClearPool(string pName)
+        public void ClearPool(string prefabName)
         {
-            if (string.IsNullOrEmpty(pName))
+            if (string.IsNullOrEmpty(prefabName))
             {
                 return;
             }      
             
 
-            if (gameObjDict.ContainsKey(pName))
+            if (gameObjDict.ContainsKey(prefabName))
             {
                 // Empties the pool but keeps its dictionary entry, so later returns reuse it.
-                gameObjDict[pName].Clear();
+                gameObjDict[prefabName].Clear();
             }
         }
     }

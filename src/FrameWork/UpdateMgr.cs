@@ -115,12 +115,12 @@ namespace FrameWork
 
             foreach (var file in files)
             {
-                string[] fs = file.Split('|');
-                infile = resPath + fs[0];
-                outfile = dataPath + fs[0];
+                string[] fileEntry = file.Split('|');
+                infile = resPath + fileEntry[0];
+                outfile = dataPath + fileEntry[0];
                 if (!IsInsideDataPath(dataPath, outfile)) continue;
 
-                Debug.Log("=====正在解包文件:>====" + fs[0]);
+                Debug.Log("=====正在解包文件:>====" + fileEntry[0]);
                 Debug.Log("正在解包文件:>" + infile);
                 string dir = Path.GetDirectoryName(outfile);
                 if (!Directory.Exists(dir)) Directory.CreateDirectory(dir);
