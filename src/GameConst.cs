@@ -126,11 +126,11 @@ public class GameConst
     /// <summary>
     /// 地雷增加撞击力
     /// </summary>
-    public static float diLeiAddFore = 1000;
+    public static float diLeiAddForce = 1000;
     /// <summary>
     /// 弹弹增加撞击力
     /// </summary>
-    public static float danDanAddFore = 2300;
+    public static float danDanAddForce = 2300;
 
     public static int BeHitAngle = 10;
 

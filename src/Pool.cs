@@ -72,9 +72,9 @@ public static class PoolManager
         }
         else
         {
-            ListObject lo = new ListObject();
-            ObjectPool.Add(prefabName, lo);
-            return lo;
+            ListObject objectList = new ListObject();
+            ObjectPool.Add(prefabName, objectList);
+            return objectList;
         }
     }
     public static GameObject GetGameObject(string prefabName)

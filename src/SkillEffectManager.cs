@@ -104,7 +104,7 @@ public class SkillEffectManager : MonoBehaviour
                     {
                         // Pushes along world left and back, not relative to the mine or the car's
                         // heading.
-                        other.rigidbody.AddForceAtPosition((Vector3.left * GameConst.diLeiAddFore) + (Vector3.up * 0 + Vector3.back * GameConst.diLeiAddFore), other.transform.position);
+                        other.rigidbody.AddForceAtPosition((Vector3.left * GameConst.diLeiAddForce) + (Vector3.up * 0 + Vector3.back * GameConst.diLeiAddForce), other.transform.position);
                         if (actor != null && other.transform.name != actor.name)
                         {
                             other.transform.GetComponent<Actor>().data.LastHit = actor.gameObject;
@@ -158,7 +158,7 @@ public class SkillEffectManager : MonoBehaviour
                             Rigidbody rig = other.transform.GetComponent<Rigidbody>();
                             if (rig != null)
                             {
-                                rig.AddForceAtPosition((Vector3.left * 0) + (Vector3.up * 0) + transform.forward * GameConst.danDanAddFore, other.transform.position);
+                                rig.AddForceAtPosition((Vector3.left * 0) + (Vector3.up * 0) + transform.forward * GameConst.danDanAddForce, other.transform.position);
                             }
 
 
