@@ -247,7 +247,7 @@ public class BoxChouJiangPanel : BaseUI
         lightBg.SetActive(true);
         string carKey = "Car_";
         var lockedCars = new List<int>();
-        // "Car_i" is 0 for a car not yet owned, so kkk collects every locked index from 0 to
+        // "Car_i" is 0 for a car not yet owned, so lockedCars collects every locked index from 0 to
         // carNums-1.
         for (int i = 0; i < AccountData.carNums; i++)
         {

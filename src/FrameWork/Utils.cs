@@ -99,7 +99,7 @@ namespace FrameWork
         /// <summary>
         /// 获取时间戳
         /// </summary>
-        /// <param name="isSecend">是否为秒级</param>
+        /// <param name="isSecond">是否为秒级</param>
         /// <returns></returns>
         public static long GetTimeStamp(bool isSecond = true)
         {
