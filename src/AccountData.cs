@@ -962,13 +962,13 @@ public class AccountData
 
     public static int[] FromLevelGetDwAndXinXinNum()
     {
-        int[] array = new int[2];
+        int[] dwAndXinXinNum = new int[2];
         int dwLevel = FromLevelGetDuanWeiLevel();
         // Stars within a rank, for example level 8 gives 2 and level 12 gives 0.
         int xinXinNum = level % 6;
-        array[0] = dwLevel;
-        array[1] = xinXinNum;
-        return array;
+        dwAndXinXinNum[0] = dwLevel;
+        dwAndXinXinNum[1] = xinXinNum;
+        return dwAndXinXinNum;
     }
 
 
@@ -1025,11 +1025,11 @@ public class AccountData
         int minute = DateTime.Now.Minute;
         int second = DateTime.Now.Second;
         int year = DateTime.Now.Year;
-        int Month = DateTime.Now.Month;
-        int Day = DateTime.Now.Day;
+        int month = DateTime.Now.Month;
+        int day = DateTime.Now.Day;
         // Unpadded values such as year-3-5 7:4:9 are parsed back by Convert.ToDateTime using the
         // current culture.
-        return year + "-" + Month + "-" + Day + " " + hour + ":" + minute + ":" + second;
+        return year + "-" + month + "-" + day + " " + hour + ":" + minute + ":" + second;
     }
     #endregion
 
@@ -1065,9 +1065,9 @@ public class AccountData
     public static bool GetLoginTime()
     {
         int year = DateTime.Now.Year;
-        int Month = DateTime.Now.Month;
-        int Day = DateTime.Now.Day;
-        string curDate = year + "/" + Month + "/" + Day;
+        int month = DateTime.Now.Month;
+        int day = DateTime.Now.Day;
+        string curDate = year + "/" + month + "/" + day;
         Debug.Log("登录时间：" + curDate);
         string data = PlayerPrefs.GetString("LoginTime", "");
         PlayerPrefs.SetString("LoginTime", curDate);
@@ -1260,9 +1260,9 @@ public class AccountData
     public static bool CanSingin()
     {
         int year = DateTime.Now.Year;
-        int Month = DateTime.Now.Month;
-        int Day = DateTime.Now.Day;
-        string curDate = year + "/" + Month + "/" + Day;
+        int month = DateTime.Now.Month;
+        int day = DateTime.Now.Day;
+        string curDate = year + "/" + month + "/" + day;
         string data = PlayerPrefs.GetString("singinTime", "");
         // True when the stored sign-in date is today.
         return curDate == data;

@@ -322,7 +322,7 @@ public class UnLockDwPanel : BaseUI      //解锁段位
             int index = Table_level.data.Count - 1 - i;
             if (index < allDwItems.Length)
             {
-                var fillAmountSprite = allDwItems[index].transform.Find("Item").gameObject.transform.GetComponent<Image>();
+                var fillAmountSprite = allDwItems[index].transform.Find("Item").GetComponent<Image>();
                 if (curLevel <= Table_level.data.Count)
                 {
                     // No next tier, or a next-tier exp of 0 or less, means there is no threshold,
