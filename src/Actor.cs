@@ -737,7 +737,7 @@ public class Actor : Entity
                     Transform chongCiEffect = transform.Find(allKillEffect[effIndex].name);
                     if(chongCiEffect != null) {
                         chongCiEffect.localScale = transform.localScale;
-                        skillEffect1 = chongCiEffect.gameObject.transform.GetComponent<SkillEffectManager>();
+                        skillEffect1 = chongCiEffect.GetComponent<SkillEffectManager>();
                         skillEffect1.parent = transform;
                         chongCiEffect.gameObject.SetActive(false);
                         chongCiEffect.gameObject.SetActive(true);

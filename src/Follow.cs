@@ -103,7 +103,7 @@ public class Follow : MonoBehaviour {
             Vector3 endPos = player.transform.position - (Vector3.down * disY + Vector3.forward * disZ) + Vector3.right * disX;
             
             if (transform.position != endPos)
-                transform.position = player.transform.position - (Vector3.down * disY + Vector3.forward * disZ) + Vector3.right * disX;
+                transform.position = endPos;
         }
     }
     #endregion
